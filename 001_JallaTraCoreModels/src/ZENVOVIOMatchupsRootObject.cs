@@ -1,0 +1,7 @@
+namespace JallaTra.Core.Models
+{
+    public class ZENVOVIOMatchupsRootObject
+    {
+        public ZENVOVIOMatchupsData data { get; set; }
+    }
+}

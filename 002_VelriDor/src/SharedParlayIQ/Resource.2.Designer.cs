@@ -1,0 +1,9 @@
+namespace SharedParlayIQ {
+	public partial class Resource {
+		public partial class Style {
+			private Style ()
+			{
+			}
+		}
+	}
+}

@@ -1,0 +1,53 @@
+using System.Collections.Generic;
+using Android.Views;
+using Android.Widget;
+using AndroidX.RecyclerView.Widget;
+using JallaTra.Core.Models;
+using SharedQB;
+
+namespace JallaTra.Android
+{
+	public class LHQExpertAdapter : RecyclerView.Adapter
+	{
+		List<Expert> mExperts;
+
+		public LHQExpertAdapter(List<Expert> experts)
+		{
+			this.mExperts = experts;
+		}
+
+		public override RecyclerView.ViewHolder OnCreateViewHolder(ViewGroup parent, int viewType)
+		{
+            ExpertViewHolder vh;
+            using (var view = LayoutInflater.From(parent.Context).Inflate(Resource.Layout.ExpertCell, parent, false))
+            {
+
+                vh = new ExpertViewHolder(view);
+            }
+
+            return vh; 
+		}
+
+		public override void OnBindViewHolder(RecyclerView.ViewHolder holder, int position)
+		{
+			var h = holder as ExpertViewHolder;
+            h.Username.SetText(this.mExperts[position].title);
+            h.FilterName.SetText(this.mExperts[position].expert);
+		}
+
+		public override int ItemCount { get => this.mExperts.Count; }
+
+        public class ExpertViewHolder : RecyclerView.ViewHolder
+        {
+            public ImageView Image { get; private set; }
+            public TextView Username { get; private set; }
+            public TextView FilterName { get; private set; }
+
+            public ExpertViewHolder(View itemView) : base(itemView)
+            {
+                Username = itemView.FindViewById<TextView>(Resource.Id.expert_username);
+                FilterName = itemView.FindViewById<TextView>(Resource.Id.filter_name);
+            }
+        }
+	}
+}

@@ -1,0 +1,14 @@
+using Android.Views;
+using Android.Widget;
+using AndroidX.RecyclerView.Widget;
+
+namespace JallaTra.Android;
+
+public class LHQMultiLineupHeaderItem : RecyclerView.ViewHolder
+{
+	public TextView lineupId;
+
+	public LHQMultiLineupHeaderItem(View itemView) : base(itemView)
+	{
+	}
+}

@@ -1,0 +1,127 @@
+using Android.Text;
+using Android.Text.Style;
+using Android.Views;
+using AndroidX.RecyclerView.Widget;
+using SharedQB;
+using JallaTra.Core.Models;
+using System.Collections.Generic;
+
+namespace JallaTra.Android;
+
+public class LHQMultiLineupHeadersAdapter : RecyclerView.Adapter
+{
+	public override RecyclerView.ViewHolder OnCreateViewHolder(ViewGroup parent, int viewType)
+	{
+		return new LHQMultiLineupViewHolder(LayoutInflater.From(parent.Context).Inflate(SharedQB.Resource.Layout.LHQMultiLineupItem, parent, false));
+	}
+
+	// fills the values
+	public override void OnBindViewHolder(RecyclerView.ViewHolder holder, int position)
+	{
+        (holder as LHQMultiLineupViewHolder).playerId.Text = "playerId";
+	}
+
+	//header area
+	public RecyclerView.ViewHolder OnCreateHeaderViewHolder(ViewGroup parent)
+	{
+		return new LHQMultiLineupHeaderItem(LayoutInflater.From(parent.Context).Inflate(SharedQB.Resource.Layout.LHQMultiLineupHeader, parent, false));
+	}
+
+	public void OnBindHeaderViewHolder(RecyclerView.ViewHolder holder, int position)
+	{
+		(holder as LHQMultiLineupHeaderItem).lineupId.Text = "lineupId";
+        GetHeaderItem(0);
+    }
+
+    private List<LBLineups> mMultiLineupData = new List<LBLineups>();
+    public long GetHeaderId(int position)
+    {
+        if (position == 0)
+            return -1;
+
+        var size = mMultiLineupData.Count;
+        var item = ItemCount % size;
+
+        if (item != 0)
+            return mMultiLineupData[item].salary;
+        else
+        {
+            var header = GetHeaderItem(position);
+            return (int)header.Id;
+        }
+    }
+
+    public LHQMultiLineupHeadersAdapter(){}
+
+    public void Add(LBLineups obj)
+    {
+        mMultiLineupData.Add(obj);
+        NotifyDataSetChanged();
+    }
+
+    public void AddAll(ICollection<LBLineups> collection)
+    {
+        if (collection != null)
+        {
+            mMultiLineupData.AddRange(collection);
+            NotifyDataSetChanged();
+        }
+    }
+
+    public void Clear()
+    {
+        mMultiLineupData.Clear();
+        NotifyDataSetChanged();
+    }
+
+    public void Remove(LBLineups obj)
+    {
+        mMultiLineupData.Remove(obj);
+        NotifyDataSetChanged();
+    }
+
+    public LBLineups GetItem(int position)
+    {
+        return mMultiLineupData[0];
+    }
+
+    public LBLineups GetHeaderItem(int position)
+    {
+        if (position == 0)
+            return mMultiLineupData[0];
+        else
+        {
+            var firstPosition = ItemCount % position;
+            var lhqItem = mMultiLineupData[firstPosition];
+
+            return lhqItem;
+        }
+    }
+
+    public override long GetItemId(int position)
+    {
+        var mainItemSize = mMultiLineupData.Count;
+        var arrayItem = ItemCount % mainItemSize;
+
+        if (position == 0)
+            return GetHeaderId(position);
+        else
+        {
+            if (arrayItem != 0)
+                return mMultiLineupData[arrayItem].Id;
+            else
+                return 0;
+        }
+    }
+
+    public override int ItemCount
+    {
+        get
+        {
+            if (mMultiLineupData == null || mMultiLineupData.Count == 0)
+                return 0;
+            else
+                return mMultiLineupData.Count * mMultiLineupData[0].positions.Count + mMultiLineupData.Count;
+        }
+    }
+}

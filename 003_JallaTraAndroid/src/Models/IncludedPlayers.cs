@@ -1,0 +1,11 @@
+using System;
+using JallaTra.Core.Models;
+
+namespace JallaTra.Android.Models
+{
+    public class IncludedPlayers : Java.Lang.Object
+    {
+        public System.Collections.Generic.List<IProjection> includedPlayers;
+    }
+
+}

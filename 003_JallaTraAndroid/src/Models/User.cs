@@ -1,0 +1,12 @@
+using System;
+using Android.Media;
+using JallaTra.Core.Models;
+
+namespace JallaTra.Android.Models
+{
+    public class User : Java.Lang.Object
+    {
+        public UserObject userObject;
+    }
+
+}
