@@ -5,13 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using JallaTra.Core.Models;
-using static JallaTra.Core.Constants.EnumConstants;
-using JallaTra.Core.Networking.Ecr;
-using JallaTra.Core.Utilities;
-using JallaTra.Core.Models.Projections;
-using JallaTra.Core.Networking.Lineups;
 using Android.Content;
-using static JallaTra.Core.Data.Constants.Enums;
 
 namespace JallaTra.Android
 {

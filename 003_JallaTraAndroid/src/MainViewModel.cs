@@ -50,7 +50,7 @@ namespace JallaTra.Android
 
         public UserObject GetUser()
         {
-            return (user.Value as User)?.userObject;
+            return (user.Value as Models.User)?.userObject;
         }
 
         public bool hasLHQAccess()

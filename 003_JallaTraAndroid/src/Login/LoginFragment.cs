@@ -14,7 +14,7 @@ using AndroidX.AppCompat.App;
 using JallaTra.Android.Main;
 using JallaTra.Android.Models;
 using JallaTra.Android.Network;
-using JallaTra.Android.Logging;
+using static JallaTra.Android.Logging;
 
 using System.ComponentModel.DataAnnotations;
 
@@ -25,7 +25,7 @@ using AndroidX.Fragment.App;
 using AndroidX.Lifecycle;
 using JallaTra.Core.Models;
 
-using EventLogger = JallaTra.Android.Logging.EventLogger;
+using EventLogger = JallaTra.Android.EventLogger;
 
 using SharedQB;
 using JallaTra.Core.Networking;
@@ -129,7 +129,7 @@ namespace JallaTra.Android.Login
                             progressBar.Visibility = ViewStates.Visible;
                         }
                     });
-            var logged_in = await Task.Run(() => Login(userName.Text, password.Text));
+            var logged_in = await Task.Run(() => mainViewModel.Login(userName.Text, password.Text));
             if (logged_in)
             {
                 EventLogger.Logger.logEvent("login", null, null);
@@ -178,7 +178,7 @@ namespace JallaTra.Android.Login
 
             var jsonModel = JsonConvert.SerializeObject(payload, Utils.DefaultSerializerSettings);
 
-            using (HttpClient httpClient = new HttpClient())
+            using (var httpClient = new System.Net.Http.HttpClient())
             {
                 HttpContent httpContent = new StringContent(jsonModel, Encoding.UTF8, "application/json");
 
@@ -198,8 +198,8 @@ namespace JallaTra.Android.Login
 
                         DataManager.Manager.thisUser = success_res;
 
-                        Microsoft.Maui.Storage.Preferences.Set("USERNAME", username);
-                        Microsoft.Maui.Storage.Preferences.Set("PASSWORD", password);
+                        new SettingsManager().Write("USERNAME", username);
+                        await Microsoft.Maui.Storage.SecureStorage.Default.SetAsync("PASSWORD", password);
 
                         return true;
                     }

@@ -18,6 +18,7 @@ using System.Text;
 
 using System.Threading.Tasks;
 using System.Text.RegularExpressions;
+using System.ComponentModel.DataAnnotations;
 
 using JallaTra.Android.Network;
 using JallaTra.Android.Models;
@@ -29,8 +30,8 @@ using Android.Content;
 
 using AndroidUri = Android.Net.Uri;
 
-using JallaTra.Android.Logging;
-using EventLogger = JallaTra.Android.Logging.EventLogger;
+using static JallaTra.Android.Logging;
+using EventLogger = JallaTra.Android.EventLogger;
 
 using SharedQB;
 using JallaTra.Core.Models;
@@ -217,7 +218,7 @@ namespace JallaTra.Android.Login
             var bigPayload = new BigPayload { payload = payload, key = key };
             var jsonModel = JsonConvert.SerializeObject(bigPayload, Utils.DefaultSerializerSettings);
             
-            using (HttpClient httpClient = new HttpClient())
+            using (var httpClient = new System.Net.Http.HttpClient())
             {
                 HttpContent httpContent = new StringContent(jsonModel, Encoding.UTF8, "application/json");
                 try
@@ -254,8 +255,8 @@ namespace JallaTra.Android.Login
                         EventLogger.Logger.logEvent("sign_up", null, null);
                         var UserObject = JsonConvert.DeserializeObject<UserObject>(result, Utils.DefaultSerializerSettings);
                         DataManager.Manager.thisUser = UserObject;
-                        Microsoft.Maui.Storage.Preferences.Set("USERNAME", username);
-                        Microsoft.Maui.Storage.Preferences.Set("PASSWORD", password);
+                        new SettingsManager().Write("USERNAME", username);
+                        await Microsoft.Maui.Storage.SecureStorage.Default.SetAsync("PASSWORD", password);
 
                        
 

@@ -9,7 +9,7 @@ using Android.OS;
 
 namespace JallaTra.Android.Main
 {
-    public class MainViewModel : ViewModel
+    public class MainViewModel : AndroidX.Lifecycle.ViewModel
     {
         private MutableLiveData user = new MutableLiveData();
     }

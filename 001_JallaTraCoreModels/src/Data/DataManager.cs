@@ -1,0 +1,129 @@
+using System.Collections.Generic;
+using System.Linq;
+using JallaTra.Core.Models;
+using JallaTra.Core.Networking.Interfaces;
+
+namespace JallaTra.Core.Data
+{
+    /// <summary>
+    /// App-wide data: the services' clients, the settings, the sites and sports, the signed-in user and what they own.
+    /// </summary>
+    public class DataManager
+    {
+        const string __PreferredSiteIdSettingsKey = "DataManager.PreferredSiteId";
+
+        public static IList<ISite> _StockSites = new List<ISite>
+        {
+            new Site("DraftKings", "dk") { Id = 20 },
+            new Site("FanDuel", "fd") { Id = 2 },
+            new Site("FantasyDraft", "fdft") { Id = 43 },
+            new Site("Yahoo", "yahoo") { Id = 50 },
+            new Site("SuperDraft", "superdraft") { Id = 71 },
+            new Site("OwnersBox", "ownersbox") { Id = 79 },
+        };
+
+        public static IList<ISport> _StockSports = new List<ISport>
+        {
+            new Sport { Id = 1, Name = "NFL", Hashtag = "nfl" },
+            new Sport { Id = 2, Name = "MLB", Hashtag = "mlb" },
+            new Sport { Id = 3, Name = "NBA", Hashtag = "nba" },
+            new Sport { Id = 4, Name = "NHL", Hashtag = "nhl" },
+            new Sport { Id = 5, Name = "PGA", Hashtag = "pga" },
+        };
+
+        protected IHttpClient JallaTraApiClient, S3Client, ProjClient, ProjTestClient, CvrClient, SlateClient, ClaytonClient, RgClient, ParlayClient;
+
+        protected ISport _PreferredSport;
+        ISite _PreferredSite;
+
+        public ISettingsManager SettingsManager { get; }
+
+        public IList<ISite> Sites { get; }
+
+        public IEnumerable<ISport> Sports { get; }
+
+        public UserObject thisUser { get; set; }
+
+        public DataManager(IHttpClient jallaTraApiClient, IHttpClient s3Client, IHttpClient projClient, IHttpClient projTestClient,
+            IHttpClient cvrClient, IHttpClient slateClient, IHttpClient claytonClient, IHttpClient rgClient, IHttpClient parlayClient,
+            ISettingsManager settingsManager, IList<ISite> sitesList, IList<ISport> sportsList)
+        {
+            JallaTraApiClient = jallaTraApiClient;
+            S3Client = s3Client;
+            ProjClient = projClient;
+            ProjTestClient = projTestClient;
+            CvrClient = cvrClient;
+            SlateClient = slateClient;
+            ClaytonClient = claytonClient;
+            RgClient = rgClient;
+            ParlayClient = parlayClient;
+            SettingsManager = settingsManager;
+            Sites = sitesList;
+            Sports = sportsList;
+        }
+
+        public virtual ISport PreferredSport
+        {
+            get { return _PreferredSport; }
+            set { _PreferredSport = value; }
+        }
+
+        public ISite PreferredSite
+        {
+            get
+            {
+                if (_PreferredSite == null)
+                {
+                    var storedSiteId = SettingsManager.Read<long>(__PreferredSiteIdSettingsKey);
+                    _PreferredSite = Sites.FirstOrDefault(site => site.Id == storedSiteId) ?? Sites.FirstOrDefault();
+                }
+                return _PreferredSite;
+            }
+            set
+            {
+                _PreferredSite = value;
+                SettingsManager.Write(__PreferredSiteIdSettingsKey, value?.Id ?? 0);
+            }
+        }
+
+        public int CurrentPlayerSitePosition
+        {
+            get { return Sites.IndexOf(PreferredSite); }
+        }
+
+        public ISport GetSport(long id)
+        {
+            return Sports.FirstOrDefault(sport => sport.Id == id);
+        }
+
+        /// <summary>
+        /// the products the signed-in user owns that have not expired.
+        /// </summary>
+        IEnumerable<Product> OwnedProducts
+        {
+            get
+            {
+                return (thisUser?.data?.results?.user_products ?? new List<UserProduct>())
+                    .Where(userProduct => userProduct.product != null && !userProduct.product.is_expired)
+                    .Select(userProduct => userProduct.product);
+            }
+        }
+
+        public bool hasAnyIncentives()
+        {
+            return OwnedProducts.Any();
+        }
+
+        public bool hasLHQproductBySiteAndSport(int siteId, int sportId)
+        {
+            return OwnedProducts.Any(product => product.site_id == siteId && product.sport_id == sportId);
+        }
+
+        public bool checkForAccessBySport(long sportId, bool isMultiBuilder)
+        {
+            return OwnedProducts.Any(product => product.sport_id == sportId
+                && (product.site_id == null || product.site_id == PreferredSite?.Id)
+                && (!isMultiBuilder || (product.name ?? "").ToLower().Contains("multi")));
+        }
+    }
+}

@@ -1,0 +1,133 @@
+// Stand-in for Android.App.Dialog and Android.App.AlertDialog of Mono.Android (Xamarin.Android platform is not available on Linux).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Android.Content;
+using AndroidStubs;
+
+namespace Android.App
+{
+    /// <summary>A window over the activity. Shown dialogs are printed by the device and answered with `dialog BUTTON`.</summary>
+    public class Dialog : Java.Lang.Object, IDialogInterface
+    {
+        internal sealed class Button
+        {
+            public int Which;
+            public string Text;
+            public EventHandler<DialogClickEventArgs> Handler;
+        }
+
+        internal string TitleText;
+        internal string MessageText;
+        internal readonly List<Button> Buttons = new List<Button>();
+        IDialogInterfaceOnDismissListener dismissListener;
+
+        public Dialog(Context context) { Context = context; }
+
+        public Context Context { get; }
+
+        internal bool IsShowing { get; private set; }
+
+        internal bool Cancelable { get; set; } = true;
+
+        public event EventHandler DismissEvent;
+
+        public event EventHandler ShowEvent;
+
+        public virtual void SetTitle(string title) => TitleText = title;
+
+        public void SetCancelable(bool flag) => Cancelable = flag;
+
+        public void SetOnDismissListener(IDialogInterfaceOnDismissListener listener) => dismissListener = listener;
+
+        public virtual void Show()
+        {
+            if (IsShowing)
+            {
+                return;
+            }
+            IsShowing = true;
+            var device = Device.Require;
+            device.Dialogs.Add(this);
+            device.Print(Describe());
+            ShowEvent?.Invoke(this, EventArgs.Empty);
+        }
+
+        public virtual void Dismiss()
+        {
+            if (!IsShowing)
+            {
+                return;
+            }
+            IsShowing = false;
+            Device.Current?.Dialogs.Remove(this);
+            DismissEvent?.Invoke(this, EventArgs.Empty);
+            dismissListener?.OnDismiss(this);
+        }
+
+        public virtual void Cancel()
+        {
+            Dismiss();
+        }
+
+        /// <summary>A tap on a button: its handler runs, then the dialog goes away.</summary>
+        internal bool Click(string text)
+        {
+            var button = Buttons.FirstOrDefault(b => string.Equals(b.Text, text, StringComparison.OrdinalIgnoreCase));
+            if (button == null)
+            {
+                return false;
+            }
+            button.Handler?.Invoke(this, new DialogClickEventArgs(button.Which));
+            Dismiss();
+            return true;
+        }
+
+        internal string Describe()
+        {
+            var text = string.Join(" — ", new[] { TitleText, MessageText }.Where(t => !string.IsNullOrEmpty(t)));
+            // Buttons as Android lays them out: neutral, negative, positive.
+            var buttons = Buttons.OrderBy(b => -b.Which).Select(b => "[" + b.Text + "]");
+            return "dialog: " + string.Join(" ", new[] { text }.Concat(buttons).Where(t => t.Length > 0));
+        }
+
+        internal void SetButton(int which, string text, EventHandler<DialogClickEventArgs> handler)
+        {
+            Buttons.RemoveAll(b => b.Which == which);
+            Buttons.Add(new Button { Which = which, Text = text, Handler = handler });
+        }
+    }
+
+    public class AlertDialog : Dialog
+    {
+        internal const int ButtonPositive = -1;
+        internal const int ButtonNegative = -2;
+        internal const int ButtonNeutral = -3;
+
+        protected AlertDialog(Context context) : base(context) { }
+
+        public void SetMessage(string message) => MessageText = message;
+
+        public class Builder : Java.Lang.Object
+        {
+            readonly AlertDialog dialog;
+
+            public Builder(Context context) { dialog = new AlertDialog(context); }
+
+            public Builder SetTitle(string title) { dialog.TitleText = title; return this; }
+            public Builder SetMessage(string message) { dialog.MessageText = message; return this; }
+            public Builder SetCancelable(bool cancelable) { dialog.Cancelable = cancelable; return this; }
+            public Builder SetPositiveButton(string text, EventHandler<DialogClickEventArgs> handler) { dialog.SetButton(ButtonPositive, text, handler); return this; }
+            public Builder SetNegativeButton(string text, EventHandler<DialogClickEventArgs> handler) { dialog.SetButton(ButtonNegative, text, handler); return this; }
+            public Builder SetNeutralButton(string text, EventHandler<DialogClickEventArgs> handler) { dialog.SetButton(ButtonNeutral, text, handler); return this; }
+
+            public AlertDialog Create() => dialog;
+
+            public AlertDialog Show()
+            {
+                dialog.Show();
+                return dialog;
+            }
+        }
+    }
+}

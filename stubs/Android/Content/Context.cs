@@ -1,0 +1,52 @@
+// Stand-in for Android.Content.Context and friends of Mono.Android (Xamarin.Android platform is not available on Linux).
+using System;
+using Android.Content.PM;
+using Android.Content.Res;
+using Android.Views.InputMethods;
+using AndroidStubs;
+
+namespace Android.Content
+{
+    public abstract class Context : Java.Lang.Object
+    {
+        public const string InputMethodService = "input_method";
+
+        public virtual Resources Resources => Device.Require.ResourcesObject;
+
+        public virtual string PackageName => Device.Require.PackageName;
+
+        public virtual PackageManager PackageManager => Device.Require.PackageManagerObject;
+
+        public virtual Context ApplicationContext => Android.App.Application.Context;
+
+        public string GetString(int resId) => Resources.GetString(resId);
+
+        public virtual Java.Lang.Object GetSystemService(string name) =>
+            name == InputMethodService ? InputMethodManager.Instance : null;
+
+        /// <summary>An intent naming an activity starts it; any other intent is printed by the device.</summary>
+        public virtual void StartActivity(Intent intent) => Device.Require.StartActivity(this, intent);
+    }
+
+    public class ContextWrapper : Context
+    {
+    }
+
+    public interface IDialogInterface
+    {
+        void Cancel();
+        void Dismiss();
+    }
+
+    public interface IDialogInterfaceOnDismissListener
+    {
+        void OnDismiss(IDialogInterface dialog);
+    }
+
+    public class DialogClickEventArgs : EventArgs
+    {
+        public DialogClickEventArgs(int which) { Which = which; }
+
+        public int Which { get; }
+    }
+}

@@ -1,0 +1,22 @@
+// Stand-in for Android.Graphics.Drawables.Drawable of Mono.Android (Xamarin.Android platform is not available on Linux).
+namespace Android.Graphics.Drawables
+{
+    /// <summary>An image resource; nothing is drawn, its name is what the device shows.</summary>
+    public class Drawable : Java.Lang.Object
+    {
+        internal Drawable(string name) { Name = name; }
+
+        internal string Name { get; }
+
+        internal static Drawable FromResource(int id)
+        {
+            var table = AndroidStubs.Device.Require.Resources;
+            var kind = table.GetKind(id);
+            if (kind != "drawable" && kind != "mipmap")
+            {
+                throw new Android.Content.Res.Resources.NotFoundException("Drawable resource ID #0x" + id.ToString("x"));
+            }
+            return new Drawable("@" + kind + "/" + table.GetName(id));
+        }
+    }
+}

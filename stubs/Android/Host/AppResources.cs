@@ -1,0 +1,292 @@
+// Stand-in for the Android resource table, read from the app assembly (Xamarin.Android platform is not available on Linux).
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using System.Xml.Linq;
+
+namespace AndroidStubs
+{
+    /// <summary>
+    /// The app's resources: ids from its generated Resource class (stubs/Android/Resources.targets), values and XML
+    /// files from the files under Resources/ and Properties/AndroidManifest.xml embedded in the app assembly.
+    /// </summary>
+    internal sealed class AppResources
+    {
+        public static readonly XNamespace AndroidNs = "http://schemas.android.com/apk/res/android";
+        public static readonly XNamespace AppNs = "http://schemas.android.com/apk/res-auto";
+
+        // Ids of the platform (android.R.id) that layouts and list fragments use.
+        static readonly Dictionary<string, int> SystemIds = new Dictionary<string, int>
+        {
+            ["content"] = 0x01020002, ["empty"] = 0x01020004, ["list"] = 0x0102000a,
+            ["text1"] = 0x01020014, ["text2"] = 0x01020015, ["home"] = 0x0102002c,
+        };
+
+        readonly Assembly app;
+        readonly Dictionary<string, int> ids = new Dictionary<string, int>();          // "kind/name" -> id
+        readonly Dictionary<int, string> names = new Dictionary<int, string>();        // id -> "kind/name"
+        readonly Dictionary<string, string> files = new Dictionary<string, string>();  // "kind/name" -> embedded resource
+        readonly Dictionary<string, string> strings = new Dictionary<string, string>();
+        readonly Dictionary<string, string> colors = new Dictionary<string, string>();
+        readonly Dictionary<string, List<string>> arrays = new Dictionary<string, List<string>>();
+        readonly Dictionary<string, XDocument> xmlCache = new Dictionary<string, XDocument>();
+
+        public AppResources(Assembly app)
+        {
+            this.app = app;
+            LoadIds();
+            foreach (var resource in app.GetManifestResourceNames().OrderBy(n => n, StringComparer.Ordinal))
+            {
+                if (!resource.StartsWith("Resources/", StringComparison.Ordinal))
+                {
+                    continue;
+                }
+                var parts = resource.Split('/');
+                if (parts.Length != 3)
+                {
+                    continue;
+                }
+                var folder = parts[1];
+                var kind = folder.Split('-')[0];
+                if (folder == "values")
+                {
+                    LoadValues(Load(resource));
+                    continue;
+                }
+                var key = kind + "/" + FileResourceName(parts[2]);
+                // The unqualified folder (layout/) wins over qualified ones (layout-land/).
+                if (!files.ContainsKey(key) || folder == kind)
+                {
+                    files[key] = resource;
+                }
+            }
+            var manifest = app.GetManifestResourceNames().Contains("Properties/AndroidManifest.xml") ? Load("Properties/AndroidManifest.xml") : null;
+            PackageName = (string)manifest?.Root?.Attribute("package") ?? app.GetName().Name.ToLowerInvariant();
+            VersionName = (string)manifest?.Root?.Attribute(AndroidNs + "versionName") ?? "1.0";
+            int.TryParse((string)manifest?.Root?.Attribute(AndroidNs + "versionCode"), out int code);
+            VersionCode = code;
+        }
+
+        public string PackageName { get; }
+        public string VersionName { get; }
+        public int VersionCode { get; }
+
+        internal static string FileResourceName(string fileName)
+        {
+            var name = fileName.Substring(0, fileName.IndexOf('.') < 0 ? fileName.Length : fileName.IndexOf('.'));
+            return name;
+        }
+
+        void LoadIds()
+        {
+            var designer = app.GetCustomAttribute<Android.Runtime.ResourceDesignerAttribute>();
+            var resourceType = designer != null ? app.GetType(designer.FullName) : null;
+            resourceType ??= app.GetTypes().FirstOrDefault(t => t.Name == "Resource" && t.GetNestedTypes().Length > 0);
+            if (resourceType == null)
+            {
+                return;
+            }
+            foreach (var nested in resourceType.GetNestedTypes())
+            {
+                var kind = nested.Name.ToLowerInvariant();
+                foreach (var field in nested.GetFields(BindingFlags.Public | BindingFlags.Static))
+                {
+                    if (field.FieldType != typeof(int))
+                    {
+                        continue;
+                    }
+                    int value = (int)(field.IsLiteral ? field.GetRawConstantValue() : field.GetValue(null));
+                    ids[kind + "/" + field.Name] = value;
+                    names[value] = kind + "/" + field.Name;
+                }
+            }
+        }
+
+        XDocument Load(string resource)
+        {
+            if (!xmlCache.TryGetValue(resource, out var doc))
+            {
+                using var stream = app.GetManifestResourceStream(resource);
+                doc = XDocument.Load(stream, LoadOptions.SetLineInfo);
+                xmlCache[resource] = doc;
+            }
+            return doc;
+        }
+
+        void LoadValues(XDocument doc)
+        {
+            foreach (var e in doc.Root.Elements())
+            {
+                var name = (string)e.Attribute("name");
+                if (name == null)
+                {
+                    continue;
+                }
+                switch (e.Name.LocalName)
+                {
+                    case "string":
+                        strings[name] = UnescapeString(e.Value);
+                        break;
+                    case "color":
+                        colors[name] = e.Value.Trim();
+                        break;
+                    case "array":
+                    case "string-array":
+                    case "integer-array":
+                        arrays[name] = e.Elements("item").Select(i => UnescapeString(i.Value)).ToList();
+                        break;
+                }
+            }
+        }
+
+        static string UnescapeString(string raw)
+        {
+            var s = raw.Trim();
+            if (s.Length >= 2 && s[0] == '"' && s[s.Length - 1] == '"')
+            {
+                s = s.Substring(1, s.Length - 2);
+            }
+            var sb = new StringBuilder();
+            for (int i = 0; i < s.Length; i++)
+            {
+                if (s[i] == '\\' && i + 1 < s.Length)
+                {
+                    char c = s[++i];
+                    sb.Append(c == 'n' ? '\n' : c == 't' ? '\t' : c);
+                }
+                else
+                {
+                    sb.Append(s[i]);
+                }
+            }
+            return sb.ToString();
+        }
+
+        /// <summary>The id of a resource, e.g. ("id", "username"); 0 when unknown.</summary>
+        public int GetId(string kind, string name)
+        {
+            if (kind == "id" && name.StartsWith("android:", StringComparison.Ordinal))
+            {
+                return SystemIds.TryGetValue(name.Substring(8), out int sys) ? sys : 0;
+            }
+            if (ids.TryGetValue(kind + "/" + name, out int id))
+            {
+                return id;
+            }
+            return kind == "id" && SystemIds.TryGetValue(name, out int system) ? system : 0;
+        }
+
+        /// <summary>The name of a resource id ("username"), or null.</summary>
+        public string GetName(int id)
+        {
+            if (names.TryGetValue(id, out var key))
+            {
+                return key.Substring(key.IndexOf('/') + 1);
+            }
+            var sys = SystemIds.FirstOrDefault(p => p.Value == id);
+            return sys.Key;
+        }
+
+        public string GetKind(int id) => names.TryGetValue(id, out var key) ? key.Substring(0, key.IndexOf('/')) : null;
+
+        /// <summary>Resolves "@+id/x", "@id/x", "@android:id/x", "@layout/x", ... to an id; 0 when it is none.</summary>
+        public int Resolve(string reference)
+        {
+            if (string.IsNullOrEmpty(reference) || reference[0] != '@')
+            {
+                return 0;
+            }
+            var body = reference.Substring(reference.StartsWith("@+", StringComparison.Ordinal) ? 2 : 1);
+            bool system = body.StartsWith("android:", StringComparison.Ordinal);
+            if (system)
+            {
+                body = body.Substring(8);
+            }
+            int slash = body.IndexOf('/');
+            if (slash < 0)
+            {
+                return 0;
+            }
+            var kind = body.Substring(0, slash);
+            var name = body.Substring(slash + 1);
+            return GetId(kind, system ? "android:" + name : name);
+        }
+
+        /// <summary>A literal text, or the value of "@string/x".</summary>
+        public string ResolveText(string value)
+        {
+            if (value != null && value.StartsWith("@string/", StringComparison.Ordinal))
+            {
+                return strings.TryGetValue(value.Substring(8), out var s) ? s : value;
+            }
+            return value != null && value.StartsWith("\\@", StringComparison.Ordinal) ? value.Substring(1) : value;
+        }
+
+        string KeyOf(int id, string kind)
+        {
+            if (!names.TryGetValue(id, out var key) || (kind != null && !key.StartsWith(kind + "/", StringComparison.Ordinal)))
+            {
+                throw new Android.Content.Res.Resources.NotFoundException("Resource ID #0x" + id.ToString("x"));
+            }
+            return key;
+        }
+
+        public string GetString(int id)
+        {
+            var name = KeyOf(id, "string").Substring(7);
+            return strings.TryGetValue(name, out var s) ? ResolveText(s) : throw new Android.Content.Res.Resources.NotFoundException("String resource ID #0x" + id.ToString("x"));
+        }
+
+        public string[] GetStringArray(int id)
+        {
+            var name = KeyOf(id, "array").Substring(6);
+            return arrays.TryGetValue(name, out var items) ? items.Select(ResolveText).ToArray() : throw new Android.Content.Res.Resources.NotFoundException("Array resource ID #0x" + id.ToString("x"));
+        }
+
+        public int[] GetIntArray(int id) => GetStringArray(id).Select(s => int.Parse(s, CultureInfo.InvariantCulture)).ToArray();
+
+        public int GetColor(int id)
+        {
+            var name = KeyOf(id, "color").Substring(6);
+            if (!colors.TryGetValue(name, out var value))
+            {
+                throw new Android.Content.Res.Resources.NotFoundException("Color resource ID #0x" + id.ToString("x"));
+            }
+            while (value.StartsWith("@color/", StringComparison.Ordinal) && colors.TryGetValue(value.Substring(7), out var next))
+            {
+                value = next;
+            }
+            return ParseColor(value);
+        }
+
+        internal static int ParseColor(string value)
+        {
+            var hex = value.TrimStart('#');
+            if (hex.Length == 3 || hex.Length == 4)
+            {
+                hex = string.Concat(hex.Select(c => new string(c, 2)));
+            }
+            uint argb = uint.Parse(hex, NumberStyles.HexNumber, CultureInfo.InvariantCulture);
+            if (hex.Length == 6)
+            {
+                argb |= 0xff000000;
+            }
+            return unchecked((int)argb);
+        }
+
+        /// <summary>The XML of a layout, menu or navigation resource.</summary>
+        public XDocument GetXml(int id, string kind)
+        {
+            var key = KeyOf(id, kind);
+            if (!files.TryGetValue(key, out var resource))
+            {
+                throw new Android.Content.Res.Resources.NotFoundException("File res/" + key + ".xml from resource ID #0x" + id.ToString("x") + " is not in the app");
+            }
+            return Load(resource);
+        }
+    }
+}

@@ -1,0 +1,20 @@
+// Stand-in for binding namespaces the app imports but whose types it does not use yet (Xamarin.Android platform is not available on Linux).
+// One internal type each, so that `using X;` compiles.
+
+namespace Android.Media { internal static class NamespaceMarker { } }
+
+namespace Android.Provider
+{
+    /// <summary>For `using static Android.Provider.Settings;`.</summary>
+    public static class Settings { }
+}
+
+namespace Java.Util { internal static class NamespaceMarker { } }
+
+namespace Java.Time.Temporal { internal static class NamespaceMarker { } }
+
+namespace Javax.Xml.Transform { internal static class NamespaceMarker { } }
+
+namespace Google.Android.Material.FloatingActionButton { internal static class NamespaceMarker { } }
+
+namespace AndroidX.ViewPager2.Widget { internal static class NamespaceMarker { } }

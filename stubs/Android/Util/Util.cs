@@ -1,0 +1,22 @@
+// Stand-in for Android.Util of Mono.Android (Xamarin.Android platform is not available on Linux).
+namespace Android.Util
+{
+    /// <summary>The attributes of a view's element in a layout file.</summary>
+    public interface IAttributeSet
+    {
+    }
+
+    /// <summary>Writes to the device log (logcat).</summary>
+    public static class Log
+    {
+        static int Write(string level, string tag, string msg)
+        {
+            AndroidStubs.Device.Current?.WriteLog(level + "/" + tag + ": " + msg);
+            return 0;
+        }
+
+        public static int Debug(string tag, string msg) => Write("D", tag, msg);
+        public static int Info(string tag, string msg) => Write("I", tag, msg);
+        public static int Error(string tag, string msg) => Write("E", tag, msg);
+    }
+}

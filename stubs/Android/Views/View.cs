@@ -1,0 +1,204 @@
+// Stand-in for Android.Views.View and ViewGroup of Mono.Android (Xamarin.Android platform is not available on Linux).
+using System;
+using System.Collections.Generic;
+using Android.App;
+using Android.Content;
+using Android.OS;
+using Android.Util;
+
+namespace Android.Views
+{
+    public enum ViewStates
+    {
+        Visible = 0,
+        Invisible = 4,
+        Gone = 8,
+    }
+
+    public interface IViewParent
+    {
+    }
+
+    /// <summary>A node of the view tree the device prints and taps.</summary>
+    public class View : Java.Lang.Object
+    {
+        public const int NoId = -1;
+
+        IOnClickListener clickListener;
+        ClickImplementor clickEvents;
+        Dictionary<int, Java.Lang.Object> keyedTags;
+
+        internal ViewGroup ParentGroup;
+        internal Activity OwnerActivity;                  // set on an activity's content frame
+        internal AndroidX.Fragment.App.Fragment Fragment; // set on a fragment's root view
+        internal AndroidX.Navigation.NavController NavController;
+
+        public View(Context context) { Context = context; }
+
+        public View(Context context, IAttributeSet attrs) : this(context) { }
+
+        public Context Context { get; }
+
+        public int Id { get; set; } = NoId;
+
+        public Java.Lang.Object Tag { get; set; }
+
+        public virtual ViewStates Visibility { get; set; }
+
+        public virtual bool Enabled { get; set; } = true;
+
+        public virtual bool Selected { get; set; }
+
+        public IViewParent Parent => ParentGroup;
+
+        public IBinder WindowToken
+        {
+            get
+            {
+                var root = this;
+                while (root.ParentGroup != null)
+                {
+                    root = root.ParentGroup;
+                }
+                return root.OwnerActivity?.WindowToken;
+            }
+        }
+
+        public Java.Lang.Object GetTag(int key) => keyedTags != null && keyedTags.TryGetValue(key, out var tag) ? tag : null;
+
+        public void SetTag(int key, Java.Lang.Object tag) => (keyedTags ??= new Dictionary<int, Java.Lang.Object>())[key] = tag;
+
+        public event EventHandler Click
+        {
+            add
+            {
+                if (clickEvents == null || clickListener != clickEvents)
+                {
+                    clickEvents = new ClickImplementor();
+                    clickListener = clickEvents;
+                }
+                clickEvents.Handler += value;
+            }
+            remove
+            {
+                if (clickEvents != null)
+                {
+                    clickEvents.Handler -= value;
+                }
+            }
+        }
+
+        /// <summary>Sets the one click listener (replacing Click handlers, as on Android).</summary>
+        public void SetOnClickListener(IOnClickListener l) => clickListener = l;
+
+        public virtual bool PerformClick()
+        {
+            if (clickListener == null)
+            {
+                return false;
+            }
+            clickListener.OnClick(this);
+            return true;
+        }
+
+        public View FindViewById(int id) => id == NoId ? null : FindViewTraversal(id);
+
+        public T FindViewById<T>(int id) where T : View => (T)FindViewById(id);
+
+        internal virtual View FindViewTraversal(int id) => id == Id ? this : null;
+
+        public virtual void BringToFront() { }
+
+        public bool RequestFocus()
+        {
+            if (Visibility != ViewStates.Visible || !Enabled)
+            {
+                return false;
+            }
+            if (Context is Activity activity)
+            {
+                activity.Focus = this;
+            }
+            return true;
+        }
+
+        public interface IOnClickListener
+        {
+            void OnClick(View v);
+        }
+
+        sealed class ClickImplementor : Java.Lang.Object, IOnClickListener
+        {
+            public EventHandler Handler;
+
+            public void OnClick(View v) => Handler?.Invoke(v, EventArgs.Empty);
+        }
+    }
+
+    public abstract class ViewGroup : View, IViewParent
+    {
+        readonly List<View> children = new List<View>();
+
+        protected ViewGroup(Context context) : base(context) { }
+
+        protected ViewGroup(Context context, IAttributeSet attrs) : base(context, attrs) { }
+
+        public int ChildCount => children.Count;
+
+        internal IReadOnlyList<View> Children => children;
+
+        public View GetChildAt(int index) => index >= 0 && index < children.Count ? children[index] : null;
+
+        public virtual void AddView(View child) => AddView(child, -1);
+
+        public virtual void AddView(View child, int index)
+        {
+            if (child.ParentGroup != null)
+            {
+                throw new Java.Lang.IllegalStateException("The specified child already has a parent. You must call removeView() on the child's parent first.");
+            }
+            children.Insert(index < 0 || index > children.Count ? children.Count : index, child);
+            child.ParentGroup = this;
+        }
+
+        public virtual void RemoveView(View view)
+        {
+            if (view != null && children.Remove(view))
+            {
+                view.ParentGroup = null;
+            }
+        }
+
+        public virtual void RemoveAllViews()
+        {
+            foreach (var child in children)
+            {
+                child.ParentGroup = null;
+            }
+            children.Clear();
+        }
+
+        internal override View FindViewTraversal(int id)
+        {
+            if (id == Id)
+            {
+                return this;
+            }
+            foreach (var child in children)
+            {
+                var found = child.FindViewTraversal(id);
+                if (found != null)
+                {
+                    return found;
+                }
+            }
+            return null;
+        }
+    }
+
+    public class InflateException : Java.Lang.RuntimeException
+    {
+        public InflateException() { }
+        public InflateException(string message) : base(message) { }
+    }
+}

@@ -1,0 +1,306 @@
+// Stand-in for the adapters and adapter views of Mono.Android (Xamarin.Android platform is not available on Linux).
+using System;
+using System.Collections.Generic;
+using Android.Content;
+using Android.Database;
+using Android.Util;
+using Android.Views;
+using AndroidStubs;
+
+namespace Android.Widget
+{
+    public interface IAdapter
+    {
+        int Count { get; }
+        Java.Lang.Object GetItem(int position);
+        long GetItemId(int position);
+        View GetView(int position, View convertView, ViewGroup parent);
+        void RegisterDataSetObserver(DataSetObserver observer);
+        void UnregisterDataSetObserver(DataSetObserver observer);
+    }
+
+    public interface IListAdapter : IAdapter
+    {
+    }
+
+    public interface ISpinnerAdapter : IAdapter
+    {
+    }
+
+    public abstract class BaseAdapter : Java.Lang.Object, IListAdapter, ISpinnerAdapter
+    {
+        readonly List<DataSetObserver> observers = new List<DataSetObserver>();
+
+        public abstract int Count { get; }
+
+        public abstract Java.Lang.Object GetItem(int position);
+
+        public abstract long GetItemId(int position);
+
+        public abstract View GetView(int position, View convertView, ViewGroup parent);
+
+        /// <summary>The views showing this adapter create and bind their rows again.</summary>
+        public virtual void NotifyDataSetChanged()
+        {
+            foreach (var observer in observers.ToArray())
+            {
+                observer.OnChanged();
+            }
+        }
+
+        public void RegisterDataSetObserver(DataSetObserver observer) => observers.Add(observer);
+
+        public void UnregisterDataSetObserver(DataSetObserver observer) => observers.Remove(observer);
+    }
+
+    public abstract class BaseAdapter<T> : BaseAdapter
+    {
+        public abstract T this[int position] { get; }
+
+        public override Java.Lang.Object GetItem(int position) => this[position] as Java.Lang.Object;
+    }
+
+    /// <summary>
+    /// A view of adapter rows. Whenever the adapter is set or changes, every row is really created and bound
+    /// through the adapter's GetView (on the UI loop) and kept as a child, so rows can be printed and tapped.
+    /// </summary>
+    public abstract class AdapterView : ViewGroup
+    {
+        readonly RowObserver rowObserver;
+        bool rowsPending;
+
+        protected AdapterView(Context context) : base(context) { rowObserver = new RowObserver(this); }
+
+        protected AdapterView(Context context, IAttributeSet attrs) : this(context) { }
+
+        public IOnItemClickListener OnItemClickListener { get; set; }
+
+        public IOnItemSelectedListener OnItemSelectedListener { get; set; }
+
+        public event EventHandler<ItemClickEventArgs> ItemClick;
+
+        public event EventHandler<ItemSelectedEventArgs> ItemSelected;
+
+        internal abstract IAdapter RawAdapter { get; }
+
+        internal void SwapAdapter(IAdapter old, IAdapter value)
+        {
+            old?.UnregisterDataSetObserver(rowObserver);
+            value?.RegisterDataSetObserver(rowObserver);
+            RequestRows();
+        }
+
+        internal void RequestRows()
+        {
+            if (rowsPending)
+            {
+                return;
+            }
+            rowsPending = true;
+            Device.Require.Post(BuildRows);
+        }
+
+        void BuildRows()
+        {
+            rowsPending = false;
+            var old = new List<View>(Children);
+            RemoveAllViews();
+            var adapter = RawAdapter;
+            int count = adapter?.Count ?? 0;
+            for (int i = 0; i < count; i++)
+            {
+                var row = adapter.GetView(i, i < old.Count ? old[i] : null, this);
+                if (row == null)
+                {
+                    throw new Java.Lang.IllegalStateException("The adapter returned no view for row " + i);
+                }
+                (row.ParentGroup)?.RemoveView(row);
+                AddView(row);
+            }
+            RowsBuilt();
+        }
+
+        internal virtual void RowsBuilt() { }
+
+        public bool PerformItemClick(View view, int position, long id)
+        {
+            bool handled = false;
+            if (OnItemClickListener != null)
+            {
+                OnItemClickListener.OnItemClick(this, view, position, id);
+                handled = true;
+            }
+            if (ItemClick != null)
+            {
+                ItemClick(this, new ItemClickEventArgs(this, view, position, id));
+                handled = true;
+            }
+            return handled;
+        }
+
+        internal void FireItemSelected(int position)
+        {
+            if (position < 0)
+            {
+                OnItemSelectedListener?.OnNothingSelected(this);
+                return;
+            }
+            var view = GetChildAt(position);
+            long id = RawAdapter.GetItemId(position);
+            OnItemSelectedListener?.OnItemSelected(this, view, position, id);
+            ItemSelected?.Invoke(this, new ItemSelectedEventArgs(this, view, position, id));
+        }
+
+        public interface IOnItemClickListener
+        {
+            void OnItemClick(AdapterView parent, View view, int position, long id);
+        }
+
+        public interface IOnItemSelectedListener
+        {
+            void OnItemSelected(AdapterView parent, View view, int position, long id);
+            void OnNothingSelected(AdapterView parent);
+        }
+
+        public class ItemClickEventArgs : EventArgs
+        {
+            public ItemClickEventArgs(AdapterView parent, View view, int position, long id)
+            {
+                Parent = parent;
+                View = view;
+                Position = position;
+                Id = id;
+            }
+
+            public AdapterView Parent { get; }
+            public View View { get; }
+            public int Position { get; }
+            public long Id { get; }
+        }
+
+        public class ItemSelectedEventArgs : EventArgs
+        {
+            public ItemSelectedEventArgs(AdapterView parent, View view, int position, long id)
+            {
+                Parent = parent;
+                View = view;
+                Position = position;
+                Id = id;
+            }
+
+            public AdapterView Parent { get; }
+            public View View { get; }
+            public int Position { get; }
+            public long Id { get; }
+        }
+
+        sealed class RowObserver : DataSetObserver
+        {
+            readonly AdapterView view;
+
+            public RowObserver(AdapterView view) { this.view = view; }
+
+            public override void OnChanged() => view.RequestRows();
+        }
+    }
+
+    public abstract class AdapterView<T> : AdapterView where T : IAdapter
+    {
+        protected AdapterView(Context context) : base(context) { }
+
+        protected AdapterView(Context context, IAttributeSet attrs) : base(context, attrs) { }
+
+        public abstract T Adapter { get; set; }
+
+        internal override IAdapter RawAdapter => Adapter;
+    }
+
+    public abstract class AbsListView : AdapterView<IListAdapter>
+    {
+        protected AbsListView(Context context) : base(context) { }
+
+        protected AbsListView(Context context, IAttributeSet attrs) : base(context, attrs) { }
+    }
+
+    public class ListView : AbsListView
+    {
+        IListAdapter adapter;
+
+        public ListView(Context context) : base(context) { }
+
+        public ListView(Context context, IAttributeSet attrs) : base(context, attrs) { }
+
+        public override IListAdapter Adapter
+        {
+            get => adapter;
+            set
+            {
+                var old = adapter;
+                adapter = value;
+                SwapAdapter(old, value);
+            }
+        }
+    }
+
+    public abstract class AbsSpinner : AdapterView<ISpinnerAdapter>
+    {
+        protected AbsSpinner(Context context) : base(context) { }
+
+        protected AbsSpinner(Context context, IAttributeSet attrs) : base(context, attrs) { }
+    }
+
+    /// <summary>A drop-down: every item is a row; the selected one is reported through ItemSelected.</summary>
+    public class Spinner : AbsSpinner
+    {
+        ISpinnerAdapter adapter;
+        int selected = -1;
+        int reported = -1;
+
+        public Spinner(Context context) : base(context) { }
+
+        public Spinner(Context context, IAttributeSet attrs) : base(context, attrs) { }
+
+        public override ISpinnerAdapter Adapter
+        {
+            get => adapter;
+            set
+            {
+                var old = adapter;
+                adapter = value;
+                selected = value != null && value.Count > 0 ? 0 : -1;
+                reported = -1;
+                SwapAdapter(old, value);
+            }
+        }
+
+        internal int SelectedItemPosition => selected;
+
+        public Java.Lang.Object SelectedItem => adapter != null && selected >= 0 && selected < adapter.Count ? adapter.GetItem(selected) : null;
+
+        public void SetSelection(int position)
+        {
+            selected = position;
+            Device.Require.Post(ReportSelection);
+        }
+
+        internal override void RowsBuilt() => ReportSelection();
+
+        void ReportSelection()
+        {
+            int count = adapter?.Count ?? 0;
+            if (selected >= count)
+            {
+                selected = count - 1;
+            }
+            if (selected == -1 && count > 0)
+            {
+                selected = 0;
+            }
+            if (selected != reported)
+            {
+                reported = selected;
+                FireItemSelected(selected);
+            }
+        }
+    }
+}

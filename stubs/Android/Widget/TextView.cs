@@ -1,0 +1,182 @@
+// Stand-in for the text and button widgets of Mono.Android (Xamarin.Android platform is not available on Linux).
+using System;
+using Android.Content;
+using Android.Graphics.Drawables;
+using Android.Text;
+using Android.Util;
+using Android.Views;
+using Android.Views.InputMethods;
+
+namespace Android.Widget
+{
+    public class TextView : View
+    {
+        string text = "";
+
+        public TextView(Context context) : base(context) { }
+
+        public TextView(Context context, IAttributeSet attrs) : base(context, attrs) { }
+
+        public string Text
+        {
+            get => text;
+            set
+            {
+                var before = text;
+                text = value ?? "";
+                TextChanged?.Invoke(this, new TextChangedEventArgs(text, 0, before.Length, text.Length));
+            }
+        }
+
+        public string Hint { get; set; }
+
+        public event EventHandler<TextChangedEventArgs> TextChanged;
+
+        public event EventHandler<EditorActionEventArgs> EditorAction;
+
+        /// <summary>The keyboard's action key (Done, Next, ...) on this field; true when a handler took it.</summary>
+        internal bool OnEditorAction(ImeAction action)
+        {
+            var args = new EditorActionEventArgs(false, action);
+            EditorAction?.Invoke(this, args);
+            return args.Handled;
+        }
+
+        public class EditorActionEventArgs : EventArgs
+        {
+            public EditorActionEventArgs(bool handled, ImeAction actionId)
+            {
+                Handled = handled;
+                ActionId = actionId;
+            }
+
+            public ImeAction ActionId { get; }
+
+            public bool Handled { get; set; }
+        }
+    }
+
+    public class EditText : TextView
+    {
+        public EditText(Context context) : base(context) { }
+
+        public EditText(Context context, IAttributeSet attrs) : base(context, attrs) { }
+    }
+
+    public class Button : TextView
+    {
+        public Button(Context context) : base(context) { }
+
+        public Button(Context context, IAttributeSet attrs) : base(context, attrs) { }
+    }
+
+    public abstract class CompoundButton : Button
+    {
+        bool isChecked;
+
+        protected CompoundButton(Context context) : base(context) { }
+
+        protected CompoundButton(Context context, IAttributeSet attrs) : base(context, attrs) { }
+
+        public bool Checked
+        {
+            get => isChecked;
+            set
+            {
+                if (isChecked == value)
+                {
+                    return;
+                }
+                isChecked = value;
+                CheckedChange?.Invoke(this, new CheckedChangeEventArgs(value));
+            }
+        }
+
+        public event EventHandler<CheckedChangeEventArgs> CheckedChange;
+
+        public virtual void Toggle() => Checked = !Checked;
+
+        public override bool PerformClick()
+        {
+            Toggle();
+            base.PerformClick();
+            return true;
+        }
+
+        public class CheckedChangeEventArgs : EventArgs
+        {
+            public CheckedChangeEventArgs(bool isChecked) { IsChecked = isChecked; }
+
+            public bool IsChecked { get; }
+        }
+    }
+
+    public class CheckBox : CompoundButton
+    {
+        public CheckBox(Context context) : base(context) { }
+
+        public CheckBox(Context context, IAttributeSet attrs) : base(context, attrs) { }
+    }
+
+    /// <summary>Shows a drawable; the name of the drawable is remembered and printed by the device.</summary>
+    public class ImageView : View
+    {
+        public ImageView(Context context) : base(context) { }
+
+        public ImageView(Context context, IAttributeSet attrs) : base(context, attrs) { }
+
+        internal string ImageName { get; private set; }
+
+        public void SetImageResource(int resId) => ImageName = resId == 0 ? null : Drawable.FromResource(resId).Name;
+
+        public void SetImageDrawable(Drawable drawable) => ImageName = drawable?.Name;
+    }
+
+    public class ProgressBar : View
+    {
+        public ProgressBar(Context context) : base(context) { }
+
+        public ProgressBar(Context context, IAttributeSet attrs) : base(context, attrs) { }
+    }
+
+    public class FrameLayout : ViewGroup
+    {
+        public FrameLayout(Context context) : base(context) { }
+
+        public FrameLayout(Context context, IAttributeSet attrs) : base(context, attrs) { }
+    }
+
+    public class LinearLayout : ViewGroup
+    {
+        public LinearLayout(Context context) : base(context) { }
+
+        public LinearLayout(Context context, IAttributeSet attrs) : base(context, attrs) { }
+    }
+
+    public class ScrollView : FrameLayout
+    {
+        public ScrollView(Context context) : base(context) { }
+
+        public ScrollView(Context context, IAttributeSet attrs) : base(context, attrs) { }
+    }
+
+    public enum ToastLength
+    {
+        Short = 0,
+        Long = 1,
+    }
+
+    /// <summary>A short message; the device prints `toast: TEXT` when it is shown.</summary>
+    public class Toast : Java.Lang.Object
+    {
+        readonly string text;
+
+        Toast(string text) { this.text = text; }
+
+        public static Toast MakeText(Context context, string text, ToastLength duration) => new Toast(text);
+
+        public static Toast MakeText(Context context, int resId, ToastLength duration) => new Toast(context.GetString(resId));
+
+        public virtual void Show() => AndroidStubs.Device.Require.Print("toast: " + text);
+    }
+}

@@ -1,0 +1,37 @@
+// Stand-in for the remote services the apps call: one server on 127.0.0.1 routing by Host header and path.
+using System.Security.Cryptography.X509Certificates;
+using Stubs.Services;
+
+var stubs = Paths.StubsDir;
+int httpPort = int.TryParse(Environment.GetEnvironmentVariable("HTTP_PORT"), out var hp) ? hp : 80;
+int httpsPort = int.TryParse(Environment.GetEnvironmentVariable("HTTPS_PORT"), out var sp) ? sp : 443;
+var certs = Path.Combine(stubs, ".certs");
+var cert = X509Certificate2.CreateFromPemFile(Path.Combine(certs, "server.crt"), Path.Combine(certs, "server.key"));
+
+var builder = WebApplication.CreateSlimBuilder(args);
+builder.Logging.SetMinimumLevel(LogLevel.Warning);
+builder.WebHost.ConfigureKestrel(k =>
+{
+    k.Listen(System.Net.IPAddress.Loopback, httpPort);
+    k.Listen(System.Net.IPAddress.Loopback, httpsPort, o => o.UseHttps(cert));
+});
+var app = builder.Build();
+
+// One log line per request; anything no route claims gets the 404 errors JSON.
+app.Use(async (ctx, next) =>
+{
+    if (ctx.GetEndpoint() == null)
+        await Results.Json(new { errors = new { route = "Not found" } }, statusCode: 404).ExecuteAsync(ctx);
+    else
+        await next();
+    Console.WriteLine($"{DateTime.Now:HH:mm:ss} {ctx.Request.Method} {ctx.Request.Scheme}://{ctx.Request.Host}{ctx.Request.Path} -> {ctx.Response.StatusCode}");
+});
+
+// Accounts (003_JallaTraAndroid Login/*, MainViewModel; 002_VelriDor PasswordResetFragment).
+app.MapPost("/auth-external", Accounts.SignIn).RequireHost("api.lineups.example", "api-p.fantasy-data.example");
+app.MapPost("/users", Accounts.Register).RequireHost("api.lineups.example");
+app.MapPost("/users/{id:long}", Accounts.UpdateUser).RequireHost("api.lineups.example");
+app.MapPost("/forgot-password", Accounts.ForgotPassword).RequireHost("www.lineups.example", "www.velridor.com");
+
+Console.WriteLine($"stub services: http://127.0.0.1:{httpPort} https://127.0.0.1:{httpsPort} state={Paths.StateDir}");
+app.Run();
