@@ -9,9 +9,6 @@ using AndroidX.AppCompat.App;
 using AndroidX.Core.Content;
 using JallaTra.Android.Models;
 using JallaTra.Core.Models;
-using JallaTra.Core.Models.lhq;
-using JallaTra.Networking.Managers;
-using JallaTra.Networking.Manager;
 using SharedQB;
 using static AndroidX.Lifecycle.Observer;
 

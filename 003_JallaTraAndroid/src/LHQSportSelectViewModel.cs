@@ -2,7 +2,6 @@ using System;
 using AndroidX.Lifecycle;
 using Newtonsoft.Json;
 using JallaTra.Core.Models;
-using JallaTra.Core.Models.tracking;
 using JallaTra.Android.Models;
 using System.Collections.Generic;
 using System.Linq;
@@ -15,7 +14,7 @@ using Android.Media;
 
 namespace JallaTra.Android
 {
-    public class LHQSportSelectViewModel : ViewModel
+    public class LHQSportSelectViewModel : AndroidX.Lifecycle.ViewModel
     {
         public MutableLiveData sportList = new MutableLiveData();
         public string mPromoStartDate, mPromoEndDate;

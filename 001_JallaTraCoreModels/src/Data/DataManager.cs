@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 using JallaTra.Core.Models;
 using JallaTra.Core.Networking.Interfaces;
 
@@ -96,6 +97,25 @@ namespace JallaTra.Core.Data
             return Sports.FirstOrDefault(sport => sport.Id == id);
         }
 
+        /// <summary>the sports the lineup builder (LHQX) serves.</summary>
+        public IEnumerable<ISport> LHQXSports
+        {
+            get { return Sports; }
+        }
+
+        public ISite GetLHQXSite(long site)
+        {
+            return Sites.FirstOrDefault(s => s.Id == site);
+        }
+
+        /// <summary>
+        /// the lineup builder's sports of the day per site: {"draftkings":["NFL",...],...}.
+        /// </summary>
+        public Task<string> getLHQXSports(string dateYYYYslashMMslashDD)
+        {
+            return S3Client.GetStringAsync("lhqx/sports/" + dateYYYYslashMMslashDD + ".json");
+        }
+
         /// <summary>
         /// the products the signed-in user owns that have not expired.
         /// </summary>
@@ -112,6 +132,11 @@ namespace JallaTra.Core.Data
         public bool hasAnyIncentives()
         {
             return OwnedProducts.Any();
+        }
+
+        public bool hasProductWithId(int productId)
+        {
+            return OwnedProducts.Any(product => product.id == productId);
         }
 
         public bool hasLHQproductBySiteAndSport(int siteId, int sportId)

@@ -1,10 +1,13 @@
 using System;
 using System.Net.Http;
+using System.Threading.Tasks;
 
 namespace JallaTra.Core.Networking.Interfaces
 {
     public interface IHttpClient
     {
+        /// <summary>GETs a path under the client's base address and answers the body.</summary>
+        Task<string> GetStringAsync(string path);
     }
 }
 
@@ -23,6 +26,11 @@ namespace JallaTra.Core.Networking.Generic
         {
             Key = key;
             InternalHttpClient = new System.Net.Http.HttpClient(clientHandler) { BaseAddress = new Uri(baseUri) };
+        }
+
+        public Task<string> GetStringAsync(string path)
+        {
+            return InternalHttpClient.GetStringAsync(path);
         }
     }
 }
