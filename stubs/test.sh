@@ -4,7 +4,8 @@ set -e
 root="$(cd "$(dirname "$0")/.." && pwd)"
 . "$root/stubs/setup.sh"
 dotnet build "$root/JallaTra.sln" -nologo -v q -clp:ErrorsOnly
-STUB_STATE_DIR="$(mktemp -d)"
+work="$(mktemp -d)"
+export TMPDIR="$work" STUB_STATE_DIR="$work/state"
 . "$root/stubs/services.sh"
-trap 'kill "$STUB_SERVER_PID" 2>/dev/null; rm -rf "$STUB_STATE_DIR"' EXIT
+trap 'kill "$STUB_SERVER_PID" 2>/dev/null; rm -rf "$work"' EXIT
 dotnet test "$root/JallaTra.sln" --no-build
