@@ -135,11 +135,11 @@ namespace AndroidStubs
 
         bool Working() =>
             queue.Count > 0 || Volatile.Read(ref busy) != 0 || Volatile.Read(ref operations) > 0
-            || Interlocked.Read(ref activeRequests) > 0 || PoolThreadsWorking() > poolBaseline;
+            || Interlocked.Read(ref activeRequests) > 0 || ThreadPool.PendingWorkItemCount > 0 || PoolThreadsWorking() > poolBaseline;
 
         /// <summary>
         /// Waits until nothing is queued or running on the UI thread, no async-void operation, HTTP request or
-        /// thread-pool work is open, and all was quiet for quietMs; false after timeoutMs.
+        /// thread-pool work is queued or open, and all was quiet for quietMs; false after timeoutMs.
         /// </summary>
         public bool WaitIdle(int quietMs = 200, int timeoutMs = 20000)
         {
