@@ -41,11 +41,12 @@ namespace JallaTra.Core.Data
         /// </summary>
         public virtual void updateProjections(ProjectionSocketRoot proj_updates)
         {
-            var changed = (proj_updates.removals ?? new Dictionary<string, Projection>()).Keys
-                .Concat((proj_updates.updates ?? new Dictionary<string, Projection>()).Keys).ToList();
-            optimalList.RemoveAll(proj => changed.Contains(proj.player?.id));
-            optimalList.AddRange((proj_updates.updates ?? new Dictionary<string, Projection>()).Values);
-            optimalList.AddRange((proj_updates.adds ?? new Dictionary<string, Projection>()).Values);
+            var none = new Dictionary<string, Projection>();
+            var updates = proj_updates.updates ?? none;
+            var leaving = (proj_updates.removals ?? none).Keys.Concat(updates.Keys).ToList();
+            optimalList.RemoveAll(proj => leaving.Contains(proj.player?.id));
+            optimalList.AddRange(updates.Values);
+            optimalList.AddRange((proj_updates.adds ?? none).Values);
         }
     }
 }

@@ -1,5 +1,4 @@
 // Stand-in for AndroidX.AppCompat.App of the Xamarin.AndroidX bindings (Xamarin.Android platform is not available on Linux).
-using System;
 using Android.Content;
 
 namespace AndroidX.AppCompat.App
@@ -9,32 +8,13 @@ namespace AndroidX.AppCompat.App
     }
 
     /// <summary>The AppCompat alert dialog: printed when shown, answered with the device's `dialog BUTTON`.</summary>
-    public class AlertDialog : Android.App.Dialog
+    public class AlertDialog : Android.App.AlertDialog
     {
         protected AlertDialog(Context context) : base(context) { }
 
-        public void SetMessage(string message) => MessageText = message;
-
-        public class Builder : Java.Lang.Object
+        public new class Builder : Builder<AlertDialog, Builder>
         {
-            readonly AlertDialog dialog;
-
-            public Builder(Context context) { dialog = new AlertDialog(context); }
-
-            public Builder SetTitle(string title) { dialog.TitleText = title; return this; }
-            public Builder SetMessage(string message) { dialog.MessageText = message; return this; }
-            public Builder SetCancelable(bool cancelable) { dialog.Cancelable = cancelable; return this; }
-            public Builder SetPositiveButton(string text, EventHandler<DialogClickEventArgs> handler) { dialog.SetButton(-1, text, handler); return this; }
-            public Builder SetNegativeButton(string text, EventHandler<DialogClickEventArgs> handler) { dialog.SetButton(-2, text, handler); return this; }
-            public Builder SetNeutralButton(string text, EventHandler<DialogClickEventArgs> handler) { dialog.SetButton(-3, text, handler); return this; }
-
-            public AlertDialog Create() => dialog;
-
-            public AlertDialog Show()
-            {
-                dialog.Show();
-                return dialog;
-            }
+            public Builder(Context context) : base(new AlertDialog(context)) { }
         }
     }
 }

@@ -108,22 +108,31 @@ namespace Android.App
 
         public void SetMessage(string message) => MessageText = message;
 
-        public class Builder : Java.Lang.Object
+        public class Builder : Builder<AlertDialog, Builder>
         {
-            readonly AlertDialog dialog;
+            public Builder(Context context) : base(new AlertDialog(context)) { }
+        }
 
-            public Builder(Context context) { dialog = new AlertDialog(context); }
+        /// <summary>The builder of both alert dialogs (this one and AppCompat's): each setter answers its own builder.</summary>
+        public abstract class Builder<TDialog, TBuilder> : Java.Lang.Object
+            where TDialog : AlertDialog where TBuilder : Builder<TDialog, TBuilder>
+        {
+            readonly TDialog dialog;
 
-            public Builder SetTitle(string title) { dialog.TitleText = title; return this; }
-            public Builder SetMessage(string message) { dialog.MessageText = message; return this; }
-            public Builder SetCancelable(bool cancelable) { dialog.Cancelable = cancelable; return this; }
-            public Builder SetPositiveButton(string text, EventHandler<DialogClickEventArgs> handler) { dialog.SetButton(ButtonPositive, text, handler); return this; }
-            public Builder SetNegativeButton(string text, EventHandler<DialogClickEventArgs> handler) { dialog.SetButton(ButtonNegative, text, handler); return this; }
-            public Builder SetNeutralButton(string text, EventHandler<DialogClickEventArgs> handler) { dialog.SetButton(ButtonNeutral, text, handler); return this; }
+            protected Builder(TDialog dialog) { this.dialog = dialog; }
 
-            public AlertDialog Create() => dialog;
+            TBuilder Set(Action<TDialog> set) { set(dialog); return (TBuilder)this; }
 
-            public AlertDialog Show()
+            public TBuilder SetTitle(string title) => Set(d => d.TitleText = title);
+            public TBuilder SetMessage(string message) => Set(d => d.MessageText = message);
+            public TBuilder SetCancelable(bool cancelable) => Set(d => d.Cancelable = cancelable);
+            public TBuilder SetPositiveButton(string text, EventHandler<DialogClickEventArgs> handler) => Set(d => d.SetButton(ButtonPositive, text, handler));
+            public TBuilder SetNegativeButton(string text, EventHandler<DialogClickEventArgs> handler) => Set(d => d.SetButton(ButtonNegative, text, handler));
+            public TBuilder SetNeutralButton(string text, EventHandler<DialogClickEventArgs> handler) => Set(d => d.SetButton(ButtonNeutral, text, handler));
+
+            public TDialog Create() => dialog;
+
+            public TDialog Show()
             {
                 dialog.Show();
                 return dialog;

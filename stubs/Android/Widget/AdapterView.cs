@@ -162,9 +162,10 @@ namespace Android.Widget
             void OnNothingSelected(AdapterView parent);
         }
 
-        public class ItemClickEventArgs : EventArgs
+        /// <summary>What ItemClick and ItemSelected both tell: the row's view, position and id.</summary>
+        public abstract class ItemEventArgs : EventArgs
         {
-            public ItemClickEventArgs(AdapterView parent, View view, int position, long id)
+            protected ItemEventArgs(AdapterView parent, View view, int position, long id)
             {
                 Parent = parent;
                 View = view;
@@ -178,20 +179,14 @@ namespace Android.Widget
             public long Id { get; }
         }
 
-        public class ItemSelectedEventArgs : EventArgs
+        public class ItemClickEventArgs : ItemEventArgs
         {
-            public ItemSelectedEventArgs(AdapterView parent, View view, int position, long id)
-            {
-                Parent = parent;
-                View = view;
-                Position = position;
-                Id = id;
-            }
+            public ItemClickEventArgs(AdapterView parent, View view, int position, long id) : base(parent, view, position, id) { }
+        }
 
-            public AdapterView Parent { get; }
-            public View View { get; }
-            public int Position { get; }
-            public long Id { get; }
+        public class ItemSelectedEventArgs : ItemEventArgs
+        {
+            public ItemSelectedEventArgs(AdapterView parent, View view, int position, long id) : base(parent, view, position, id) { }
         }
 
         sealed class RowObserver : DataSetObserver
