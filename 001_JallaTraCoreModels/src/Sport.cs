@@ -5,6 +5,9 @@ namespace JallaTra.Core.Models
 {
     public class Sport : ModelObject, ISport
     {
+        public const long MLB = 2;
+        public const long MMA = 5;
+
         public string Name { get; set; }
         public string Hashtag { get; set; }
         public DateTime PreseasonStart { get; set; }

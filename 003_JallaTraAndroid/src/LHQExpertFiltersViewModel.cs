@@ -51,7 +51,7 @@ namespace JallaTra.Android
 
         public void SetProjectionSource()
         {
-            if ((projectionSource.Value as Java.Lang.Integer) != LHQManager.Manager.projectionSourceSlot)
+            if ((projectionSource.Value as Java.Lang.Integer)?.IntValue() != LHQManager.Manager.projectionSourceSlot)
             {
                 projectionSource.PostValue(new Java.Lang.Integer((int)LHQManager.Manager.projectionSourceSlot));
             }

@@ -18,3 +18,15 @@ namespace Javax.Xml.Transform { internal static class NamespaceMarker { } }
 namespace Google.Android.Material.FloatingActionButton { internal static class NamespaceMarker { } }
 
 namespace AndroidX.ViewPager2.Widget { internal static class NamespaceMarker { } }
+
+namespace AndroidX.Core.Graphics.Drawable { internal static class NamespaceMarker { } }
+
+namespace Java.Interop { internal static class NamespaceMarker { } }
+
+namespace Android.Views.InputMethodServices { internal static class NamespaceMarker { } }
+
+namespace Java.Text { internal static class NamespaceMarker { } }
+
+namespace Android.Hardware.Camera2.Params { internal static class NamespaceMarker { } }
+
+namespace Java.Util.Functions { internal static class NamespaceMarker { } }

@@ -33,8 +33,10 @@ app.MapPost("/users", Accounts.Register).RequireHost("api.lineups.example");
 app.MapPost("/users/{id:long}", Accounts.UpdateUser).RequireHost("api.lineups.example");
 app.MapPost("/forgot-password", Accounts.ForgotPassword).RequireHost("www.lineups.example", "www.velridor.com");
 
-// The lineup builder (003_JallaTraAndroid DataManager.getLHQXSports).
+// The lineup builder (003_JallaTraAndroid DataManager.getLHQXSports, its slates and slate players).
 app.MapGet("/json.fantasy-data.example/lhqx/sports/{yyyy}/{mm}/{dd}.json", Lhqx.Sports).RequireHost("s3.amazonaws.com");
+app.MapGet("/json.fantasy-data.example/lhqx/slates/{site}/{sport}.json", Lhqx.Slates).RequireHost("s3.amazonaws.com");
+app.MapGet("/json.fantasy-data.example/lhqx/slate/{importId}.json", Lhqx.SlateData).RequireHost("s3.amazonaws.com");
 
 Console.WriteLine($"stub services: http://127.0.0.1:{httpPort} https://127.0.0.1:{httpsPort} state={Paths.StateDir}");
 app.Run();

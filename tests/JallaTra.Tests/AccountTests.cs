@@ -9,18 +9,11 @@ namespace JallaTra.Tests
     /// </summary>
     public class AccountTests
     {
-        static string LogIn(AndroidStubs.Device device, string username, string password)
-        {
-            device.Run("type username " + username);
-            device.Run("type password " + password);
-            return device.Run("tap loginButton");
-        }
-
         [Fact]
         public void GoodLoginStoresTheUserAndOpensTheStartScreen()
         {
             using var device = AppDevice.Start();
-            LogIn(device, "demo", "lineups123");
+            AppDevice.LogIn(device, "demo", "lineups123");
 
             Assert.Equal("demo", JallaTra.Android.DataManager.Manager.thisUser.data.results.username);
             var screen = device.Run("screen");
@@ -32,7 +25,7 @@ namespace JallaTra.Tests
         public void BadLoginShowsLoginFailed()
         {
             using var device = AppDevice.Start();
-            var output = LogIn(device, "demo", "wrong-password");
+            var output = AppDevice.LogIn(device, "demo", "wrong-password");
 
             Assert.Contains("toast: Login Failed", output);
             Assert.Contains("{LoginFragment}", device.Run("screen"));
@@ -55,7 +48,7 @@ namespace JallaTra.Tests
             var dataDir = Path.Combine(Path.GetTempPath(), "lhq-test-" + Guid.NewGuid().ToString("N"));
             using (var first = AppDevice.Start(dataDir))
             {
-                LogIn(first, "demo", "lineups123");
+                AppDevice.LogIn(first, "demo", "lineups123");
                 first.Run("quit");
             }
             Assert.DoesNotContain("lineups123", File.ReadAllText(Path.Combine(dataDir, "preferences.json")));
@@ -126,7 +119,7 @@ namespace JallaTra.Tests
         public void StartScreenOffersTheChosenSitesSportsBehindThePaywall()
         {
             using var device = AppDevice.Start();
-            LogIn(device, "demo", "lineups123");
+            AppDevice.LogIn(device, "demo", "lineups123");
             device.Run("select site_select_spinner_menu_item 1");
 
             var screen = device.Run("screen");

@@ -19,5 +19,35 @@ namespace JallaTra.Tests
             device.Start();
             return device;
         }
+
+        public static string LogIn(Device device, string username, string password)
+        {
+            device.Run("type username " + username);
+            device.Run("type password " + password);
+            return device.Run("tap loginButton");
+        }
+
+        /// <summary>Logs the seeded user in, picks a site and its sport row (behind the paywall) and opens the slate screen by its deep link.</summary>
+        public static Device OnSlateScreen(int site = 0, int sport = 0, string dataDir = null)
+        {
+            var device = Start(dataDir);
+            if (!device.Run("screen").Contains("{LHQHomeFragment}"))
+            {
+                LogIn(device, "demo", "lineups123");
+            }
+            device.Run("select site_select_spinner_menu_item " + site);
+            device.Run("tap myListView[" + sport + "]");
+            device.Run("dialog Ok");
+            device.Run("nav lhqSlateSelectFragment");
+            return device;
+        }
+
+        /// <summary>The player pool of the site's default NFL slate.</summary>
+        public static Device InPlayerPool(int site = 0, string dataDir = null)
+        {
+            var device = OnSlateScreen(site, 0, dataDir);
+            device.Run("tap getStarted");
+            return device;
+        }
     }
 }

@@ -3,6 +3,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using JallaTra.Core.Models;
 using JallaTra.Core.Networking.Interfaces;
+using Newtonsoft.Json.Linq;
 
 namespace JallaTra.Core.Data
 {
@@ -15,8 +16,12 @@ namespace JallaTra.Core.Data
 
         public static IList<ISite> _StockSites = new List<ISite>
         {
-            new Site("DraftKings", "dk") { Id = 20 },
-            new Site("FanDuel", "fd") { Id = 2 },
+            new Site("DraftKings", "dk", positions: JObject.Parse(
+                "{'nfl':{'QB':'QB','RB1':'RB','RB2':'RB','WR1':'WR','WR2':'WR','WR3':'WR','TE':'TE','FLEX':['RB','WR','TE'],'DST':'DST'}}"),
+                salary_caps: new Dictionary<string, long> { ["nfl"] = 50000 }) { Id = 20 },
+            new Site("FanDuel", "fd", positions: JObject.Parse(
+                "{'nfl':{'QB':'QB','RB1':'RB','RB2':'RB','WR1':'WR','WR2':'WR','WR3':'WR','TE':'TE','FLEX':['RB','WR','TE'],'D':'D'}}"),
+                salary_caps: new Dictionary<string, long> { ["nfl"] = 60000 }) { Id = 2 },
             new Site("FantasyDraft", "fdft") { Id = 43 },
             new Site("Yahoo", "yahoo") { Id = 50 },
             new Site("SuperDraft", "superdraft") { Id = 71 },
@@ -29,7 +34,7 @@ namespace JallaTra.Core.Data
             new Sport { Id = 2, Name = "MLB", Hashtag = "mlb" },
             new Sport { Id = 3, Name = "NBA", Hashtag = "nba" },
             new Sport { Id = 4, Name = "NHL", Hashtag = "nhl" },
-            new Sport { Id = 5, Name = "PGA", Hashtag = "pga" },
+            new Sport { Id = 6, Name = "PGA", Hashtag = "pga" },
         };
 
         protected IHttpClient JallaTraApiClient, S3Client, ProjClient, ProjTestClient, CvrClient, SlateClient, ClaytonClient, RgClient, ParlayClient;
@@ -44,6 +49,9 @@ namespace JallaTra.Core.Data
         public IEnumerable<ISport> Sports { get; }
 
         public UserObject thisUser { get; set; }
+
+        /// <summary>the app's one data manager, for the lineup builder's state (LHQManager).</summary>
+        public static DataManager Instance { get; private set; }
 
         public DataManager(IHttpClient jallaTraApiClient, IHttpClient s3Client, IHttpClient projClient, IHttpClient projTestClient,
             IHttpClient cvrClient, IHttpClient slateClient, IHttpClient claytonClient, IHttpClient rgClient, IHttpClient parlayClient,
@@ -61,6 +69,7 @@ namespace JallaTra.Core.Data
             SettingsManager = settingsManager;
             Sites = sitesList;
             Sports = sportsList;
+            Instance = this;
         }
 
         public virtual ISport PreferredSport
@@ -114,6 +123,21 @@ namespace JallaTra.Core.Data
         public Task<string> getLHQXSports(string dateYYYYslashMMslashDD)
         {
             return S3Client.GetStringAsync("lhqx/sports/" + dateYYYYslashMMslashDD + ".json");
+        }
+
+        /// <summary>the lineup optimizer: POST an LBObject (LHQManager.formatOptimal), answers an LBResult.</summary>
+        public string optimalUrl => "https://api-p.fantasy-data.example/lhqx/optimizer";
+
+        /// <summary>the day's slates of a site and sport: a JSON array of Slate.</summary>
+        public Task<string> getLHQXSlates(ISite site, ISport sport)
+        {
+            return S3Client.GetStringAsync("lhqx/slates/" + site.Hashtag + "/" + sport.Hashtag.ToLower() + ".json");
+        }
+
+        /// <summary>a slate's players and live grid id (LHQSlateData), at the slate's slate_path.</summary>
+        public Task<string> getLHQXSlateData(string slatePath)
+        {
+            return S3Client.GetStringAsync(slatePath);
         }
 
         /// <summary>

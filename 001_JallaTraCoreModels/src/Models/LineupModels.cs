@@ -35,6 +35,12 @@ namespace JallaTra.Core.Models
         public IList<string> posOpts { get; set; }
     }
 
+    /// <summary>a slot of the lineup being built: empty while proj is null.</summary>
+    public class LHQSlots : LBSlots
+    {
+        public IProjection proj { get; set; }
+    }
+
     public class QuickStack
     {
         public string key { get; set; }
@@ -62,4 +68,85 @@ namespace JallaTra.Core.Models
     }
 
     public class PlayerAlert { }
+
+    /// <summary>the optimizer request (LHQManager.formatOptimal); lineups already built come back with the new ones.</summary>
+    public class LBObject
+    {
+        public long site { get; set; }
+        public string sport { get; set; }
+        public string slate { get; set; }
+        public long salaryCap { get; set; }
+        public List<LBSlots> slots { get; set; }
+        public List<LBPlayer> players { get; set; }
+        public List<string> locked { get; set; }
+        public List<string> excluded { get; set; }
+        public long playersPerTeam { get; set; }
+        public int randomness { get; set; }
+        public int uniquePlayers { get; set; }
+        public bool noOffenseVsDefense { get; set; }
+        public List<QuickStack> quickStacks { get; set; }
+        public List<NFLQuickStackObject> nflQuickStacks { get; set; }
+        public long outputCount { get; set; }
+        public List<LBLineups> lineups { get; set; }
+    }
+
+    public class LBPlayer
+    {
+        public string id { get; set; }
+        public List<string> positions { get; set; }
+        public long salary { get; set; }
+        public double projection { get; set; }
+        public string team { get; set; }
+        public string opponent { get; set; }
+        public int minExposure { get; set; }
+        public int maxExposure { get; set; }
+    }
+
+    public interface ILBResult
+    {
+        List<LBLineups> lineups { get; set; }
+    }
+
+    /// <summary>the optimizer's answer: every lineup built so far, best first.</summary>
+    public class LBResult : ILBResult
+    {
+        public List<LBLineups> lineups { get; set; }
+    }
+
+    public class LBLineups : ModelObject
+    {
+        public List<LBPosition> positions { get; set; }
+        public double projPts { get; set; }
+        public long salary { get; set; }
+    }
+
+    /// <summary>a row of the built lineups' list: a lineup's header or one of its players (ObjType tells which).</summary>
+    public abstract class MultiLineupType
+    {
+        public enum ObjectType
+        {
+            Header = 101,
+            Projection = 102,
+        }
+
+        public int ObjType { get; set; }
+    }
+
+    public class Header : MultiLineupType
+    {
+        public LBLineups lineup { get; set; }
+        public int index { get; set; }
+    }
+
+    public class ProjectionItem : MultiLineupType
+    {
+        public IProjection projection { get; set; }
+    }
+
+    /// <summary>a player of a built lineup and the slot he fills.</summary>
+    public class LBPosition
+    {
+        public string player { get; set; }
+        public string posName { get; set; }
+    }
 }

@@ -18,3 +18,13 @@ namespace AndroidX.AppCompat.App
         }
     }
 }
+
+namespace AndroidX.AppCompat.Widget
+{
+    public class Toolbar : Android.Views.ViewGroup
+    {
+        public Toolbar(Android.Content.Context context) : base(context) { }
+
+        public Toolbar(Android.Content.Context context, Android.Util.IAttributeSet attrs) : base(context, attrs) { }
+    }
+}

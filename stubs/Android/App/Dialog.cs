@@ -17,6 +17,7 @@ namespace Android.App
             public EventHandler<DialogClickEventArgs> Handler;
         }
 
+        internal Android.Views.View ContentView;
         internal string TitleText;
         internal string MessageText;
         internal readonly List<Button> Buttons = new List<Button>();
@@ -88,7 +89,8 @@ namespace Android.App
             var text = string.Join(" — ", new[] { TitleText, MessageText }.Where(t => !string.IsNullOrEmpty(t)));
             // Buttons as Android lays them out: neutral, negative, positive.
             var buttons = Buttons.OrderBy(b => -b.Which).Select(b => "[" + b.Text + "]");
-            return "dialog: " + string.Join(" ", new[] { text }.Concat(buttons).Where(t => t.Length > 0));
+            var line = string.Join(" ", new[] { text }.Concat(buttons).Where(t => t.Length > 0));
+            return "dialog: " + (line.Length > 0 ? line : GetType().Name);
         }
 
         internal void SetButton(int which, string text, EventHandler<DialogClickEventArgs> handler)

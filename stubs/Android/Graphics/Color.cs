@@ -1,11 +1,35 @@
 // Stand-in for Android.Graphics.Color of Mono.Android (Xamarin.Android platform is not available on Linux).
 namespace Android.Graphics
 {
+    public static class PorterDuff
+    {
+        public sealed class Mode : Java.Lang.Object
+        {
+            Mode() { }
+
+            public static Mode SrcAtop { get; } = new Mode();
+            public static Mode Multiply { get; } = new Mode();
+        }
+    }
+
+    /// <summary>Where custom views and item touch helpers draw; nothing is drawn here.</summary>
+    public class Canvas : Java.Lang.Object
+    {
+    }
+
     public struct Color
     {
         readonly int argb;
 
         public Color(int r, int g, int b, int a) { argb = (a & 0xff) << 24 | (r & 0xff) << 16 | (g & 0xff) << 8 | (b & 0xff); }
+
+        Color(int argb) { this.argb = argb; }
+
+        public static Color Transparent => new Color(0);
+
+        public static Color ParseColor(string colorString) => new Color(AndroidStubs.AppResources.ParseColor(colorString));
+
+        public int ToArgb() => argb;
 
         public static int GetAlphaComponent(int color) => (color >> 24) & 0xff;
         public static int GetRedComponent(int color) => (color >> 16) & 0xff;

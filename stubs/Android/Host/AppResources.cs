@@ -263,6 +263,13 @@ namespace AndroidStubs
             return ParseColor(value);
         }
 
+        /// <summary>"@color/name" of the first color with this value, or null.</summary>
+        public string ColorName(int argb)
+        {
+            var name = colors.Keys.OrderBy(n => n, StringComparer.Ordinal).FirstOrDefault(n => GetColor(GetId("color", n)) == argb);
+            return name == null ? null : "@color/" + name;
+        }
+
         internal static int ParseColor(string value)
         {
             var hex = value.TrimStart('#');

@@ -21,7 +21,7 @@ namespace AndroidStubs
     /// <summary>
     /// Runs an app assembly as a device would: starts its Application and its launcher activity
     /// (`[Activity(MainLauncher = true)]`) on one UI thread, then takes commands one a line
-    /// (`screen`, `tap ID`, `tap LIST[ROW]`, `tap LIST[ROW]/ID`, `type ID TEXT`, `ime ID [ACTION]`, `select ID POS`,
+    /// (`screen`, `tap ID`, `tap LIST[ROW]` (or the ROW-th child of a layout), `tap LIST[ROW]/ID`, `type ID TEXT`, `ime ID [ACTION]`, `select ID POS`, `swipe LIST[ROW] left|right`,
     /// `back`, `dialog BUTTON`, `nav DESTINATION`, `wait`, `quit`). Toasts, dialogs, started intents and analytics
     /// events are printed as they happen. One device runs in a process at a time.
     /// </summary>
@@ -387,6 +387,10 @@ namespace AndroidStubs
                     var selectArgs = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries);
                     Select(selectArgs.ElementAtOrDefault(0) ?? "", selectArgs.ElementAtOrDefault(1));
                     break;
+                case "swipe":
+                    var swipeArgs = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+                    Swipe(swipeArgs.ElementAtOrDefault(0) ?? "", swipeArgs.ElementAtOrDefault(1) ?? "");
+                    break;
                 case "back":
                     Back();
                     break;
@@ -399,7 +403,7 @@ namespace AndroidStubs
                 case "wait":
                     break;
                 default:
-                    Print("error: unknown command " + verb + " (screen, tap, type, ime, select, back, dialog, nav, wait, quit)");
+                    Print("error: unknown command " + verb + " (screen, tap, type, ime, select, swipe, back, dialog, nav, wait, quit)");
                     break;
             }
         }
@@ -432,7 +436,7 @@ namespace AndroidStubs
 
         IEnumerable<MenuItem> MenuItems => Top?.OptionsMenu?.Items.Where(i => i.Visible) ?? Enumerable.Empty<MenuItem>();
 
-        /// <summary>A visible view by id name in the top activity (its fragments included) or its options menu.</summary>
+        /// <summary>A visible view by id name in the top dialog, else the top activity (its fragments included) or its options menu.</summary>
         View FindView(string name)
         {
             int id = Resources.GetId("id", name);
@@ -440,7 +444,8 @@ namespace AndroidStubs
             {
                 return null;
             }
-            return FindVisible(Top.Content, id) ?? MenuItems.FirstOrDefault(i => i.ItemId == id)?.ActionView;
+            var sheet = Dialogs.LastOrDefault()?.ContentView;
+            return (sheet != null ? FindVisible(sheet, id) : null) ?? FindVisible(Top.Content, id) ?? MenuItems.FirstOrDefault(i => i.ItemId == id)?.ActionView;
         }
 
         /// <summary>Resolves ID, LIST[ROW] or LIST[ROW]/ID; prints an error and returns false when there is no such view.</summary>
@@ -464,12 +469,12 @@ namespace AndroidStubs
                 return true;
             }
             list = view as AdapterView;
-            if (list == null || !int.TryParse(head.Substring(bracket + 1).TrimEnd(']'), out row))
+            if (!(view is ViewGroup group) || !int.TryParse(head.Substring(bracket + 1).TrimEnd(']'), out row))
             {
                 Print("error: " + head + " is not a list row");
                 return false;
             }
-            view = list.GetChildAt(row);
+            view = group.GetChildAt(row);
             if (view == null)
             {
                 Print("error: no row " + head);
@@ -504,7 +509,7 @@ namespace AndroidStubs
             {
                 spinner.SetSelection(row);
             }
-            else if (list != null)
+            else if (list != null && list.RawAdapter != null)
             {
                 list.PerformItemClick(view, row, list.RawAdapter.GetItemId(row));
             }
@@ -559,6 +564,22 @@ namespace AndroidStubs
                 return;
             }
             spinner.SetSelection(pos);
+        }
+
+        /// <summary>A swipe of a row of a list with an item touch helper, left or right.</summary>
+        void Swipe(string spec, string direction)
+        {
+            if (!Resolve(spec, out _, out var list, out int row))
+            {
+                return;
+            }
+            int dir = direction == "left" ? AndroidX.RecyclerView.Widget.ItemTouchHelper.Left : direction == "right" ? AndroidX.RecyclerView.Widget.ItemTouchHelper.Right : 0;
+            var recycler = list as AndroidX.RecyclerView.Widget.RecyclerView;
+            var holder = recycler?.HolderAt(row);
+            if (dir == 0 || holder == null || recycler.TouchHelper == null || !recycler.TouchHelper.Swipe(recycler, holder, dir))
+            {
+                Print("error: swipe needs a row of a swipeable list and left or right");
+            }
         }
 
         void Back()
@@ -629,7 +650,14 @@ namespace AndroidStubs
                     Describe(item.ActionView, 1, null, false, lines);
                 }
             }
-            lines.AddRange(Dialogs.Select(d => d.Describe()));
+            foreach (var dialog in Dialogs)
+            {
+                lines.Add(dialog.Describe());
+                if (dialog.ContentView != null)
+                {
+                    Describe(dialog.ContentView, 1, null, false, lines);
+                }
+            }
             Print(string.Join(Environment.NewLine, lines));
         }
 
@@ -655,9 +683,13 @@ namespace AndroidStubs
                 case TextView text when text.Text.Length > 0:
                     sb.Append(' ').Append(Quote(text.Text));
                     break;
-                case ImageView image when image.ImageName != null:
-                    sb.Append(' ').Append(image.ImageName);
+                case ImageView image when image.ImageName != null || image.ImageUrl != null:
+                    sb.Append(' ').Append(image.ImageUrl ?? image.ImageName);
                     break;
+            }
+            if (view.Background != null)
+            {
+                sb.Append(" bg=").Append(view.Background.Name);
             }
             if (view is CompoundButton button && button.Checked)
             {

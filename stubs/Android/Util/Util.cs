@@ -6,6 +6,19 @@ namespace Android.Util
     {
     }
 
+    public enum ComplexUnitType
+    {
+        Px = 0,
+        Dip = 1,
+        Sp = 2,
+    }
+
+    /// <summary>The screen of the device: one pixel a dp.</summary>
+    public class DisplayMetrics : Java.Lang.Object
+    {
+        public float Density { get; set; } = 1;
+    }
+
     /// <summary>Writes to the device log (logcat).</summary>
     public static class Log
     {

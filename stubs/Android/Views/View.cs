@@ -3,6 +3,8 @@ using System;
 using System.Collections.Generic;
 using Android.App;
 using Android.Content;
+using Android.Graphics.Drawables;
+using AndroidStubs;
 using Android.OS;
 using Android.Util;
 
@@ -42,6 +44,32 @@ namespace Android.Views
         public int Id { get; set; } = NoId;
 
         public Java.Lang.Object Tag { get; set; }
+
+        public ViewGroup.LayoutParams LayoutParameters { get; set; }
+
+        /// <summary>The background set by code: a drawable, or a color (its resource name when it is one).</summary>
+        public Drawable Background { get; private set; }
+
+        public float Alpha { get; set; } = 1;
+
+        public void SetVisibility(ViewStates visibility) => Visibility = visibility;
+
+        public void SetBackgroundResource(int resid) => Background = resid == 0 ? null : Drawable.FromResource(resid);
+
+        public void SetBackgroundColor(Graphics.Color color) => Background = new Drawable(Device.Current?.Resources.ColorName(color.ToArgb()) ?? color.ToString());
+
+        public void SetPadding(int left, int top, int right, int bottom) { }
+
+        public event EventHandler<FocusChangeEventArgs> FocusChange;
+
+        public void ClearFocus()
+        {
+            if (Context is Activity activity && activity.Focus == this)
+            {
+                activity.Focus = null;
+                FocusChange?.Invoke(this, new FocusChangeEventArgs(false));
+            }
+        }
 
         public virtual ViewStates Visibility { get; set; }
 
@@ -115,11 +143,21 @@ namespace Android.Views
             {
                 return false;
             }
-            if (Context is Activity activity)
+            if (Context is Activity activity && activity.Focus != this)
             {
+                var old = activity.Focus;
                 activity.Focus = this;
+                old?.FocusChange?.Invoke(old, new FocusChangeEventArgs(false));
+                FocusChange?.Invoke(this, new FocusChangeEventArgs(true));
             }
             return true;
+        }
+
+        public class FocusChangeEventArgs : EventArgs
+        {
+            public FocusChangeEventArgs(bool hasFocus) { HasFocus = hasFocus; }
+
+            public bool HasFocus { get; }
         }
 
         public interface IOnClickListener
@@ -135,7 +173,7 @@ namespace Android.Views
         }
     }
 
-    public abstract class ViewGroup : View, IViewParent
+    public abstract partial class ViewGroup : View, IViewParent
     {
         readonly List<View> children = new List<View>();
 
@@ -169,6 +207,16 @@ namespace Android.Views
             }
         }
 
+        public void RemoveViewAt(int index) => RemoveView(GetChildAt(index));
+
+        public void RemoveViews(int start, int count)
+        {
+            for (int i = start + count - 1; i >= start; i--)
+            {
+                RemoveViewAt(i);
+            }
+        }
+
         public virtual void RemoveAllViews()
         {
             foreach (var child in children)
@@ -193,6 +241,46 @@ namespace Android.Views
                 }
             }
             return null;
+        }
+    }
+
+    public enum GravityFlags
+    {
+        NoGravity = 0,
+        CenterHorizontal = 1,
+        Left = 3,
+        Right = 5,
+        CenterVertical = 16,
+        Center = 17,
+        Top = 48,
+        Bottom = 80,
+        Start = 8388611,
+        End = 8388613,
+    }
+
+    public abstract partial class ViewGroup
+    {
+        public class LayoutParams : Java.Lang.Object
+        {
+            public const int MatchParent = -1;
+            public const int WrapContent = -2;
+
+            public LayoutParams(int width, int height)
+            {
+                Width = width;
+                Height = height;
+            }
+
+            public int Width { get; set; }
+            public int Height { get; set; }
+        }
+
+        public class MarginLayoutParams : LayoutParams
+        {
+            public MarginLayoutParams(int width, int height) : base(width, height) { }
+
+            public int MarginStart { get; set; }
+            public int MarginEnd { get; set; }
         }
     }
 

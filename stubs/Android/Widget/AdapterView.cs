@@ -1,6 +1,7 @@
 // Stand-in for the adapters and adapter views of Mono.Android (Xamarin.Android platform is not available on Linux).
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Android.Content;
 using Android.Database;
 using Android.Util;
@@ -105,19 +106,24 @@ namespace Android.Widget
             rowsPending = false;
             var old = new List<View>(Children);
             RemoveAllViews();
-            var adapter = RawAdapter;
-            int count = adapter?.Count ?? 0;
-            for (int i = 0; i < count; i++)
+            foreach (var row in MakeRows(old))
             {
-                var row = adapter.GetView(i, i < old.Count ? old[i] : null, this);
-                if (row == null)
-                {
-                    throw new Java.Lang.IllegalStateException("The adapter returned no view for row " + i);
-                }
                 (row.ParentGroup)?.RemoveView(row);
                 AddView(row);
             }
             RowsBuilt();
+        }
+
+        /// <summary>Every row of the adapter, bound again; old rows are handed back for reuse.</summary>
+        internal virtual IEnumerable<View> MakeRows(List<View> old)
+        {
+            var adapter = RawAdapter;
+            int count = adapter?.Count ?? 0;
+            for (int i = 0; i < count; i++)
+            {
+                yield return adapter.GetView(i, i < old.Count ? old[i] : null, this)
+                    ?? throw new Java.Lang.IllegalStateException("The adapter returned no view for row " + i);
+            }
         }
 
         internal virtual void RowsBuilt() { }
@@ -235,6 +241,82 @@ namespace Android.Widget
                 SwapAdapter(old, value);
             }
         }
+    }
+
+    /// <summary>A grid of adapter rows; every cell is a row here.</summary>
+    public class GridView : AbsListView
+    {
+        IListAdapter adapter;
+
+        public GridView(Context context) : base(context) { }
+
+        public GridView(Context context, IAttributeSet attrs) : base(context, attrs) { }
+
+        public override IListAdapter Adapter
+        {
+            get => adapter;
+            set
+            {
+                var old = adapter;
+                adapter = value;
+                SwapAdapter(old, value);
+            }
+        }
+
+        public void InvalidateViews() => RequestRows();
+    }
+
+    /// <summary>Rows of strings (or of any object's ToString) in a layout that is, or holds, a TextView.</summary>
+    public class ArrayAdapter : BaseAdapter
+    {
+        readonly Context context;
+        readonly int resource;
+        readonly int textViewResourceId;
+        protected readonly List<object> Items;
+
+        public ArrayAdapter(Context context, int resource) : this(context, resource, 0, new List<object>()) { }
+
+        public ArrayAdapter(Context context, int resource, int textViewResourceId) : this(context, resource, textViewResourceId, new List<object>()) { }
+
+        protected ArrayAdapter(Context context, int resource, int textViewResourceId, List<object> items)
+        {
+            this.context = context;
+            this.resource = resource;
+            this.textViewResourceId = textViewResourceId;
+            Items = items;
+        }
+
+        public static ArrayAdapter CreateFromResource(Context context, int textArrayResId, int textViewResId) =>
+            new ArrayAdapter(context, textViewResId, 0, new List<object>(context.Resources.GetStringArray(textArrayResId)));
+
+        public override int Count => Items.Count;
+
+        public override Java.Lang.Object GetItem(int position) => Items[position] as Java.Lang.Object ?? new Java.Lang.String(Items[position]?.ToString());
+
+        public override long GetItemId(int position) => position;
+
+        public void SetDropDownViewResource(int resource) { }
+
+        public override View GetView(int position, View convertView, ViewGroup parent)
+        {
+            var view = convertView ?? LayoutInflater.From(context).Inflate(resource, parent, false);
+            var text = view as TextView ?? view.FindViewById<TextView>(textViewResourceId != 0 ? textViewResourceId : 0x01020014);
+            text.Text = Items[position]?.ToString();
+            return view;
+        }
+    }
+
+    public class ArrayAdapter<T> : ArrayAdapter
+    {
+        public ArrayAdapter(Context context, int resource) : base(context, resource) { }
+
+        public ArrayAdapter(Context context, int resource, int textViewResourceId) : base(context, resource, textViewResourceId) { }
+
+        public ArrayAdapter(Context context, int resource, IList<T> objects) : base(context, resource, 0, new List<object>(objects.Cast<object>())) { }
+
+        public ArrayAdapter(Context context, int resource, T[] objects) : this(context, resource, (IList<T>)objects) { }
+
+        public T this[int position] => (T)Items[position];
     }
 
     public abstract class AbsSpinner : AdapterView<ISpinnerAdapter>

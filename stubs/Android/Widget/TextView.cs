@@ -30,6 +30,16 @@ namespace Android.Widget
 
         public string Hint { get; set; }
 
+        public GravityFlags Gravity { get; set; }
+
+        public void SetText(string text) => Text = text;
+
+        public void SetHint(int resId) => Hint = Context.GetString(resId);
+
+        public void SetTextColor(Graphics.Color color) { }
+
+        public void SetTextSize(ComplexUnitType unit, float size) { }
+
         public event EventHandler<TextChangedEventArgs> TextChanged;
 
         public event EventHandler<EditorActionEventArgs> EditorAction;
@@ -125,11 +135,41 @@ namespace Android.Widget
 
         public ImageView(Context context, IAttributeSet attrs) : base(context, attrs) { }
 
-        internal string ImageName { get; private set; }
+        internal string ImageName { get; set; }
 
-        public void SetImageResource(int resId) => ImageName = resId == 0 ? null : Drawable.FromResource(resId).Name;
+        /// <summary>The URL an image loader was asked to show here.</summary>
+        internal string ImageUrl { get; set; }
+
+        public void SetImageResource(int resId)
+        {
+            ImageName = resId == 0 ? null : Drawable.FromResource(resId).Name;
+            ImageUrl = null;
+        }
 
         public void SetImageDrawable(Drawable drawable) => ImageName = drawable?.Name;
+
+        public void SetColorFilter(Graphics.Color color) { }
+
+        public void SetColorFilter(Graphics.Color color, Graphics.PorterDuff.Mode mode) { }
+
+        public void SetAdjustViewBounds(bool adjustViewBounds) { }
+
+        public void SetScaleType(ScaleType scaleType) { }
+
+        public sealed class ScaleType : Java.Lang.Object
+        {
+            ScaleType() { }
+
+            public static ScaleType FitXy { get; } = new ScaleType();
+            public static ScaleType CenterCrop { get; } = new ScaleType();
+        }
+    }
+
+    public class ImageButton : ImageView
+    {
+        public ImageButton(Context context) : base(context) { }
+
+        public ImageButton(Context context, IAttributeSet attrs) : base(context, attrs) { }
     }
 
     public class ProgressBar : View
@@ -146,11 +186,28 @@ namespace Android.Widget
         public FrameLayout(Context context, IAttributeSet attrs) : base(context, attrs) { }
     }
 
+    public enum Orientation
+    {
+        Horizontal = 0,
+        Vertical = 1,
+    }
+
     public class LinearLayout : ViewGroup
     {
         public LinearLayout(Context context) : base(context) { }
 
         public LinearLayout(Context context, IAttributeSet attrs) : base(context, attrs) { }
+
+        public Orientation Orientation { get; set; }
+
+        public void SetGravity(GravityFlags gravity) { }
+
+        public new class LayoutParams : MarginLayoutParams
+        {
+            public LayoutParams(int width, int height) : base(width, height) { }
+
+            public GravityFlags Gravity { get; set; }
+        }
     }
 
     public class ScrollView : FrameLayout

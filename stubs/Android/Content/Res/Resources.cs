@@ -11,6 +11,8 @@ namespace Android.Content.Res
 
         static AppResources Table => Device.Require.Resources;
 
+        public Android.Util.DisplayMetrics DisplayMetrics { get; } = new Android.Util.DisplayMetrics();
+
         public string GetString(int id) => Table.GetString(id);
 
         public string[] GetStringArray(int id) => Table.GetStringArray(id);

@@ -8,6 +8,8 @@ namespace Android.Graphics.Drawables
 
         internal string Name { get; }
 
+        public void SetColorFilter(Color color, PorterDuff.Mode mode) { }
+
         internal static Drawable FromResource(int id)
         {
             var table = AndroidStubs.Device.Require.Resources;

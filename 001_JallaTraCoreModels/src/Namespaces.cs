@@ -1,0 +1,7 @@
+// Namespaces of the core that the apps import but whose types they do not use: one internal type each, so that `using X;` compiles.
+
+namespace JallaTra.Core.Models.tracking { internal static class NamespaceMarker { } }
+
+namespace JallaTra.Core.Socket { internal static class NamespaceMarker { } }
+
+namespace JallaTra.Networking.Manager { internal static class NamespaceMarker { } }
