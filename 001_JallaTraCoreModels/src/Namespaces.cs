@@ -5,3 +5,15 @@ namespace JallaTra.Core.Models.tracking { internal static class NamespaceMarker 
 namespace JallaTra.Core.Socket { internal static class NamespaceMarker { } }
 
 namespace JallaTra.Networking.Manager { internal static class NamespaceMarker { } }
+
+namespace JallaTra.Core.Util { internal static class NamespaceMarker { } }
+
+namespace JallaTra.Core.Sites { internal static class NamespaceMarker { } }
+
+namespace JallaTra.Core.Services { internal static class NamespaceMarker { } }
+
+namespace JallaTra.Core.Data
+{
+    /// <summary>the apps' fonts: LHQPlayerExposureAdapter names it in an alias and uses none.</summary>
+    public static class Font { }
+}

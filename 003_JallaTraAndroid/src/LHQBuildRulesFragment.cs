@@ -2166,6 +2166,8 @@ namespace JallaTra.Android
         }
     }
 
+    // One NFLQuickStackEditorListener is in the build: the fuller one of NFLQuickStackEditorListener.cs (it also saves the slate data).
+#if LHQ_BUILD_RULES_OWN_EDITOR_LISTENER
     class NFLQuickStackEditorListener : Java.Lang.Object, TextView.IOnEditorActionListener, View.IOnFocusChangeListener
     {
         public NFLQuickStackRulesObject nFLQuickStackRulesObject { get; set; }
@@ -2217,4 +2219,5 @@ namespace JallaTra.Android
             }
         }
     }
+#endif
 }

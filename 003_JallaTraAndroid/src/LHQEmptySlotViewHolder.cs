@@ -22,18 +22,13 @@ namespace JallaTra.Android
         TextView slotTitle;
         TextView seeAll;
         Activity activity;
+        LHQSlots slot; // the slot bound last: one click handler, not one more a bind
 
         public LHQEmptySlotViewHolder(Activity activity, View itemView) : base(itemView)
         {
             this.activity = activity;
             slotTitle = itemView.FindViewById<TextView>(Resource.Id.slot_title);
             seeAll = itemView.FindViewById<TextView>(Resource.Id.see_all_view);
-        }
-
-        public void BindView(LHQSlots slot)
-        {
-            slotTitle.Text = slot.posName;
-            seeAll.Text = "see all " + slot.posName;
             seeAll.Click += delegate (object sender, System.EventArgs args)
             {
                 Bundle bundle = new Bundle();
@@ -41,6 +36,13 @@ namespace JallaTra.Android
                 bundle.PutBoolean("COMING_FROM_LINEUP", false);
                 Navigation.FindNavController(activity, Resource.Id.nav_host_fragment).Navigate(Resource.Id.lhqPlayerPoolParentFragment, bundle);
             };
+        }
+
+        public void BindView(LHQSlots slot)
+        {
+            this.slot = slot;
+            slotTitle.Text = slot.posName;
+            seeAll.Text = "see all " + slot.posName;
         }
     }
 }

@@ -14,7 +14,7 @@ namespace JallaTra.Android
 	using System.IO;
 	using Core.Util;
 
-	public class LHQMultiLineupViewModel : ViewModel
+	public class LHQMultiLineupViewModel : AndroidX.Lifecycle.ViewModel
 	{
 		private const int requestChunk = 5;
 		public static JsonSerializerSettings DefaultSerializerSettings = new JsonSerializerSettings

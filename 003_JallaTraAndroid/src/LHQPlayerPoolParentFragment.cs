@@ -14,6 +14,7 @@ namespace JallaTra.Android
     /// <summary>
     /// The slate's player pool: the players by position, search text and sort, the excluded ones below them,
     /// and the lineup (SlotsFragment). A swipe right locks a player into the lineup, a swipe left excludes him.
+    /// The multi-lineup builder goes on from here to its build rules.
     /// </summary>
     public class LHQPlayerPoolParentFragment : AndroidX.Fragment.App.Fragment, IObserver, LHQItemTouchHelper.ISwipeCallback
     {
@@ -59,6 +60,9 @@ namespace JallaTra.Android
             sortSpinner.ItemSelected += (sender, args) => Sort(sortType: args.Position);
             positionSpinner.ItemSelected += (sender, args) => Sort(position: positions[args.Position]);
             searchText.TextChanged += (sender, args) => Sort(query: searchText.Text);
+            var buildRules = view.FindViewById<Button>(Resource.Id.build_rules_button);
+            buildRules.Visibility = LHQManager.isMultiBuilder ? ViewStates.Visible : ViewStates.Gone;
+            buildRules.Click += (sender, args) => AndroidX.Navigation.Navigation.FindNavController(Activity, Resource.Id.nav_host_fragment).Navigate(Resource.Id.lhqBuildRulesFragment);
         }
 
         public override void OnResume()

@@ -30,3 +30,19 @@ namespace Java.Text { internal static class NamespaceMarker { } }
 namespace Android.Hardware.Camera2.Params { internal static class NamespaceMarker { } }
 
 namespace Java.Util.Functions { internal static class NamespaceMarker { } }
+
+namespace Android.Text.Style { internal static class NamespaceMarker { } }
+
+namespace Google.Android.Material.Card { internal static class NamespaceMarker { } }
+
+namespace Google.Android.Material.ProgressIndicator { internal static class NamespaceMarker { } }
+
+namespace Bumptech.Glide.Signature { internal static class NamespaceMarker { } }
+
+namespace Bumptech.Glide.Util { internal static class NamespaceMarker { } }
+
+namespace Bumptech.Glide.Annotations { internal static class NamespaceMarker { } }
+
+namespace Android.App.Roles { internal static class NamespaceMarker { } }
+
+namespace Android.Icu.Text { internal static class NamespaceMarker { } }

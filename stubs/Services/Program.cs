@@ -38,5 +38,8 @@ app.MapGet("/json.fantasy-data.example/lhqx/sports/{yyyy}/{mm}/{dd}.json", Lhqx.
 app.MapGet("/json.fantasy-data.example/lhqx/slates/{site}/{sport}.json", Lhqx.Slates).RequireHost("s3.amazonaws.com");
 app.MapGet("/json.fantasy-data.example/lhqx/slate/{importId}.json", Lhqx.SlateData).RequireHost("s3.amazonaws.com");
 
+// The lineup builder's optimizer (003_JallaTraAndroid LHQBuildRulesFragment / LHQManager): lineups solved with OR-Tools CP-SAT.
+app.MapPost("/lhqx/optimizer", Optimizer.Optimize).RequireHost("api-p.fantasy-data.example");
+
 Console.WriteLine($"stub services: http://127.0.0.1:{httpPort} https://127.0.0.1:{httpsPort} state={Paths.StateDir}");
 app.Run();

@@ -200,6 +200,9 @@ namespace JallaTra.Tests
             var screen = device.Run("screen");
             Assert.Contains("position_spinner[4] TextView \"TE\" [selected]", screen);
             Assert.All(Rows(screen, "player_list"), r => Assert.Equal("TE", Text(r, "position")));
+            device.Run("back");
+            device.Run("back");
+            Assert.Contains("{LHQSlateSelectFragment}", device.Run("screen"));
         }
 
         [Fact]

@@ -341,6 +341,7 @@ namespace JallaTra.Core.Data
                 noOffenseVsDefense = no_offense_vs_defense,
                 quickStacks = multi ? quickStacks.ToList() : new List<QuickStack>(),
                 nflQuickStacks = multi ? nflQuickStacks.Values.Where(stack => stack.enabled && stack.slateid == currentSlate?.importId).ToList() : new List<NFLQuickStackObject>(),
+                numLineups = numLineups,
                 outputCount = System.Math.Min(numLineups, 5),
                 lineups = new List<LBLineups>(),
             };

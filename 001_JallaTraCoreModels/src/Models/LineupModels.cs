@@ -86,6 +86,7 @@ namespace JallaTra.Core.Models
         public bool noOffenseVsDefense { get; set; }
         public List<QuickStack> quickStacks { get; set; }
         public List<NFLQuickStackObject> nflQuickStacks { get; set; }
+        public long numLineups { get; set; }
         public long outputCount { get; set; }
         public List<LBLineups> lineups { get; set; }
     }

@@ -5,6 +5,17 @@ namespace AndroidX.AppCompat.App
 {
     public class AppCompatActivity : AndroidX.Fragment.App.FragmentActivity
     {
+        public ActionBar SupportActionBar { get; private set; }
+
+        public void SetSupportActionBar(AndroidX.AppCompat.Widget.Toolbar toolbar) => SupportActionBar = toolbar == null ? null : new ActionBar();
+    }
+
+    /// <summary>The app bar a toolbar stands for; its buttons and title are not shown here.</summary>
+    public class ActionBar : Java.Lang.Object
+    {
+        public void SetHomeButtonEnabled(bool enabled) { }
+        public void SetDisplayHomeAsUpEnabled(bool showHomeAsUp) { }
+        public void SetDisplayShowTitleEnabled(bool showTitle) { }
     }
 
     /// <summary>The AppCompat alert dialog: printed when shown, answered with the device's `dialog BUTTON`.</summary>

@@ -15,6 +15,28 @@ namespace Android.Graphics
     /// <summary>Where custom views and item touch helpers draw; nothing is drawn here.</summary>
     public class Canvas : Java.Lang.Object
     {
+        public int Save() => 0;
+        public void Restore() { }
+        public void Translate(float dx, float dy) { }
+        public void DrawRect(float left, float top, float right, float bottom, Paint paint) { }
+        public void DrawBitmap(Bitmap bitmap, float left, float top, Paint paint) { }
+    }
+
+    public class Paint : Java.Lang.Object
+    {
+        public Color Color { get; set; }
+    }
+
+    /// <summary>An image decoded from a drawable resource: only its (empty) size.</summary>
+    public class Bitmap : Java.Lang.Object
+    {
+        public int Width => 0;
+        public int Height => 0;
+    }
+
+    public static class BitmapFactory
+    {
+        public static Bitmap DecodeResource(Content.Res.Resources res, int id) => new Bitmap();
     }
 
     public struct Color

@@ -141,6 +141,9 @@ namespace AndroidStubs
                     case "checked" when view is CompoundButton button:
                         button.Checked = value == "true";
                         break;
+                    case "background" when value.StartsWith("@", StringComparison.Ordinal):
+                        view.SetBackgroundResource(Table.Resolve(value));
+                        break;
                     case "src" when view is ImageView image:
                         image.SetImageResource(Table.Resolve(value));
                         break;

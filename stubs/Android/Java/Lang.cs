@@ -71,7 +71,8 @@ namespace Java.Lang
         public int Length() => value.Length;
         public char CharAt(int index) => value[index];
         public override string ToString() => value;
-        public override bool Equals(object obj) => obj is String s && s.value == value;
+        /// <summary>Java's equals: a C# string compares as the Java string it converts to.</summary>
+        public override bool Equals(object obj) => obj is String s ? s.value == value : obj is string str && str == value;
         public override int GetHashCode() => value.GetHashCode();
     }
 
@@ -97,6 +98,8 @@ namespace Java.Lang
         public Integer(int value) { this.value = value; }
 
         public int IntValue() => value;
+
+        public static int ParseInt(string value) => ValueOf(value).IntValue();
 
         public static Integer ValueOf(string value)
         {

@@ -21,4 +21,10 @@ namespace Android.Runtime
 
         public bool IsApplication { get; set; }
     }
+
+    /// <summary>Marks a parameter whose Java int the binding turned into an enum.</summary>
+    [AttributeUsage(AttributeTargets.Parameter | AttributeTargets.ReturnValue)]
+    public sealed class GeneratedEnumAttribute : Attribute
+    {
+    }
 }

@@ -19,6 +19,12 @@ namespace Android.Util
         public float Density { get; set; } = 1;
     }
 
+    public static class TypedValue
+    {
+        public static float ApplyDimension(ComplexUnitType unit, float value, DisplayMetrics metrics) =>
+            unit == ComplexUnitType.Px ? value : value * metrics.Density;
+    }
+
     /// <summary>Writes to the device log (logcat).</summary>
     public static class Log
     {

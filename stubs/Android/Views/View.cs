@@ -52,7 +52,33 @@ namespace Android.Views
 
         public float Alpha { get; set; } = 1;
 
+        public float TranslationX { get; set; }
+
+        // Nothing is measured or drawn: the geometry of every view is empty.
+        public int Left => 0;
+        public int Top => 0;
+        public int Right => 0;
+        public int Bottom => 0;
+        public int Width => 0;
+        public int Height => 0;
+        public int MeasuredWidth => 0;
+        public int MeasuredHeight => 0;
+        public int PaddingLeft => 0;
+        public int PaddingTop => 0;
+        public int PaddingRight => 0;
+        public int PaddingBottom => 0;
+
+        public void Measure(int widthMeasureSpec, int heightMeasureSpec) { }
+
+        public void Layout(int l, int t, int r, int b) { }
+
+        public virtual void Draw(Graphics.Canvas canvas) { }
+
+        public IOnFocusChangeListener OnFocusChangeListener { get; set; }
+
         public void SetVisibility(ViewStates visibility) => Visibility = visibility;
+
+        public void SetEnabled(bool enabled) => Enabled = enabled;
 
         public void SetBackgroundResource(int resid) => Background = resid == 0 ? null : Drawable.FromResource(resid);
 
@@ -67,8 +93,14 @@ namespace Android.Views
             if (Context is Activity activity && activity.Focus == this)
             {
                 activity.Focus = null;
-                FocusChange?.Invoke(this, new FocusChangeEventArgs(false));
+                FocusChanged(false);
             }
+        }
+
+        void FocusChanged(bool hasFocus)
+        {
+            FocusChange?.Invoke(this, new FocusChangeEventArgs(hasFocus));
+            OnFocusChangeListener?.OnFocusChange(this, hasFocus);
         }
 
         public virtual ViewStates Visibility { get; set; }
@@ -147,10 +179,20 @@ namespace Android.Views
             {
                 var old = activity.Focus;
                 activity.Focus = this;
-                old?.FocusChange?.Invoke(old, new FocusChangeEventArgs(false));
-                FocusChange?.Invoke(this, new FocusChangeEventArgs(true));
+                old?.FocusChanged(false);
+                FocusChanged(true);
             }
             return true;
+        }
+
+        public interface IOnFocusChangeListener
+        {
+            void OnFocusChange(View v, bool hasFocus);
+        }
+
+        public static class MeasureSpec
+        {
+            public static int MakeMeasureSpec(int size, MeasureSpecMode mode) => size;
         }
 
         public class FocusChangeEventArgs : EventArgs
@@ -182,6 +224,8 @@ namespace Android.Views
         protected ViewGroup(Context context, IAttributeSet attrs) : base(context, attrs) { }
 
         public int ChildCount => children.Count;
+
+        public static int GetChildMeasureSpec(int spec, int padding, int childDimension) => childDimension;
 
         internal IReadOnlyList<View> Children => children;
 
@@ -242,6 +286,18 @@ namespace Android.Views
             }
             return null;
         }
+    }
+
+    public enum MeasureSpecMode
+    {
+        Unspecified = 0,
+        Exactly = 1073741824,
+        AtMost = -2147483648,
+    }
+
+    /// <summary>A key press; the device sends none (editor actions come without one).</summary>
+    public class KeyEvent : Java.Lang.Object
+    {
     }
 
     public enum GravityFlags

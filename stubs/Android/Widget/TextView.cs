@@ -34,6 +34,15 @@ namespace Android.Widget
 
         public void SetText(string text) => Text = text;
 
+        public void SetText(string text, BufferType type) => Text = text;
+
+        public enum BufferType
+        {
+            Normal = 0,
+            Spannable = 1,
+            Editable = 2,
+        }
+
         public void SetHint(int resId) => Hint = Context.GetString(resId);
 
         public void SetTextColor(Graphics.Color color) { }
@@ -44,12 +53,21 @@ namespace Android.Widget
 
         public event EventHandler<EditorActionEventArgs> EditorAction;
 
+        IOnEditorActionListener editorActionListener;
+
+        public void SetOnEditorActionListener(IOnEditorActionListener l) => editorActionListener = l;
+
         /// <summary>The keyboard's action key (Done, Next, ...) on this field; true when a handler took it.</summary>
         internal bool OnEditorAction(ImeAction action)
         {
             var args = new EditorActionEventArgs(false, action);
             EditorAction?.Invoke(this, args);
-            return args.Handled;
+            return (editorActionListener?.OnEditorAction(this, action, null) ?? false) | args.Handled;
+        }
+
+        public interface IOnEditorActionListener
+        {
+            bool OnEditorAction(TextView v, ImeAction actionId, KeyEvent e);
         }
 
         public class EditorActionEventArgs : EventArgs
@@ -207,7 +225,16 @@ namespace Android.Widget
             public LayoutParams(int width, int height) : base(width, height) { }
 
             public GravityFlags Gravity { get; set; }
+
+            public void SetMargins(int left, int top, int right, int bottom) { }
         }
+    }
+
+    public class GridLayout : ViewGroup
+    {
+        public GridLayout(Context context) : base(context) { }
+
+        public GridLayout(Context context, IAttributeSet attrs) : base(context, attrs) { }
     }
 
     public class ScrollView : FrameLayout

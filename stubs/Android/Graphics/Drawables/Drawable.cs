@@ -14,7 +14,7 @@ namespace Android.Graphics.Drawables
         {
             var table = AndroidStubs.Device.Require.Resources;
             var kind = table.GetKind(id);
-            if (kind != "drawable" && kind != "mipmap")
+            if (kind != "drawable" && kind != "mipmap" && kind != "color")
             {
                 throw new Android.Content.Res.Resources.NotFoundException("Drawable resource ID #0x" + id.ToString("x"));
             }

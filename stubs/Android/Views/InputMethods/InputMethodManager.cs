@@ -25,6 +25,14 @@ namespace Android.Views.InputMethods
         NotAlways = 2,
     }
 
+    [Flags]
+    public enum ShowFlags
+    {
+        None = 0,
+        Implicit = 1,
+        Forced = 2,
+    }
+
     /// <summary>The soft keyboard: there is no screen, so it only remembers whether it is up.</summary>
     public sealed class InputMethodManager : Java.Lang.Object
     {
@@ -35,6 +43,12 @@ namespace Android.Views.InputMethods
         internal bool KeyboardShown { get; set; }
 
         public static InputMethodManager FromContext(Context context) => Instance;
+
+        public bool ShowSoftInput(View view, ShowFlags flags)
+        {
+            KeyboardShown = true;
+            return true;
+        }
 
         public bool HideSoftInputFromWindow(IBinder windowToken, HideSoftInputFlags flags)
         {
