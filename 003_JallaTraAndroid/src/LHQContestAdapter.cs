@@ -79,9 +79,10 @@ namespace JallaTra.Android
 
         }
 
-        public void SetProjections()
+        /// <summary>the contests of the current type and sort whose name holds the search text.</summary>
+        public void SetProjections(string searchtext = null)
         {
-
+            updateSortAndPosition(currentSort, currentType, searchtext);
         }
 
         public override void OnBindViewHolder(RecyclerView.ViewHolder holder, int position)
@@ -204,7 +205,7 @@ namespace JallaTra.Android
 
         protected override void PublishResults(Java.Lang.ICharSequence constraint, FilterResults results)
         {
-            adapter.SetProjections();
+            adapter.SetProjections(constraint?.ToString());
             adapter.NotifyDataSetChanged();
 
         }

@@ -49,7 +49,7 @@ namespace JallaTra.Android
         {
             Spinner spinner = (Spinner)sender;
 
-            contests = mAdapter?.updateSortAndPosition(e.Position, typeSpinner.SelectedItem.ToString());
+            contests = mAdapter?.updateSortAndPosition(sortSpinner.SelectedItemPosition, typeSpinner.SelectedItem.ToString());
 
             Activity.RunOnUiThread(() =>
             {
@@ -84,11 +84,11 @@ namespace JallaTra.Android
             enter_tv?.SetTextColor(Activity.Resources.GetColor(Resource.Color.white));
 
 
-            ArrayAdapter contestTypeAdapter = new ArrayAdapter<string>(this.Activity, Resource.Array.contest_type_array, Resource.Layout.PlayerPoolSpinner);
+            ArrayAdapter contestTypeAdapter = ArrayAdapter.CreateFromResource(this.Activity, Resource.Array.contest_type_array, Resource.Layout.PlayerPoolSpinner);
             contestTypeAdapter.SetDropDownViewResource(Resource.Layout.support_simple_spinner_dropdown_item);
             typeSpinner.Adapter = contestTypeAdapter;
 
-            ArrayAdapter contestSortAdapter = new ArrayAdapter<string>(this.Activity, Resource.Array.contest_sort_array, Resource.Layout.PlayerPoolSpinner);
+            ArrayAdapter contestSortAdapter = ArrayAdapter.CreateFromResource(this.Activity, Resource.Array.contest_sort_array, Resource.Layout.PlayerPoolSpinner);
             contestSortAdapter.SetDropDownViewResource(Resource.Layout.support_simple_spinner_dropdown_item);
             sortSpinner.Adapter = contestSortAdapter;
             sortSpinner.ItemSelected += new System.EventHandler<AdapterView.ItemSelectedEventArgs>(spinnerItemSelected);
@@ -108,7 +108,6 @@ namespace JallaTra.Android
             }
 
             mSearchView.QueryTextChange += MSearchView_QueryTextChange;
-            mSearchView.Visibility = ViewStates.Gone;
 
 
         }
@@ -148,7 +147,7 @@ namespace JallaTra.Android
 
         void EnterContest(int position)
         {
-            string url = "https://www.fanduel.com/games/" + LHQManager.Manager.currentSlate.importId + "/contests/" + contests[position].id + "/enter?btag=YOUR_AFFILIATE_TAG&players=";
+            string url = "https://www.fanduel.com/games/" + LHQManager.Manager.currentSlate.importId + "/contests/" + mAdapter.contests[position].id + "/enter?btag=YOUR_AFFILIATE_TAG&players=";
 
             for (int i = 0; i < LHQManager.Manager.current_slots.Count; i++)
             {
@@ -171,7 +170,7 @@ namespace JallaTra.Android
         public async Task<bool> getFDContests(string slate_id)
         {
             string url = "https://api.fanduel.com/contests?fixture_list=" + slate_id + "&status=open";
-            using (HttpClient httpClient = new HttpClient())
+            using (var httpClient = new System.Net.Http.HttpClient())
             {
                 try
                 {

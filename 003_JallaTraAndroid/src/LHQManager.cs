@@ -193,7 +193,7 @@ namespace JallaTra.Android
             {
                 foreach (Entry entry in enteredLineups[i].entries)
                 {
-                    String entryString = entry.id + "," + entry.contestID + "," + entry.contestName + ",$" + entry.entryFee.ToString();
+                    String entryString = entry.id + "," + entry.contestName + "," + entry.contestID + ",$" + entry.entryFee.ToString();
                     lineups = lineups + "\n" + entryString + lineupStrings[i];
                 }
             }

@@ -46,3 +46,20 @@ namespace Bumptech.Glide.Annotations { internal static class NamespaceMarker { }
 namespace Android.App.Roles { internal static class NamespaceMarker { } }
 
 namespace Android.Icu.Text { internal static class NamespaceMarker { } }
+
+namespace Google.Android.Material.BottomNavigation { internal static class NamespaceMarker { } }
+
+namespace Android.Net.Http { internal static class NamespaceMarker { } }
+
+namespace Android
+{
+    /// <summary>The permissions an app names in its manifest.</summary>
+    public static class Manifest
+    {
+        public static class Permission
+        {
+            public const string ReadExternalStorage = "android.permission.READ_EXTERNAL_STORAGE";
+            public const string WriteExternalStorage = "android.permission.WRITE_EXTERNAL_STORAGE";
+        }
+    }
+}

@@ -41,5 +41,17 @@ app.MapGet("/json.fantasy-data.example/lhqx/slate/{importId}.json", Lhqx.SlateDa
 // The lineup builder's optimizer (003_JallaTraAndroid LHQBuildRulesFragment / LHQManager): lineups solved with OR-Tools CP-SAT.
 app.MapPost("/lhqx/optimizer", Optimizer.Optimize).RequireHost("api-p.fantasy-data.example");
 
+// Lineup export (003_JallaTraAndroid LHQExportFragment): the site's upload CSV for the built lineups.
+app.MapPost("/lhqx/csv", Export.Csv).RequireHost("api-p.fantasy-data.example");
+
+// FanDuel contests of a slate (003_JallaTraAndroid LHQContestFragment.getFDContests).
+app.MapGet("/contests", Export.FdContests).RequireHost("api.fanduel.com");
+
+// DraftKings entries download (003_JallaTraAndroid ManageEntriesFragment): DKEntries.csv as an attachment.
+app.MapGet("/bulkentryedit", Export.DkEntries).RequireHost("www.draftkings.com");
+
+// Site pages for the apps' web views: any other path on these hosts (the literal routes above take precedence).
+app.MapGet("/{**path}", Export.Page).RequireHost("www.draftkings.com", "www.fanduel.com", "jallatra.com");
+
 Console.WriteLine($"stub services: http://127.0.0.1:{httpPort} https://127.0.0.1:{httpsPort} state={Paths.StateDir}");
 app.Run();

@@ -27,13 +27,20 @@ namespace JallaTra.Tests
             return device.Run("tap loginButton");
         }
 
-        /// <summary>Logs the seeded user in, picks a site and its sport row (behind the paywall) and opens the slate screen by its deep link.</summary>
-        public static Device OnSlateScreen(int site = 0, int sport = 0, string dataDir = null)
+        /// <summary>
+        /// Logs the seeded user in, picks the builder, a site and its sport row (behind the paywall) and opens the slate
+        /// screen by its deep link.
+        /// </summary>
+        public static Device OnSlateScreen(int site = 0, int sport = 0, string dataDir = null, bool multi = false)
         {
             var device = Start(dataDir);
             if (!device.Run("screen").Contains("{LHQHomeFragment}"))
             {
                 LogIn(device, "demo", "lineups123");
+            }
+            if (multi != device.Run("screen").Contains("multi_builder_check CheckBox \"Multi-lineup builder\" [checked]"))
+            {
+                device.Run("tap multi_builder_check");
             }
             device.Run("select site_select_spinner_menu_item " + site);
             device.Run("tap myListView[" + sport + "]");
@@ -43,9 +50,9 @@ namespace JallaTra.Tests
         }
 
         /// <summary>The player pool of the site's default NFL slate.</summary>
-        public static Device InPlayerPool(int site = 0, string dataDir = null)
+        public static Device InPlayerPool(int site = 0, string dataDir = null, bool multi = false)
         {
-            var device = OnSlateScreen(site, 0, dataDir);
+            var device = OnSlateScreen(site, 0, dataDir, multi);
             device.Run("tap getStarted");
             return device;
         }

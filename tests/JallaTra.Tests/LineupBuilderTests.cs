@@ -13,25 +13,6 @@ namespace JallaTra.Tests
     /// </summary>
     public class LineupBuilderTests
     {
-        static AndroidStubs.Device MultiBuilderPool(string dataDir = null)
-        {
-            var device = AppDevice.Start(dataDir);
-            if (!device.Run("screen").Contains("{LHQHomeFragment}"))
-            {
-                AppDevice.LogIn(device, "demo", "lineups123");
-            }
-            if (!device.Run("screen").Contains("multi_builder_check CheckBox \"Multi-lineup builder\" [checked]"))
-            {
-                device.Run("tap multi_builder_check");
-            }
-            device.Run("select site_select_spinner_menu_item 0");
-            device.Run("tap myListView[0]");
-            device.Run("dialog Ok");
-            device.Run("nav lhqSlateSelectFragment");
-            device.Run("tap getStarted");
-            return device;
-        }
-
         static int[] Counts(string exposures) => Rows(exposures, "playerExposureRecyclerView")
             .Select(r => int.Parse(Text(r, "number_of_lineups").Trim('(', ')'))).ToArray();
 
@@ -81,7 +62,7 @@ namespace JallaTra.Tests
         public void TheStartScreensBuilderChoiceLastsAndLeadsToTheBuildRules()
         {
             var dataDir = Path.Combine(Path.GetTempPath(), "lhq-test-" + Guid.NewGuid().ToString("N"));
-            using (var device = MultiBuilderPool(dataDir))
+            using (var device = AppDevice.InPlayerPool(dataDir: dataDir, multi: true))
             {
                 Assert.Contains("build_rules_button Button \"BUILD RULES\"", device.Run("screen"));
                 device.Run("back");
@@ -101,7 +82,7 @@ namespace JallaTra.Tests
         public void BuildRulesAreSavedWithTheSlateAndPaidSourcesStayClosed()
         {
             var dataDir = Path.Combine(Path.GetTempPath(), "lhq-test-" + Guid.NewGuid().ToString("N"));
-            using (var device = MultiBuilderPool(dataDir))
+            using (var device = AppDevice.InPlayerPool(dataDir: dataDir, multi: true))
             {
                 device.Run("tap build_rules_button");
                 device.Run("tap teams_grid[1]");
@@ -119,7 +100,7 @@ namespace JallaTra.Tests
                 device.Run("quit");
             }
 
-            using var again = MultiBuilderPool(dataDir);
+            using var again = AppDevice.InPlayerPool(dataDir: dataDir, multi: true);
             again.Run("tap build_rules_button");
             var rules = again.Run("screen");
             Assert.Contains("- Button \"DEN\" bg=@drawable/build_rule_unselected", rules);
@@ -136,7 +117,7 @@ namespace JallaTra.Tests
         [Fact]
         public void TenLineupsAreBuiltUnderTheExposureLimitsAndRebuilt()
         {
-            using var device = MultiBuilderPool();
+            using var device = AppDevice.InPlayerPool(multi: true);
             var name = Text(Rows(device.Run("screen"), "player_list")[0], "name");
             device.Run("type player_list[0]/max_et 30");
             device.Run("ime player_list[0]/max_et Done");

@@ -128,6 +128,9 @@ namespace JallaTra.Core.Data
         /// <summary>the lineup optimizer: POST an LBObject (LHQManager.formatOptimal), answers an LBResult.</summary>
         public string optimalUrl => "https://api-p.fantasy-data.example/lhqx/optimizer";
 
+        /// <summary>the CSV service: POST the lineups (LHQManager.getCSV), answers a CSVReturnObject with the site's upload file.</summary>
+        public string csvUrl => "https://api-p.fantasy-data.example/lhqx/csv";
+
         /// <summary>the day's slates of a site and sport: a JSON array of Slate.</summary>
         public Task<string> getLHQXSlates(ISite site, ISport sport)
         {

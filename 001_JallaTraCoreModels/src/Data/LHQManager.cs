@@ -370,6 +370,22 @@ namespace JallaTra.Core.Data
             return true;
         }
 
+        /// <summary>the CSV service's request: per lineup its slot names and each player's site id (for this slate) and name.</summary>
+        public string getCSV(ISport sport, ISite site, List<List<IProjection>> lineups, List<List<string>> positions)
+        {
+            return JsonConvert.SerializeObject(new
+            {
+                site = site.Id,
+                sport = sport.Hashtag.ToLower(),
+                positions,
+                lineups = lineups.Select(lineup => lineup.Select(proj => new
+                {
+                    id = proj.schedule.GetPlayerIdForSiteAndSlate(site.Id, currentSlate?.importId),
+                    name = proj.player.first_name + " " + proj.player.last_name,
+                })),
+            });
+        }
+
         /// <summary>the current lineup's players and their slot names, in slot order.</summary>
         public void getCurrentLineupForExport()
         {

@@ -69,6 +69,51 @@ namespace JallaTra.Core.Models
 
     public class PlayerAlert { }
 
+    /// <summary>the CSV service's answer: the site's upload file.</summary>
+    public class CSVReturnObject
+    {
+        public string csv { get; set; }
+    }
+
+    /// <summary>the lineup builder's site ids.</summary>
+    public static class LHQSite
+    {
+        public const long FD = 2;
+        public const long DK = 20;
+        public const long FANTASYDRAFT = 43;
+    }
+
+    /// <summary>FanDuel's open contests of a fixture list (its slate).</summary>
+    public class LHQ_FDContests
+    {
+        public List<LHQFDContest> contests { get; set; }
+    }
+
+    public class LHQFDContest
+    {
+        public string id { get; set; }
+        public string name { get; set; }
+        public FDDisplayName display_name { get; set; }
+        public FDCount entries { get; set; }
+        public FDSize size { get; set; }
+        public double entry_fee { get; set; }
+        public FDPrizes prizes { get; set; }
+        public FDContestType type { get; set; }
+
+        public class FDDisplayName { public string format { get; set; } }
+        public class FDCount { public long count { get; set; } }
+        public class FDSize { public long max { get; set; } }
+        public class FDPrizes { public string summary { get; set; } public double total { get; set; } }
+        public class FDContestType { public List<string> _members { get; set; } }
+    }
+
+    /// <summary>an item of a podcast feed (DownloadHelper).</summary>
+    public interface IFeedItem
+    {
+        string Link { get; }
+        string Title { get; }
+    }
+
     /// <summary>the optimizer request (LHQManager.formatOptimal); lineups already built come back with the new ones.</summary>
     public class LBObject
     {

@@ -10,6 +10,11 @@ namespace AndroidX.AppCompat.App
         public void SetSupportActionBar(AndroidX.AppCompat.Widget.Toolbar toolbar) => SupportActionBar = toolbar == null ? null : new ActionBar();
     }
 
+    /// <summary>The drawer button of an app bar (no drawer is shown here).</summary>
+    public class ActionBarDrawerToggle : Java.Lang.Object
+    {
+    }
+
     /// <summary>The app bar a toolbar stands for; its buttons and title are not shown here.</summary>
     public class ActionBar : Java.Lang.Object
     {
@@ -32,6 +37,28 @@ namespace AndroidX.AppCompat.App
 
 namespace AndroidX.AppCompat.Widget
 {
+    /// <summary>A search field: typing into it raises QueryTextChange.</summary>
+    public class SearchView : Android.Widget.EditText
+    {
+        public SearchView(Android.Content.Context context) : base(context) { TextChanged += (sender, args) => QueryTextChange?.Invoke(this, new QueryTextChangeEventArgs(false, Text)); }
+
+        public SearchView(Android.Content.Context context, Android.Util.IAttributeSet attrs) : this(context) { }
+
+        public event System.EventHandler<QueryTextChangeEventArgs> QueryTextChange;
+
+        public class QueryTextChangeEventArgs : System.EventArgs
+        {
+            public QueryTextChangeEventArgs(bool handled, string newText)
+            {
+                Handled = handled;
+                NewText = newText;
+            }
+
+            public bool Handled { get; set; }
+            public string NewText { get; }
+        }
+    }
+
     public class Toolbar : Android.Views.ViewGroup
     {
         public Toolbar(Android.Content.Context context) : base(context) { }

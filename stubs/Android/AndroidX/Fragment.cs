@@ -82,6 +82,7 @@ namespace AndroidX.Fragment.App
         public virtual void OnDestroy() { }
         public virtual void OnDetach() { }
         public virtual void OnCreateOptionsMenu(IMenu menu, MenuInflater inflater) { }
+        public virtual void OnRequestPermissionsResult(int requestCode, string[] permissions, Android.Content.PM.Permission[] grantResults) { }
 
         /// <summary>Called between OnCreateView and OnViewCreated (list fragments wire their list here).</summary>
         internal virtual void ViewCreatedHook(View view) { }

@@ -44,6 +44,7 @@ namespace AndroidX.Navigation
         {
             public int Id;
             public string ClassName;
+            public readonly Dictionary<string, string> Defaults = new Dictionary<string, string>(); // <argument android:defaultValue>
             public readonly Dictionary<int, NavAction> Actions = new Dictionary<int, NavAction>();
         }
 
@@ -99,6 +100,10 @@ namespace AndroidX.Navigation
                             Id = table.Resolve((string)e.Attribute(AppResources.AndroidNs + "id")),
                             ClassName = (string)e.Attribute(AppResources.AndroidNs + "name"),
                         };
+                        foreach (var a in e.Elements().Where(a => a.Name.LocalName == "argument" && a.Attribute(AppResources.AndroidNs + "defaultValue") != null))
+                        {
+                            destination.Defaults[(string)a.Attribute(AppResources.AndroidNs + "name")] = (string)a.Attribute(AppResources.AndroidNs + "defaultValue");
+                        }
                         foreach (var a in e.Elements().Where(a => a.Name.LocalName == "action"))
                         {
                             destination.Actions[table.Resolve((string)a.Attribute(AppResources.AndroidNs + "id"))] = ReadAction(a, table);
@@ -161,6 +166,10 @@ namespace AndroidX.Navigation
                 }
             }
             var fragment = (global::AndroidX.Fragment.App.Fragment)Activator.CreateInstance(type);
+            foreach (var argument in destination.Defaults.Where(d => args == null || !args.ContainsKey(d.Key)))
+            {
+                (args ??= new Bundle()).PutString(argument.Key, argument.Value);
+            }
             fragment.Arguments = args;
             var transaction = host.ChildFragmentManager.BeginTransaction().Replace(host.Id, fragment);
             if (backStack.Count > 0)

@@ -49,6 +49,8 @@ namespace AndroidX.RecyclerView.Widget
 
         public void AddItemDecoration(ItemDecoration decor) { }
 
+        public void ScrollToPosition(int position) { }
+
         public int GetChildAdapterPosition(View child) => holders.TryGetValue(child, out var holder) ? holder.AdapterPosition : NoPosition;
 
         internal ViewHolder HolderAt(int position) => GetChildAt(position) is View row && holders.TryGetValue(row, out var holder) ? holder : null;

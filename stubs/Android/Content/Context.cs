@@ -10,6 +10,7 @@ namespace Android.Content
     public abstract class Context : Java.Lang.Object
     {
         public const string InputMethodService = "input_method";
+        public const string DownloadService = "download";
 
         public virtual Resources Resources => Device.Require.ResourcesObject;
 
@@ -22,7 +23,15 @@ namespace Android.Content
         public string GetString(int resId) => Resources.GetString(resId);
 
         public virtual Java.Lang.Object GetSystemService(string name) =>
-            name == InputMethodService ? InputMethodManager.Instance : null;
+            name == InputMethodService ? InputMethodManager.Instance : name == DownloadService ? Android.App.DownloadManager.Service : null;
+
+        public Intent RegisterReceiver(BroadcastReceiver receiver, IntentFilter filter)
+        {
+            Device.Require.Receivers.Add((receiver, filter));
+            return null;
+        }
+
+        public void UnregisterReceiver(BroadcastReceiver receiver) => Device.Require.Receivers.RemoveAll(r => r.Item1 == receiver);
 
         /// <summary>An intent naming an activity starts it; any other intent is printed by the device.</summary>
         public virtual void StartActivity(Intent intent) => Device.Require.StartActivity(this, intent);

@@ -18,6 +18,8 @@ namespace Android.Content
     public class Intent : Java.Lang.Object
     {
         internal const string ActionMain = "android.intent.action.MAIN";
+        public const string ActionSend = "android.intent.action.SEND";
+        public const string ExtraStream = "android.intent.extra.STREAM";
         public const string ActionView = "android.intent.action.VIEW";
 
         public Intent() { }
@@ -59,6 +61,26 @@ namespace Android.Content
             return this;
         }
 
+        public string Type { get; private set; }
+
+        public Intent SetType(string type)
+        {
+            Type = type;
+            return this;
+        }
+
+        public Intent PutExtra(string name, long value)
+        {
+            Ensure().Put(name, new Java.Lang.Long(value));
+            return this;
+        }
+
+        public Intent PutExtra(string name, Android.Net.Uri value)
+        {
+            Ensure().Put(name, value);
+            return this;
+        }
+
         public long GetLongExtra(string name, long defaultValue) => Extras?.Get(name) switch
         {
             Java.Lang.Long l => l.LongValue(),
@@ -68,7 +90,7 @@ namespace Android.Content
 
         public override string ToString()
         {
-            var parts = new[] { Action, Component?.FullName, Data?.ToString(), Extras == null || Extras.IsEmpty ? null : Extras.Describe() };
+            var parts = new[] { Action, Component?.FullName, Data?.ToString(), Type, Extras == null || Extras.IsEmpty ? null : Extras.Describe() };
             return string.Join(" ", parts.Where(p => !string.IsNullOrEmpty(p)));
         }
     }

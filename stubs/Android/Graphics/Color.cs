@@ -49,6 +49,10 @@ namespace Android.Graphics
 
         public static Color Transparent => new Color(0);
 
+        public static Color Black => new Color(unchecked((int)0xff000000));
+
+        internal static Color FromArgb(int argb) => new Color(argb);
+
         public static Color ParseColor(string colorString) => new Color(AndroidStubs.AppResources.ParseColor(colorString));
 
         public int ToArgb() => argb;

@@ -64,7 +64,7 @@ namespace AndroidStubs
                     files[key] = resource;
                 }
             }
-            var manifest = app.GetManifestResourceNames().Contains("Properties/AndroidManifest.xml") ? Load("Properties/AndroidManifest.xml") : null;
+            manifest = app.GetManifestResourceNames().Contains("Properties/AndroidManifest.xml") ? Load("Properties/AndroidManifest.xml") : null;
             PackageName = (string)manifest?.Root?.Attribute("package") ?? app.GetName().Name.ToLowerInvariant();
             VersionName = (string)manifest?.Root?.Attribute(AndroidNs + "versionName") ?? "1.0";
             int.TryParse((string)manifest?.Root?.Attribute(AndroidNs + "versionCode"), out int code);
@@ -72,6 +72,12 @@ namespace AndroidStubs
         }
 
         public string PackageName { get; }
+
+        /// <summary>Whether the manifest declares a content provider with this authority.</summary>
+        public bool HasProvider(string authority) => manifest?.Descendants("provider")
+            .Any(p => ((string)p.Attribute(AndroidNs + "authorities") ?? "").Replace("${applicationId}", PackageName).Split(';').Contains(authority)) == true;
+
+        readonly XDocument manifest;
         public string VersionName { get; }
         public int VersionCode { get; }
 

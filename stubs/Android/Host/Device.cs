@@ -36,6 +36,7 @@ namespace AndroidStubs
         readonly UiLoop loop;
         internal readonly List<Activity> Activities = new List<Activity>();
         internal readonly List<Dialog> Dialogs = new List<Dialog>();
+        internal readonly List<(BroadcastReceiver, IntentFilter)> Receivers = new List<(BroadcastReceiver, IntentFilter)>();
         bool started;
         bool quit;
 
@@ -94,6 +95,9 @@ namespace AndroidStubs
                 started = true;
             }
             Directory.CreateDirectory(DataDir);
+            // The app's home is its data folder, as on a device: its documents (SpecialFolder.MyDocuments) go there.
+            Directory.CreateDirectory(Path.Combine(DataDir, "Documents"));
+            Environment.SetEnvironmentVariable("HOME", DataDir);
             loop.Start();
             Post(Boot);
             WaitIdle();
@@ -280,6 +284,18 @@ namespace AndroidStubs
             else
             {
                 Print("intent: " + intent);
+            }
+        }
+
+        /// <summary>Delivers a broadcast to the receivers registered for its action.</summary>
+        internal void SendBroadcast(Intent intent)
+        {
+            foreach (var (receiver, filter) in Receivers.ToList())
+            {
+                if (filter.Actions.Contains(intent.Action))
+                {
+                    receiver.OnReceive(Top ?? (Context)Application.Context, intent);
+                }
             }
         }
 
@@ -682,6 +698,9 @@ namespace AndroidStubs
                     break;
                 case TextView text when text.Text.Length > 0:
                     sb.Append(' ').Append(Quote(text.Text));
+                    break;
+                case Android.Webkit.WebView web when web.Url != null:
+                    sb.Append(' ').Append(web.Url).Append(string.IsNullOrEmpty(web.Title) ? "" : " " + Quote(web.Title));
                     break;
                 case ImageView image when image.ImageName != null || image.ImageUrl != null:
                     sb.Append(' ').Append(image.ImageUrl ?? image.ImageName);

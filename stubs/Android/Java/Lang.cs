@@ -130,6 +130,19 @@ namespace Java.Lang
     }
 
     /// <summary>Java exceptions are .NET exceptions in Xamarin.</summary>
+    public sealed class StringBuilder : Object
+    {
+        readonly System.Text.StringBuilder text = new System.Text.StringBuilder();
+
+        public StringBuilder Append(string s)
+        {
+            text.Append(s);
+            return this;
+        }
+
+        public override string ToString() => text.ToString();
+    }
+
     public class Throwable : System.Exception
     {
         public Throwable() { }

@@ -32,6 +32,8 @@ namespace Android.OS
         public void PutInt(string key, int value) => map[key] = new Java.Lang.Integer(value);
         public void PutBoolean(string key, bool value) => map[key] = new Java.Lang.Boolean(value);
 
+        internal void Put(string key, Java.Lang.Object value) => map[key] = value;
+
         public string GetString(string key) => (Get(key) as Java.Lang.String)?.ToString();
         public int GetInt(string key) => GetInt(key, 0);
         public int GetInt(string key, int defaultValue) => Get(key) is Java.Lang.Integer i ? i.IntValue() : defaultValue;

@@ -26,6 +26,32 @@ namespace Android.OS
 
 namespace Android.OS
 {
+    public enum BuildVersionCodes
+    {
+        M = 23,
+        UpsideDownCake = 34,
+    }
+
+    /// <summary>The device: Android 14 (API 34, the manifest's target).</summary>
+    public static class Build
+    {
+        public static class VERSION
+        {
+            public static BuildVersionCodes SdkInt => BuildVersionCodes.UpsideDownCake;
+        }
+    }
+
+    public sealed class ParcelFileDescriptor : Java.Lang.Object
+    {
+        internal ParcelFileDescriptor(Java.IO.FileDescriptor fd) { FileDescriptor = fd; }
+
+        public Java.IO.FileDescriptor FileDescriptor { get; }
+    }
+
+    public class TransactionTooLargeException : Java.Lang.RuntimeException
+    {
+    }
+
     /// <summary>The device's shared folders (external storage).</summary>
     public static class Environment
     {

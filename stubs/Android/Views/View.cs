@@ -82,6 +82,8 @@ namespace Android.Views
 
         public void SetBackgroundResource(int resid) => Background = resid == 0 ? null : Drawable.FromResource(resid);
 
+        public void SetBackgroundDrawable(Drawable background) => Background = background;
+
         public void SetBackgroundColor(Graphics.Color color) => Background = new Drawable(Device.Current?.Resources.ColorName(color.ToArgb()) ?? color.ToString());
 
         public void SetPadding(int left, int top, int right, int bottom) { }
@@ -293,6 +295,14 @@ namespace Android.Views
         Unspecified = 0,
         Exactly = 1073741824,
         AtMost = -2147483648,
+    }
+
+    /// <summary>A placeholder for a layout inflated later; nothing here inflates it.</summary>
+    public sealed class ViewStub : View
+    {
+        public ViewStub(Context context) : base(context) { Visibility = ViewStates.Gone; }
+
+        public ViewStub(Context context, IAttributeSet attrs) : this(context) { }
     }
 
     /// <summary>A key press; the device sends none (editor actions come without one).</summary>

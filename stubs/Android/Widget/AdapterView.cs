@@ -350,7 +350,7 @@ namespace Android.Widget
             }
         }
 
-        internal int SelectedItemPosition => selected;
+        public int SelectedItemPosition => selected;
 
         public Java.Lang.Object SelectedItem => adapter != null && selected >= 0 && selected < adapter.Count ? adapter.GetItem(selected) : null;
 

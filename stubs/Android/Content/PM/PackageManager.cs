@@ -12,6 +12,12 @@ namespace Android.Content.PM
         MetaData = 128,
     }
 
+    public enum Permission
+    {
+        Denied = -1,
+        Granted = 0,
+    }
+
     public enum ScreenOrientation
     {
         Unspecified = -1,

@@ -19,7 +19,7 @@ namespace Android.Content.Res
 
         public int[] GetIntArray(int id) => Table.GetIntArray(id);
 
-        public int GetColor(int id) => Table.GetColor(id);
+        public Android.Graphics.Color GetColor(int id) => Android.Graphics.Color.FromArgb(Table.GetColor(id));
 
         public Drawable GetDrawable(int id) => Drawable.FromResource(id);
 
