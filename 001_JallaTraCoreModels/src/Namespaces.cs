@@ -2,8 +2,6 @@
 
 namespace JallaTra.Core.Models.tracking { internal static class NamespaceMarker { } }
 
-namespace JallaTra.Core.Socket { internal static class NamespaceMarker { } }
-
 namespace JallaTra.Networking.Manager { internal static class NamespaceMarker { } }
 
 namespace JallaTra.Core.Util { internal static class NamespaceMarker { } }

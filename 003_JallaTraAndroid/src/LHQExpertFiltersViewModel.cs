@@ -334,7 +334,7 @@ namespace JallaTra.Android
             Console.WriteLine("OnNext");
             EventLogger.Logger.logEvent("OnNext", null);
             var sortParams = GetSortParams();
-            UpdateSortAndPosition(sortParams);
+            new global::Android.OS.Handler(global::Android.OS.Looper.MainLooper).Post(() => UpdateSortAndPosition(sortParams));
 
         }
 

@@ -222,6 +222,7 @@ namespace JallaTra.Android
                                     analysisText = mProjection.weather.description + "\n~RG Weather\n\n" + analysisText;
                                 }
                             }
+                            mViewPager.Adapter = new LHQPlayerCardPagerAdapter(Activity, analysisText, mProjection);
 
                         });
                     }
@@ -255,7 +256,7 @@ namespace JallaTra.Android
                 addRemoveClickHandler = null;
             }
 
-            if (!LHQManager.Manager.checkForSlotForPlayer(mProjection))
+            if (!LHQManager.Manager.checkForSlotForPlayer(mProjection) && !LHQManager.Manager.lockedPlayers.Contains(mProjection))
             {
                 addRemoveButton.Visibility = ViewStates.Gone;
                 return;
@@ -268,6 +269,7 @@ namespace JallaTra.Android
                 addRemoveButton.SetBackgroundResource(Resource.Drawable.remove);
                 addRemoveClickHandler = (object sender, EventArgs args) =>
                 {
+                    LHQManager.Manager.removePlayer(mProjection);
                     viewModel.RemoveLikedPlayer(mProjection);
                     UpdateAddRemoveButton();
                 };

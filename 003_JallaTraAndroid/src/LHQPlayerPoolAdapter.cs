@@ -2,12 +2,13 @@ using System;
 using System.Collections.Generic;
 using Android.App;
 using Android.Views;
+using AndroidX.Fragment.App;
 using AndroidX.RecyclerView.Widget;
 using JallaTra.Core.Models;
 
 namespace JallaTra.Android
 {
-    /// <summary>The player pool's rows: one PlayerItemViewHolder a player, with the number of the chosen sort.</summary>
+    /// <summary>The player pool's rows: one PlayerItemViewHolder a player, with the number of the chosen sort; a tap on the name opens the player card.</summary>
     public class LHQPlayerPoolAdapter : RecyclerView.Adapter
     {
         readonly Activity activity;
@@ -37,6 +38,7 @@ namespace JallaTra.Android
             var view = LayoutInflater.From(activity).Inflate(Resource.Layout.lhq_player_item, parent, false);
             var holder = new PlayerItemViewHolder(view, activity);
             holder.ItemChanged += (sender, args) => ItemChanged?.Invoke(this, args);
+            holder.name.Click += (sender, args) => LHQPlayerCardFragment.NewInstance(holder.proj).Show(((FragmentActivity)activity).SupportFragmentManager, "player_card");
             return holder;
         }
 

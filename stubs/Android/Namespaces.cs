@@ -17,7 +17,6 @@ namespace Javax.Xml.Transform { internal static class NamespaceMarker { } }
 
 namespace Google.Android.Material.FloatingActionButton { internal static class NamespaceMarker { } }
 
-namespace AndroidX.ViewPager2.Widget { internal static class NamespaceMarker { } }
 
 namespace AndroidX.Core.Graphics.Drawable { internal static class NamespaceMarker { } }
 

@@ -16,6 +16,7 @@ builder.WebHost.ConfigureKestrel(k =>
     k.Listen(System.Net.IPAddress.Loopback, httpsPort, o => o.UseHttps(cert));
 });
 var app = builder.Build();
+app.UseWebSockets();
 
 // One log line per request; anything no route claims gets the 404 errors JSON.
 app.Use(async (ctx, next) =>
@@ -37,6 +38,14 @@ app.MapPost("/forgot-password", Accounts.ForgotPassword).RequireHost("www.lineup
 app.MapGet("/json.fantasy-data.example/lhqx/sports/{yyyy}/{mm}/{dd}.json", Lhqx.Sports).RequireHost("s3.amazonaws.com");
 app.MapGet("/json.fantasy-data.example/lhqx/slates/{site}/{sport}.json", Lhqx.Slates).RequireHost("s3.amazonaws.com");
 app.MapGet("/json.fantasy-data.example/lhqx/slate/{importId}.json", Lhqx.SlateData).RequireHost("s3.amazonaws.com");
+
+// The player card (003_JallaTraAndroid LHQPlayerCardFragment, LHQGameLogFragment): a player's news and his game logs.
+app.MapGet("/players/{id}/updates", Lhqx.PlayerNotes).RequireHost("api.lineups.example");
+app.MapGet("/gamelogs/{sport}/{xmlId}.json", Lhqx.GameLogs).RequireHost("fantasy-data.example");
+
+// Live projections (001_JallaTraCoreModels LHQManager.setupSocket): a grid's web socket, and a projection change pushed to it.
+app.Map("/projections/{grid}", Lhqx.Socket).RequireHost("api-p.fantasy-data.example");
+app.MapPost("/projections/{grid}/players/{playerId}", Lhqx.SetProjection).RequireHost("api-p.fantasy-data.example");
 
 // The lineup builder's optimizer (003_JallaTraAndroid LHQBuildRulesFragment / LHQManager): lineups solved with OR-Tools CP-SAT.
 app.MapPost("/lhqx/optimizer", Optimizer.Optimize).RequireHost("api-p.fantasy-data.example");

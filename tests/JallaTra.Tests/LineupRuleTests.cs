@@ -121,5 +121,50 @@ namespace JallaTra.Tests
             manager.RemoveZeroProjections();
             Assert.Equal(new IProjection[] { lockedHurt, fine }, manager.optimalList);
         }
+
+        [Fact]
+        public void LiveUpdatesReplaceThePlayerEverywhereRemovalsLeaveTheLineupAddsJoin()
+        {
+            var qb = Player("qb", "QB", 8000, 20);
+            var rb = Player("rb", "RB", 6000, 12);
+            var manager = Manager(qb, rb);
+            manager.addPlayer(qb);
+            manager.addPlayer(rb);
+            qb.maxLiked = 40;
+            manager.filterLists = new List<List<IProjection>> { new List<IProjection> { qb } };
+            var newQb = Player("qb", "QB", 8000, 31);
+            var added = Player("wr", "WR", 4000, 9);
+
+            manager.updateProjections(new ProjectionSocketRoot
+            {
+                updates = new Dictionary<string, Projection> { ["qb"] = newQb },
+                removals = new Dictionary<string, Projection> { ["rb"] = rb },
+                adds = new Dictionary<string, Projection> { ["wr"] = added },
+            });
+
+            Assert.Equal(new IProjection[] { newQb, added }, manager.optimalList);
+            Assert.Equal(new IProjection[] { newQb }, manager.lockedPlayers);
+            Assert.Same(newQb, manager.current_slots[0].proj);
+            Assert.DoesNotContain(manager.current_slots, slot => slot.proj == rb);
+            Assert.Equal(40, newQb.maxLiked);
+            Assert.True(manager.isProjectionInFilter(newQb, 0));
+        }
+
+        [Fact]
+        public void OnlyTheExpertsPicksStayInThePoolWithTheLockedPlayers()
+        {
+            var picked = Player("picked", "RB", 5000, 10);
+            var locked = Player("locked", "QB", 7000, 20);
+            var other = Player("other", "RB", 4000, 8);
+            var manager = Manager(picked, locked, other);
+            manager.filterLists = new List<List<IProjection>> { new List<IProjection>(), new List<IProjection> { picked } };
+            manager.addPlayer(locked);
+
+            Assert.True(manager.isProjectionInFilter(picked, 1));
+            Assert.False(manager.isProjectionInFilter(picked, 0));
+            Assert.False(manager.isProjectionInFilter(picked, 2));
+            manager.excludeAllExceptFilters();
+            Assert.Equal(new IProjection[] { other }, manager.excludedPlayers);
+        }
     }
 }

@@ -3,6 +3,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using JallaTra.Core.Models;
 using JallaTra.Core.Networking.Interfaces;
+using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
 namespace JallaTra.Core.Data
@@ -17,8 +18,9 @@ namespace JallaTra.Core.Data
         public static IList<ISite> _StockSites = new List<ISite>
         {
             new Site("DraftKings", "dk", positions: JObject.Parse(
-                "{'nfl':{'QB':'QB','RB1':'RB','RB2':'RB','WR1':'WR','WR2':'WR','WR3':'WR','TE':'TE','FLEX':['RB','WR','TE'],'DST':'DST'}}"),
-                salary_caps: new Dictionary<string, long> { ["nfl"] = 50000 }) { Id = 20 },
+                "{'nfl':{'QB':'QB','RB1':'RB','RB2':'RB','WR1':'WR','WR2':'WR','WR3':'WR','TE':'TE','FLEX':['RB','WR','TE'],'DST':'DST'},"
+                + "'mlb':{'P1':'P','P2':'P','C':'C','1B':'1B','2B':'2B','3B':'3B','SS':'SS','OF1':'OF','OF2':'OF','OF3':'OF'}}"),
+                salary_caps: new Dictionary<string, long> { ["nfl"] = 50000, ["mlb"] = 50000 }) { Id = 20 },
             new Site("FanDuel", "fd", positions: JObject.Parse(
                 "{'nfl':{'QB':'QB','RB1':'RB','RB2':'RB','WR1':'WR','WR2':'WR','WR3':'WR','TE':'TE','FLEX':['RB','WR','TE'],'D':'D'}}"),
                 salary_caps: new Dictionary<string, long> { ["nfl"] = 60000 }) { Id = 2 },
@@ -130,6 +132,27 @@ namespace JallaTra.Core.Data
 
         /// <summary>the CSV service: POST the lineups (LHQManager.getCSV), answers a CSVReturnObject with the site's upload file.</summary>
         public string csvUrl => "https://api-p.fantasy-data.example/lhqx/csv";
+
+        /// <summary>a player's news (key "players/{id}/updates"), newest first.</summary>
+        public async Task<PlayerNote> getPlayerNote(string key)
+        {
+            var note = JsonConvert.DeserializeObject<PlayerNote>(await JallaTraApiClient.GetStringAsync(key)) ?? new PlayerNote();
+            note.data.results = note.data.results.OrderByDescending(result => System.DateTime.Parse(result.date, System.Globalization.CultureInfo.InvariantCulture)).ToList();
+            return note;
+        }
+
+        /// <summary>a player's game logs in a sport; null when there are none to be had.</summary>
+        public async Task<List<Gamelog>> getGameLogs(string sportHashtagLower, string xmlId)
+        {
+            try
+            {
+                return JsonConvert.DeserializeObject<List<Gamelog>>(await RgClient.GetStringAsync("gamelogs/" + sportHashtagLower + "/" + xmlId + ".json"));
+            }
+            catch (System.Net.Http.HttpRequestException)
+            {
+                return null;
+            }
+        }
 
         /// <summary>the day's slates of a site and sport: a JSON array of Slate.</summary>
         public Task<string> getLHQXSlates(ISite site, ISport sport)

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using JallaTra.Core.Models;
+using JallaTra.Core.Socket;
 using Newtonsoft.Json;
 
 namespace JallaTra.Core.Data
@@ -27,6 +28,7 @@ namespace JallaTra.Core.Data
         public List<ProjectionSlateGame> gameList = new List<ProjectionSlateGame>();
         public List<ProjectionTeam> teamList = new List<ProjectionTeam>();
         public string rg_grid;
+        ProjectionSocket socket;
 
         public int num_lineups = 1;
         public int max_exposure = 100;
@@ -183,6 +185,9 @@ namespace JallaTra.Core.Data
             var data = JsonConvert.DeserializeObject<LHQSlateData>(json);
             optimalList = data.players.Cast<IProjection>().ToList();
             rg_grid = data.rg_grid;
+            expertFilters = data.expertFilters;
+            filterLists = (data.filters ?? new List<List<string>>())
+                .Select(ids => ids.Select(id => optimalList.FirstOrDefault(proj => proj.player.id == id)).Where(proj => proj != null).ToList()).ToList();
             var site = DataManager.Instance.GetLHQXSite(currentSite);
             slots = site?.slots != null && site.slots.TryGetValue(currentSlate.sport, out var siteSlots) ? siteSlots : new List<LBSlots>();
             teamList = optimalList.SelectMany(proj => new[] { proj.schedule.team_home, proj.schedule.team_away })
@@ -393,12 +398,18 @@ namespace JallaTra.Core.Data
             currentLineupPositions = current_slots.Where(slot => slot.proj != null).Select(slot => slot.posName).ToList();
         }
 
+        /// <summary>listens to the live projections of a grid (one at a time): each message goes to updateProjections.</summary>
         public virtual void setupSocket(string grid_id)
         {
+            closeSocket();
+            socket = new ProjectionSocket();
+            _ = socket.Connect(new System.Uri("wss://api-p.fantasy-data.example/projections/" + grid_id), updateProjections);
         }
 
         public virtual void closeSocket()
         {
+            socket?.Close();
+            socket = null;
         }
 
         /// <summary>
@@ -412,24 +423,58 @@ namespace JallaTra.Core.Data
         }
 
         /// <summary>
-        /// applies a live projections message to the player pool: removals leave it, updates replace and adds join it.
+        /// applies a live projections message to the player pool: removals leave it (and the lineup), updates take the
+        /// place of the player everywhere he is (pool, lineup, locks, exclusions, exposures, expert lists), adds join it.
         /// </summary>
         public virtual void updateProjections(ProjectionSocketRoot proj_updates)
         {
             var none = new Dictionary<string, Projection>();
-            var updates = proj_updates.updates ?? none;
-            var leaving = (proj_updates.removals ?? none).Keys.Concat(updates.Keys).ToList();
-            optimalList.RemoveAll(proj => leaving.Contains(proj.player?.id));
-            optimalList.AddRange(updates.Values);
-            optimalList.AddRange((proj_updates.adds ?? none).Values);
+            foreach (var removal in (proj_updates.removals ?? none).Keys)
+            {
+                var gone = optimalList.FirstOrDefault(proj => proj.player?.id == removal);
+                if (gone != null)
+                {
+                    removePlayer(gone);
+                    likedPlayers.Remove(gone);
+                    excludedPlayers.Remove(gone);
+                    optimalList.Remove(gone);
+                }
+            }
+            foreach (var update in proj_updates.updates ?? none)
+            {
+                var old = optimalList.FirstOrDefault(proj => proj.player?.id == update.Key);
+                if (old == null)
+                {
+                    optimalList.Add(update.Value);
+                    continue;
+                }
+                update.Value.minLiked = old.minLiked;
+                update.Value.maxLiked = old.maxLiked;
+                update.Value.hasChangedMax = old.hasChangedMax;
+                foreach (var list in new[] { optimalList, lockedPlayers, likedPlayers, excludedPlayers }.Concat(filterLists))
+                {
+                    int index = list.IndexOf(old);
+                    if (index >= 0)
+                    {
+                        list[index] = update.Value;
+                    }
+                }
+                foreach (var slot in current_slots.Where(slot => slot.proj == old))
+                {
+                    slot.proj = update.Value;
+                }
+            }
+            optimalList.AddRange((proj_updates.adds ?? none).Values.Where(add => !optimalList.Any(proj => proj.player?.id == add.player?.id)));
         }
     }
 
-    /// <summary>a slate's data file: its players and the grid id of its live projections.</summary>
+    /// <summary>a slate's data file: its players, the grid id of its live projections, its experts and their picks (ids per expert).</summary>
     public class LHQSlateData
     {
         public string importId { get; set; }
         public string rg_grid { get; set; }
         public List<Projection> players { get; set; } = new List<Projection>();
+        public ExpertTags expertFilters { get; set; }
+        public List<List<string>> filters { get; set; }
     }
 }

@@ -253,6 +253,39 @@ namespace JallaTra.Core.Models
         public string author_name { get; set; }
     }
 
+    /// <summary>a player's news: data.results, each an analysis and its date (UTC, "yyyy-MM-dd HH:mm:ss").</summary>
+    public class PlayerNote
+    {
+        public PlayerNoteData data { get; set; } = new PlayerNoteData();
+
+        public class PlayerNoteData
+        {
+            public List<PlayerNoteResult> results { get; set; } = new List<PlayerNoteResult>();
+        }
+
+        public class PlayerNoteResult
+        {
+            public string analysis { get; set; }
+            public string date { get; set; }
+        }
+    }
+
+    /// <summary>a game of a player: when, against whom, his stats and his fantasy points per site id.</summary>
+    public class Gamelog
+    {
+        public GamelogId _id { get; set; }
+        public bool is_home { get; set; }
+        public string home { get; set; }
+        public string away { get; set; }
+        public Dictionary<string, double> stats { get; set; } = new Dictionary<string, double>();
+        public Dictionary<string, double> fpts { get; set; } = new Dictionary<string, double>();
+
+        public class GamelogId
+        {
+            public System.DateTime date { get; set; }
+        }
+    }
+
     public class ProjectionSocketRoot
     {
         public Dictionary<string, Projection> adds { get; set; }

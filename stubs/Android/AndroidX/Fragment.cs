@@ -87,6 +87,12 @@ namespace AndroidX.Fragment.App
         /// <summary>Called between OnCreateView and OnViewCreated (list fragments wire their list here).</summary>
         internal virtual void ViewCreatedHook(View view) { }
 
+        /// <summary>Called after OnStart, and before OnDestroyView (dialog fragments show and close their dialog).</summary>
+        internal virtual void StartedHook() { }
+        internal virtual void DestroyViewHook() { }
+
+        public bool IsAdded => State > 0 && Manager != null && Manager.Added.Contains(this);
+
         internal void MoveTo(int target)
         {
             while (State < target)
@@ -107,6 +113,7 @@ namespace AndroidX.Fragment.App
                         OnStart();
                         State = 3;
                         lifecycle.MoveTo(LifecycleState.Started);
+                        StartedHook();
                         break;
                     case 3:
                         OnResume();
@@ -131,6 +138,7 @@ namespace AndroidX.Fragment.App
                         OnStop();
                         break;
                     case 1:
+                        DestroyViewHook();
                         OnDestroyView();
                         View?.ParentGroup?.RemoveView(View);
                         if (View != null)
@@ -250,13 +258,21 @@ namespace AndroidX.Fragment.App
             }
         }
 
-        /// <summary>Replace: the fragments in the container leave, the new ones are added.</summary>
-        internal void Apply(List<(int containerId, Fragment fragment)> replacements, bool addToBackStack)
+        /// <summary>Replace (kind 0): the fragments in the container leave, the new one is added; add (1); remove (2).</summary>
+        internal void Apply(List<(int containerId, Fragment fragment, int kind)> ops, bool addToBackStack)
         {
             var record = new Record();
-            foreach (var (containerId, fragment) in replacements)
+            foreach (var (containerId, fragment, kind) in ops)
             {
-                foreach (var old in Added.Where(f => f.ContainerId == containerId && f != fragment).ToList())
+                if (kind == 2)
+                {
+                    if (Added.Remove(fragment))
+                    {
+                        record.Done.Add(new Op { Add = false, Fragment = fragment, ContainerId = fragment.ContainerId });
+                    }
+                    continue;
+                }
+                foreach (var old in Added.Where(f => kind == 0 && f.ContainerId == containerId && f != fragment).ToList())
                 {
                     Added.Remove(old);
                     record.Done.Add(new Op { Add = false, Fragment = old, ContainerId = old.ContainerId });
@@ -337,7 +353,9 @@ namespace AndroidX.Fragment.App
             {
                 return null;
             }
-            var found = activity != null ? activity.FindViewById(fragment.ContainerId) : parent.View?.FindViewById(fragment.ContainerId);
+            var found = activity != null
+                ? activity.FindViewById(fragment.ContainerId) ?? Device.Require.Dialogs.Select(d => d.ContentView?.FindViewById(fragment.ContainerId)).FirstOrDefault(v => v != null)
+                : parent.View?.FindViewById(fragment.ContainerId);
             return found as ViewGroup ?? throw new Java.Lang.IllegalArgumentException(
                 "No view found for id 0x" + fragment.ContainerId.ToString("x") + " (" + Device.Current?.Resources.GetName(fragment.ContainerId) + ") for fragment " + fragment);
         }
@@ -385,7 +403,7 @@ namespace AndroidX.Fragment.App
     public class FragmentTransaction : Java.Lang.Object
     {
         readonly FragmentManager manager;
-        readonly List<(int, Fragment)> replacements = new List<(int, Fragment)>();
+        readonly List<(int, Fragment, int)> replacements = new List<(int, Fragment, int)>();
         bool addToBackStack;
         bool committed;
 
@@ -393,7 +411,20 @@ namespace AndroidX.Fragment.App
 
         public FragmentTransaction Replace(int containerViewId, Fragment fragment)
         {
-            replacements.Add((containerViewId, fragment));
+            replacements.Add((containerViewId, fragment, 0));
+            return this;
+        }
+
+        /// <summary>Adds a fragment without a container (a dialog fragment).</summary>
+        public FragmentTransaction Add(Fragment fragment, string tag)
+        {
+            replacements.Add((0, fragment, 1));
+            return this;
+        }
+
+        public FragmentTransaction Remove(Fragment fragment)
+        {
+            replacements.Add((0, fragment, 2));
             return this;
         }
 
@@ -411,7 +442,7 @@ namespace AndroidX.Fragment.App
                 throw new Java.Lang.IllegalStateException("commit already called");
             }
             committed = true;
-            var list = new List<(int, Fragment)>(replacements);
+            var list = new List<(int, Fragment, int)>(replacements);
             manager.Enqueue(() => manager.Apply(list, addToBackStack));
             return 0;
         }
@@ -472,6 +503,38 @@ namespace AndroidX.Fragment.App
                     break;
             }
         }
+    }
+
+    /// <summary>A fragment shown in a dialog of its own (its view is the dialog's content); dismissing one ends the other.</summary>
+    public class DialogFragment : Fragment
+    {
+        public Android.App.Dialog Dialog { get; private set; }
+
+        public virtual Android.App.Dialog OnCreateDialog(Bundle savedInstanceState) => new Android.App.Dialog(RequireActivity());
+
+        public void Show(FragmentManager manager, string tag) => manager.BeginTransaction().Add(this, tag).Commit();
+
+        public virtual void Dismiss()
+        {
+            Dialog?.Dismiss();
+            if (IsAdded)
+            {
+                Manager.BeginTransaction().Remove(this).Commit();
+            }
+        }
+
+        internal override void StartedHook()
+        {
+            if (Dialog == null)
+            {
+                Dialog = OnCreateDialog(null);
+                Dialog.DismissEvent += (sender, args) => Dismiss();
+            }
+            Dialog.ContentView = View;
+            Dialog.Show();
+        }
+
+        internal override void DestroyViewHook() => Dialog?.Dismiss();
     }
 
     /// <summary>A frame for fragments; in a layout with android:name it creates and adds that fragment.</summary>

@@ -22,6 +22,20 @@ namespace Android.Graphics
         public void DrawBitmap(Bitmap bitmap, float left, float top, Paint paint) { }
     }
 
+    public enum TypefaceStyle
+    {
+        Normal = 0,
+        Bold = 1,
+        Italic = 2,
+    }
+
+    public sealed class Typeface : Java.Lang.Object
+    {
+        Typeface() { }
+
+        public static Typeface DefaultBold { get; } = new Typeface();
+    }
+
     public class Paint : Java.Lang.Object
     {
         public Color Color { get; set; }

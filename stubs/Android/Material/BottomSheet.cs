@@ -64,3 +64,12 @@ namespace Google.Android.Material.BottomSheet
         }
     }
 }
+
+namespace Google.Android.Material.BottomSheet
+{
+    /// <summary>A dialog fragment shown as a bottom sheet.</summary>
+    public class BottomSheetDialogFragment : AndroidX.Fragment.App.DialogFragment
+    {
+        public override Dialog OnCreateDialog(global::Android.OS.Bundle savedInstanceState) => new BottomSheetDialog(RequireActivity());
+    }
+}

@@ -305,6 +305,11 @@ namespace Android.Views
         public ViewStub(Context context, IAttributeSet attrs) : this(context) { }
     }
 
+    /// <summary>Detects gestures on a view; no gesture is ever made here.</summary>
+    public class GestureDetector : Java.Lang.Object
+    {
+    }
+
     /// <summary>A key press; the device sends none (editor actions come without one).</summary>
     public class KeyEvent : Java.Lang.Object
     {

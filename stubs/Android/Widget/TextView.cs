@@ -47,6 +47,8 @@ namespace Android.Widget
 
         public void SetTextColor(Graphics.Color color) { }
 
+        public void SetTypeface(Graphics.Typeface tf, Graphics.TypefaceStyle style) { }
+
         public void SetTextSize(ComplexUnitType unit, float size) { }
 
         public event EventHandler<TextChangedEventArgs> TextChanged;
@@ -165,6 +167,8 @@ namespace Android.Widget
         }
 
         public void SetImageDrawable(Drawable drawable) => ImageName = drawable?.Name;
+
+        public Drawable Drawable => ImageName == null ? null : new Drawable(ImageName);
 
         public void SetColorFilter(Graphics.Color color) { }
 

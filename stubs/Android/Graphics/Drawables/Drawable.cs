@@ -1,6 +1,14 @@
 // Stand-in for Android.Graphics.Drawables.Drawable of Mono.Android (Xamarin.Android platform is not available on Linux).
 namespace Android.Graphics.Drawables
 {
+    /// <summary>A decoded image: none is ever decoded here.</summary>
+    public class BitmapDrawable : Drawable
+    {
+        internal BitmapDrawable() : base(null) { }
+
+        public Bitmap Bitmap => null;
+    }
+
     /// <summary>An image resource; nothing is drawn, its name is what the device shows.</summary>
     public class Drawable : Java.Lang.Object
     {
