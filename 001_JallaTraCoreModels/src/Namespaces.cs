@@ -15,3 +15,15 @@ namespace JallaTra.Core.Data
     /// <summary>the apps' fonts: LHQPlayerExposureAdapter names it in an alias and uses none.</summary>
     public static class Font { }
 }
+
+namespace JallaTra.Core.Models.Projections { internal static class NamespaceMarker { } }
+
+namespace JallaTra.Core.Models.Leaderboard { internal static class NamespaceMarker { } }
+
+namespace JallaTra.Core.Utilities { internal static class NamespaceMarker { } }
+
+namespace JallaTra.Core.Constants { internal static class NamespaceMarker { } }
+
+namespace JallaTra.Core.Networking.Ecr { internal static class NamespaceMarker { } }
+
+namespace JallaTra.Core.Networking.Clayton { internal static class NamespaceMarker { } }

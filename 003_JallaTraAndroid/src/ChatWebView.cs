@@ -21,6 +21,17 @@ namespace JallaTra.Android
             thisurl = url;
         }
 
+        /// <summary>for the navigation graph (a deep link): the chat's URL comes in CHAT_URL_KEY.</summary>
+        public const string CHAT_URL_KEY = "CHAT_URL_KEY";
+
+        public ChatWebView() : this(null) { }
+
+        public override void OnCreate(Bundle savedInstanceState)
+        {
+            base.OnCreate(savedInstanceState);
+            thisurl = Arguments?.GetString(CHAT_URL_KEY) ?? thisurl;
+        }
+
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
             base.OnCreateView(inflater, container, savedInstanceState);

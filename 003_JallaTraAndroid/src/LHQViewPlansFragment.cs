@@ -83,6 +83,7 @@ namespace JallaTra.Android
             {
                 if(!excludedProductIds.Contains(productDetails.ProductId)){
                     Log.Info(Class.SimpleName, "product: " + productDetails.Title);
+                    CreateProductButton(productDetails);
                 }
 
             }

@@ -62,3 +62,29 @@ namespace Android
         }
     }
 }
+
+
+namespace Android.Renderscripts
+{
+    /// <summary>For `using static Android.Renderscripts.ScriptGroup;`.</summary>
+    public static class ScriptGroup { }
+}
+
+namespace Android.Animation { internal static class NamespaceMarker { } }
+
+namespace Android.Views.Animations { internal static class NamespaceMarker { } }
+
+namespace Android.Views
+{
+    /// <summary>For `using static Android.Views.ViewTreeObserver;`.</summary>
+    public static class ViewTreeObserver { }
+
+    public enum WindowFeatures
+    {
+        IndeterminateProgress = 5,
+    }
+}
+
+namespace Xamarin.Android.Net { internal static class NamespaceMarker { } }
+
+namespace Android.Service.Autofill { internal static class NamespaceMarker { } }

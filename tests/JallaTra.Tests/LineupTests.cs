@@ -36,6 +36,31 @@ namespace JallaTra.Tests
             return rows;
         }
 
+        /// <summary>The printed children of a layout (each with the lines under it).</summary>
+        public static List<string> Children(string screen, string id)
+        {
+            var lines = screen.Split('\n');
+            int at = Array.FindIndex(lines, l => Regex.IsMatch(l, @"^ *" + Regex.Escape(id) + " "));
+            var children = new List<string>();
+            if (at < 0)
+            {
+                return children;
+            }
+            int indent = lines[at].Length - lines[at].TrimStart().Length + 2;
+            for (int i = at + 1; i < lines.Length && lines[i].Length - lines[i].TrimStart().Length >= indent; i++)
+            {
+                if (lines[i].Length - lines[i].TrimStart().Length == indent)
+                {
+                    children.Add(lines[i]);
+                }
+                else
+                {
+                    children[children.Count - 1] += "\n" + lines[i];
+                }
+            }
+            return children;
+        }
+
         public static string Text(string block, string id) => Regex.Match(block, id + @" \w+ ""([^""]*)""").Groups[1].Value;
 
         static double Number(string text) => double.Parse(text.Replace("$", "").Replace(",", "").TrimEnd('%'), System.Globalization.CultureInfo.InvariantCulture);

@@ -37,6 +37,7 @@ namespace JallaTra.Core.Data
             new Sport { Id = 3, Name = "NBA", Hashtag = "nba" },
             new Sport { Id = 4, Name = "NHL", Hashtag = "nhl" },
             new Sport { Id = 6, Name = "PGA", Hashtag = "pga" },
+            new Sport { Id = 11, Name = "Esports", Hashtag = "esports" },
         };
 
         protected IHttpClient JallaTraApiClient, S3Client, ProjClient, ProjTestClient, CvrClient, SlateClient, ClaytonClient, RgClient, ParlayClient;
@@ -112,6 +113,15 @@ namespace JallaTra.Core.Data
         public IEnumerable<ISport> LHQXSports
         {
             get { return Sports; }
+        }
+
+        /// <summary>the esports (LOL, CS:GO, RL): one premium product covers them all (sport 11).</summary>
+        public List<int> PRODUCT_MAIN_ANY_ESPORTS { get; } = new List<int> { 111, 112, 113 };
+
+        /// <summary>the sport whose premium product the sales page shows.</summary>
+        public ISport GetPremiumSport(int id)
+        {
+            return GetSport(id);
         }
 
         public ISite GetLHQXSite(long site)

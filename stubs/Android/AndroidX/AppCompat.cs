@@ -8,6 +8,8 @@ namespace AndroidX.AppCompat.App
         public ActionBar SupportActionBar { get; private set; }
 
         public void SetSupportActionBar(AndroidX.AppCompat.Widget.Toolbar toolbar) => SupportActionBar = toolbar == null ? null : new ActionBar();
+
+        public bool SupportRequestWindowFeature(int featureId) => true;
     }
 
     /// <summary>The drawer button of an app bar (no drawer is shown here).</summary>
@@ -18,6 +20,8 @@ namespace AndroidX.AppCompat.App
     /// <summary>The app bar a toolbar stands for; its buttons and title are not shown here.</summary>
     public class ActionBar : Java.Lang.Object
     {
+        public string Title { get; set; }
+
         public void SetHomeButtonEnabled(bool enabled) { }
         public void SetDisplayHomeAsUpEnabled(bool showHomeAsUp) { }
         public void SetDisplayShowTitleEnabled(bool showTitle) { }

@@ -11,4 +11,12 @@ namespace AndroidX.ConstraintLayout.Widget
 
         public ConstraintLayout(Context context, IAttributeSet attrs) : base(context, attrs) { }
     }
+
+    /// <summary>A group of a constraint layout's views (shown or hidden together): a plain view here.</summary>
+    public class Group : View
+    {
+        public Group(Context context) : base(context) { }
+
+        public Group(Context context, IAttributeSet attrs) : base(context, attrs) { }
+    }
 }

@@ -44,6 +44,7 @@ namespace AndroidX.Navigation
         {
             public int Id;
             public string ClassName;
+            public bool IsActivity;
             public readonly Dictionary<string, string> Defaults = new Dictionary<string, string>(); // <argument android:defaultValue>
             public readonly Dictionary<int, NavAction> Actions = new Dictionary<int, NavAction>();
         }
@@ -99,6 +100,7 @@ namespace AndroidX.Navigation
                         {
                             Id = table.Resolve((string)e.Attribute(AppResources.AndroidNs + "id")),
                             ClassName = (string)e.Attribute(AppResources.AndroidNs + "name"),
+                            IsActivity = e.Name.LocalName == "activity",
                         };
                         foreach (var a in e.Elements().Where(a => a.Name.LocalName == "argument" && a.Attribute(AppResources.AndroidNs + "defaultValue") != null))
                         {
@@ -151,6 +153,11 @@ namespace AndroidX.Navigation
                 var name = Device.Current?.Resources.GetName(resId) ?? "0x" + resId.ToString("x");
                 throw new Java.Lang.IllegalArgumentException("Navigation action/destination " + name + " cannot be found from the current destination " + Describe(current));
             }
+            if (destination.IsActivity)
+            {
+                StartActivity(destination, args);
+                return;
+            }
             var type = Device.Require.Types.FindFragment(destination.ClassName)
                 ?? throw new Java.Lang.IllegalStateException("Fragment class " + destination.ClassName + " of destination " + Describe(destination) + " was not found");
             if (action != null && action.PopUpTo != 0)
@@ -178,6 +185,20 @@ namespace AndroidX.Navigation
             }
             transaction.Commit();
             backStack.Add(destination);
+        }
+
+        /// <summary>An activity destination: started with the arguments (and their defaults) as the intent's extras.</summary>
+        void StartActivity(Destination destination, Bundle args)
+        {
+            var activity = host.RequireActivity();
+            var type = Device.Require.Types.FindActivity(destination.ClassName)
+                ?? throw new Java.Lang.IllegalStateException("Activity class " + destination.ClassName + " of destination " + Describe(destination) + " was not found");
+            var intent = new Android.Content.Intent(activity, type);
+            foreach (var argument in destination.Defaults)
+            {
+                intent.PutExtra(argument.Key, args?.GetString(argument.Key) ?? argument.Value);
+            }
+            activity.StartActivity(intent);
         }
 
         void Pop()

@@ -23,3 +23,25 @@ namespace Android.Content
         public bool Exported { get; set; }
     }
 }
+
+namespace Android.Content
+{
+    /// <summary>Key-value preferences of the app: nothing is kept in these (the app uses MAUI Preferences).</summary>
+    public interface ISharedPreferences
+    {
+        System.Collections.Generic.ICollection<string> GetStringSet(string key, System.Collections.Generic.ICollection<string> defValues);
+    }
+}
+
+namespace Android.Preferences
+{
+    public static class PreferenceManager
+    {
+        public static Android.Content.ISharedPreferences GetDefaultSharedPreferences(Android.Content.Context context) => new Empty();
+
+        sealed class Empty : Java.Lang.Object, Android.Content.ISharedPreferences
+        {
+            public System.Collections.Generic.ICollection<string> GetStringSet(string key, System.Collections.Generic.ICollection<string> defValues) => defValues;
+        }
+    }
+}

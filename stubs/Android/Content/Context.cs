@@ -22,6 +22,14 @@ namespace Android.Content
 
         public string GetString(int resId) => Resources.GetString(resId);
 
+        /// <summary>A folder of the app's data folder ("app_NAME").</summary>
+        public Java.IO.File GetDir(string name, FileCreationMode mode)
+        {
+            var path = System.IO.Path.Combine(Device.Require.DataDir, "app_" + name);
+            System.IO.Directory.CreateDirectory(path);
+            return new Java.IO.File(path);
+        }
+
         public virtual Java.Lang.Object GetSystemService(string name) =>
             name == InputMethodService ? InputMethodManager.Instance : name == DownloadService ? Android.App.DownloadManager.Service : null;
 
@@ -45,6 +53,16 @@ namespace Android.Content
     {
         void Cancel();
         void Dismiss();
+    }
+
+    public interface IDialogInterfaceOnShowListener
+    {
+        void OnShow(IDialogInterface dialog);
+    }
+
+    public enum FileCreationMode
+    {
+        Private = 0,
     }
 
     public interface IDialogInterfaceOnDismissListener

@@ -63,6 +63,11 @@ namespace Android.Content
 
         public string Type { get; private set; }
 
+        public Intent AddCategory(string category) => this;
+
+        /// <summary>The system's app chooser for an intent (printed as the intent it wraps).</summary>
+        public static Intent CreateChooser(Intent target, string title) => target;
+
         public Intent SetType(string type)
         {
             Type = type;

@@ -22,7 +22,7 @@ namespace AndroidStubs
     /// Runs an app assembly as a device would: starts its Application and its launcher activity
     /// (`[Activity(MainLauncher = true)]`) on one UI thread, then takes commands one a line
     /// (`screen`, `tap ID`, `tap LIST[ROW]` (or the ROW-th child of a layout), `tap LIST[ROW]/ID`, `type ID TEXT`, `ime ID [ACTION]`, `select ID POS`, `swipe LIST[ROW] left|right`,
-    /// `back`, `dialog BUTTON`, `nav DESTINATION`, `wait`, `quit`). Toasts, dialogs, started intents and analytics
+    /// `back`, `dialog BUTTON`, `nav DESTINATION [KEY=VALUE ...]`, `wait`, `quit`). Toasts, dialogs, started intents and analytics
     /// events are printed as they happen. One device runs in a process at a time.
     /// </summary>
     public sealed class Device : IDisposable
@@ -626,8 +626,16 @@ namespace AndroidStubs
             }
         }
 
-        void Nav(string name)
+        /// <summary>A deep link: `nav DESTINATION [KEY=VALUE ...]` (the values are string arguments).</summary>
+        void Nav(string line)
         {
+            var words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            var name = words.FirstOrDefault() ?? "";
+            Android.OS.Bundle args = null;
+            foreach (var pair in words.Skip(1).Select(w => w.Split('=', 2)).Where(p => p.Length == 2))
+            {
+                (args ??= new Android.OS.Bundle()).PutString(pair[0], pair[1]);
+            }
             var host = Top is FragmentActivity activity ? NavHostFragment.FindCurrent(activity) : null;
             if (host == null)
             {
@@ -640,7 +648,7 @@ namespace AndroidStubs
                 Print("error: no destination " + name);
                 return;
             }
-            host.NavController.Navigate(id);
+            host.NavController.Navigate(id, args);
         }
 
         // ---- screen ---------------------------------------------------------------------------------------

@@ -187,6 +187,11 @@ namespace AndroidStubs
                     Title = Table.ResolveText((string)item.Attribute(AppResources.AndroidNs + "title")),
                     Visible = (string)item.Attribute(AppResources.AndroidNs + "visible") != "false",
                 };
+                var actionLayout = (string)item.Attribute(AppResources.AppNs + "actionLayout");
+                if (actionLayout != null)
+                {
+                    entry.ActionView = LayoutInflater.From(context).Inflate(Table.Resolve(actionLayout), null, false);
+                }
                 var actionClass = (string)item.Attribute(AppResources.AppNs + "actionViewClass");
                 if (actionClass != null)
                 {

@@ -82,5 +82,7 @@ namespace AndroidStubs
         public Type FindView(string name) => Find(name, typeof(View));
 
         public Type FindFragment(string name) => Find(name, typeof(AndroidX.Fragment.App.Fragment));
+
+        public Type FindActivity(string name) => Find(name, typeof(Android.App.Activity));
     }
 }

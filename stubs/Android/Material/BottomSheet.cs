@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Android.App;
 using Android.Content;
 using Android.Views;
+using Android.Widget;
 
 namespace Google.Android.Material.BottomSheet
 {
@@ -15,7 +16,11 @@ namespace Google.Android.Material.BottomSheet
 
         public void SetContentView(View view) => ContentView = view;
 
-        public T FindViewById<T>(int id) where T : View => (T)ContentView?.FindViewById(id);
+        FrameLayout sheet;
+
+        /// <summary>A view of the content, or the sheet itself (Material's design_bottom_sheet).</summary>
+        public T FindViewById<T>(int id) where T : View => (T)(ContentView?.FindViewById(id)
+            ?? (AndroidStubs.Device.Require.Resources.GetName(id) == "design_bottom_sheet" ? sheet ??= new FrameLayout(Context) { Id = id } : null));
     }
 
     /// <summary>The sheet state of a view (expanded / collapsed); nothing moves, the callback hears the changes.</summary>
@@ -55,6 +60,10 @@ namespace Google.Android.Material.BottomSheet
         }
 
         public void SetBottomSheetCallback(BottomSheetCallback callback) => this.callback = callback;
+
+        public int PeekHeight { get; set; }
+
+        public bool FitToContents { get; set; }
 
         public abstract class BottomSheetCallback : Java.Lang.Object
         {

@@ -34,6 +34,10 @@ namespace Android.OS
 
         internal void Put(string key, Java.Lang.Object value) => map[key] = value;
 
+        public void PutStringArrayList(string key, System.Collections.Generic.IList<string> value) => map[key] = new Android.Runtime.JavaList<string>(value);
+
+        public System.Collections.Generic.IList<string> GetStringArrayList(string key) => (Get(key) as Android.Runtime.JavaList<string>)?.ToList();
+
         public string GetString(string key) => (Get(key) as Java.Lang.String)?.ToString();
         public int GetInt(string key) => GetInt(key, 0);
         public int GetInt(string key, int defaultValue) => Get(key) is Java.Lang.Integer i ? i.IntValue() : defaultValue;

@@ -19,6 +19,12 @@ namespace Android.Views
 
     public interface IViewParent
     {
+        void RequestDisallowInterceptTouchEvent(bool disallowIntercept);
+    }
+
+    /// <summary>A touch on the screen: the device sends none (taps are clicks).</summary>
+    public class MotionEvent : Java.Lang.Object
+    {
     }
 
     /// <summary>A node of the view tree the device prints and taps.</summary>
@@ -73,6 +79,11 @@ namespace Android.Views
         public void Layout(int l, int t, int r, int b) { }
 
         public virtual void Draw(Graphics.Canvas canvas) { }
+
+        public virtual bool OnTouchEvent(MotionEvent e) => false;
+
+        /// <summary>Inflates a layout into root (attached), as View.inflate does.</summary>
+        public static View Inflate(Context context, int resource, ViewGroup root) => LayoutInflater.From(context).Inflate(resource, root);
 
         public IOnFocusChangeListener OnFocusChangeListener { get; set; }
 
@@ -226,6 +237,10 @@ namespace Android.Views
         protected ViewGroup(Context context, IAttributeSet attrs) : base(context, attrs) { }
 
         public int ChildCount => children.Count;
+
+        public void RequestDisallowInterceptTouchEvent(bool disallowIntercept) { }
+
+        public virtual bool OnInterceptTouchEvent(MotionEvent ev) => false;
 
         public static int GetChildMeasureSpec(int spec, int padding, int childDimension) => childDimension;
 

@@ -117,6 +117,8 @@ namespace Android.Webkit
         public bool JavaScriptEnabled { get; set; }
         public bool AllowContentAccess { get; set; }
         public bool DomStorageEnabled { get; set; }
+        public bool DatabaseEnabled { get; set; }
+        public string DatabasePath { get; set; }
         public bool AllowFileAccess { get; set; }
         public bool AllowFileAccessFromFileURLs { get; set; }
         public bool AllowUniversalAccessFromFileURLs { get; set; }
@@ -140,8 +142,20 @@ namespace Android.Webkit
         public virtual bool ShouldOverrideUrlLoading(WebView view, string url) => false;
     }
 
+    public interface IValueCallback
+    {
+        void OnReceiveValue(Java.Lang.Object value);
+    }
+
     public class WebChromeClient : Java.Lang.Object
     {
+        /// <summary>A page's file input asks for a file; pages here have none to tap.</summary>
+        public virtual bool OnShowFileChooser(WebView webView, IValueCallback filePathCallback, FileChooserParams fileChooserParams) => false;
+
+        public abstract class FileChooserParams : Java.Lang.Object
+        {
+        }
+
         public virtual void OnProgressChanged(WebView view, int newProgress) { }
 
         public virtual void OnReceivedTitle(WebView view, string title) { }

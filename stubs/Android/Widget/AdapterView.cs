@@ -221,6 +221,13 @@ namespace Android.Widget
         protected AbsListView(Context context) : base(context) { }
 
         protected AbsListView(Context context, IAttributeSet attrs) : base(context, attrs) { }
+
+        /// <summary>Raised when the list scrolls: nothing scrolls on this device.</summary>
+        public event EventHandler<ScrollEventArgs> Scroll;
+
+        public class ScrollEventArgs : EventArgs
+        {
+        }
     }
 
     public class ListView : AbsListView

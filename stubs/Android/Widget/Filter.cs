@@ -37,6 +37,10 @@ namespace Android.Runtime
     {
         readonly List<T> items = new List<T>();
 
+        public JavaList() { }
+
+        public JavaList(IEnumerable<T> items) { this.items.AddRange(items); }
+
         public T this[int index] => items[index];
 
         public void Add(T item) => items.Add(item);

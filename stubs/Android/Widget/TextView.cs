@@ -199,6 +199,8 @@ namespace Android.Widget
         public ProgressBar(Context context) : base(context) { }
 
         public ProgressBar(Context context, IAttributeSet attrs) : base(context, attrs) { }
+
+        public int Progress { get; set; }
     }
 
     public class FrameLayout : ViewGroup
@@ -231,6 +233,8 @@ namespace Android.Widget
             public GravityFlags Gravity { get; set; }
 
             public void SetMargins(int left, int top, int right, int bottom) { }
+
+            public int BottomMargin { get; set; }
         }
     }
 
