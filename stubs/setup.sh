@@ -8,7 +8,8 @@ _stubs_setup() {
     # Every API host the apps call (plus the image hosts they load from); browser-only sites are left alone.
     local hosts=(api-p.fantasy-data.example api.lineups.example www.lineups.example lineups.example
         s3.amazonaws.com json-test.fantasy-data.example service.fantasy-data.example fantasy-data.example
-        parlay-api.example api.fanduel.com www.velridor.com velridor.com jallatra.com
+        parlay-api.example api.fanduel.com www.velridor.com velridor.com velridor.zendesk.com
+        responsiblegambling.org jallatra.com
         images.example team-images.example www.draftkings.com www.fanduel.com)
 
     if [ "$(id -u)" != 0 ]; then echo "stubs/setup.sh: run as root" >&2; return 1; fi

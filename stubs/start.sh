@@ -8,5 +8,5 @@ app="${1:-003_JallaTraAndroid}"
 dotnet build "$root/JallaTra.sln" -nologo -v q -clp:ErrorsOnly >&2
 . "$root/stubs/services.sh"
 trap 'kill "$STUB_SERVER_PID" 2>/dev/null' EXIT
-dll="$(ls "$root/$app"/bin/Debug/net10.0/*.Android.dll | head -1)"
+dll="$root/$app/bin/Debug/net10.0/$(basename "$root/$app"/*.csproj .csproj).dll"
 dotnet "$root/stubs/Device/bin/Debug/net10.0/Device.dll" "$dll"

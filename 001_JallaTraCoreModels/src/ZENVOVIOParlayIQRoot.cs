@@ -29,6 +29,7 @@ namespace JallaTra.Core.Models
 
     public class ZENVOVIOParlayIQRoot
     {
+        public ZENVOVIOGame game { get; set; }
         public ZENVOVIOParlayIQMeta meta { get; set; }
         public ZENVOVIOParlayIQMarkets markets { get; set; }
         public List<ZENVOVIOSim> sims { get; set; }

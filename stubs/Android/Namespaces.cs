@@ -46,8 +46,6 @@ namespace Android.App.Roles { internal static class NamespaceMarker { } }
 
 namespace Android.Icu.Text { internal static class NamespaceMarker { } }
 
-namespace Google.Android.Material.BottomNavigation { internal static class NamespaceMarker { } }
-
 namespace Android.Net.Http { internal static class NamespaceMarker { } }
 
 namespace Android

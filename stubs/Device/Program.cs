@@ -33,6 +33,10 @@ namespace AndroidStubs
             var screen = Console.Out;
             Console.SetOut(Console.Error);
 
+            // The assemblies the app references (the app project it shares screens with, too) load from its folder.
+            var appDir = Path.GetDirectoryName(Path.GetFullPath(appPath));
+            System.Runtime.Loader.AssemblyLoadContext.Default.Resolving += (context, name) =>
+                File.Exists(Path.Combine(appDir, name.Name + ".dll")) ? context.LoadFromAssemblyPath(Path.Combine(appDir, name.Name + ".dll")) : null;
             var app = Assembly.LoadFrom(Path.GetFullPath(appPath));
             var device = new Device(app, dataDir ?? DefaultDataDir(app), screen, Console.Error);
             device.Start();

@@ -72,10 +72,11 @@ static class Export
         return Results.Text(csv, "text/csv");
     }
 
-    // GET www.draftkings.com / www.fanduel.com / jallatra.com, any other path: a bare page naming the site and the path.
+    // GET www.draftkings.com / www.fanduel.com / jallatra.com / the ParlayIQ pages, any other path: a bare page naming the site and the path.
     public static IResult Page(HttpRequest http)
     {
-        var site = http.Host.Host.ToLowerInvariant() switch { "www.draftkings.com" => "DraftKings", "www.fanduel.com" => "FanDuel", _ => "JallaTra" };
+        var site = http.Host.Host.ToLowerInvariant() switch { "www.draftkings.com" => "DraftKings", "www.fanduel.com" => "FanDuel", "velridor.com" => "ParlayIQ",
+            "velridor.zendesk.com" => "ParlayIQ Support", "responsiblegambling.org" => "Responsible Gambling", _ => "JallaTra" };
         return Results.Text($"<html><head><title>{site}</title></head><body><h1>{site}</h1><p>{WebUtility.HtmlEncode(http.Path.Value is { Length: > 0 } p ? p : "/")}</p></body></html>", "text/html");
     }
 

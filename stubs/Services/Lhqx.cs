@@ -153,6 +153,10 @@ static class Lhqx
         return copy;
     }
 
+    // GET parlay-api .../parlayiq/{sport}.json: the day's games of a sport, each with its markets' odds and the sims they are scored on.
+    public static IResult ParlayIQ(string sport) =>
+        Read("parlayiq_" + sport.ToLowerInvariant() + ".json") is { } games ? Json(games) : NotFound("sport");
+
     static IResult NotFound(string what) => Results.Json(new Dictionary<string, object> { ["errors"] = new Dictionary<string, string> { [what] = "Not found" } }, statusCode: 404);
 
     static JsonNode? Read(string name) =>

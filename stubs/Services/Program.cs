@@ -59,8 +59,11 @@ app.MapGet("/contests", Export.FdContests).RequireHost("api.fanduel.com");
 // DraftKings entries download (003_JallaTraAndroid ManageEntriesFragment): DKEntries.csv as an attachment.
 app.MapGet("/bulkentryedit", Export.DkEntries).RequireHost("www.draftkings.com");
 
+// ParlayIQ's markets (002_VelriDor ParlayViewModel via DataManager.getParlayIQ): the day's games, their odds and sims.
+app.MapGet("/parlayiq/{sport}.json", Lhqx.ParlayIQ).RequireHost("parlay-api.example");
+
 // Site pages for the apps' web views: any other path on these hosts (the literal routes above take precedence).
-app.MapGet("/{**path}", Export.Page).RequireHost("www.draftkings.com", "www.fanduel.com", "jallatra.com");
+app.MapGet("/{**path}", Export.Page).RequireHost("www.draftkings.com", "www.fanduel.com", "jallatra.com", "velridor.com", "velridor.zendesk.com", "responsiblegambling.org");
 
 Console.WriteLine($"stub services: http://127.0.0.1:{httpPort} https://127.0.0.1:{httpsPort} state={Paths.StateDir}");
 app.Run();

@@ -8,14 +8,14 @@ using Xunit;
 namespace JallaTra.Tests
 {
     /// <summary>
-    /// Starts LineupHQ on the device stand-in, as the start command does, with its own data folder.
+    /// Starts LineupHQ (or another app: ParlayIQ) on the device stand-in, as the start command does, with its own data folder.
     /// </summary>
     public static class AppDevice
     {
-        public static Device Start(string dataDir = null)
+        public static Device Start(string dataDir = null, System.Reflection.Assembly app = null)
         {
             dataDir ??= Path.Combine(Path.GetTempPath(), "lhq-test-" + Guid.NewGuid().ToString("N"));
-            var device = new Device(typeof(JallaTra.Android.MainActivity).Assembly, dataDir, TextWriter.Null);
+            var device = new Device(app ?? typeof(JallaTra.Android.MainActivity).Assembly, dataDir, TextWriter.Null);
             device.Start();
             return device;
         }

@@ -164,6 +164,12 @@ namespace JallaTra.Core.Data
             }
         }
 
+        /// <summary>the day's games of a sport on the parlay API, each with its markets and the sims they are scored on.</summary>
+        public async Task<List<ZENVOVIOParlayIQRoot>> getParlayIQ(string sportHashtagLower)
+        {
+            return JsonConvert.DeserializeObject<List<ZENVOVIOParlayIQRoot>>(await ParlayClient.GetStringAsync("parlayiq/" + sportHashtagLower + ".json"));
+        }
+
         /// <summary>the day's slates of a site and sport: a JSON array of Slate.</summary>
         public Task<string> getLHQXSlates(ISite site, ISport sport)
         {

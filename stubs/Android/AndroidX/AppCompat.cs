@@ -41,6 +41,13 @@ namespace AndroidX.AppCompat.App
 
 namespace AndroidX.AppCompat.Widget
 {
+    public class AppCompatButton : Android.Widget.Button
+    {
+        public AppCompatButton(Android.Content.Context context) : base(context) { }
+
+        public AppCompatButton(Android.Content.Context context, Android.Util.IAttributeSet attrs) : base(context, attrs) { }
+    }
+
     /// <summary>A search field: typing into it raises QueryTextChange.</summary>
     public class SearchView : Android.Widget.EditText
     {

@@ -33,6 +33,12 @@ namespace AndroidX.Core.Content
     }
 }
 
+namespace AndroidX.Core.Content
+{
+    /// <summary>ParlayBetSlipFragment names it in an alias and uses none of it.</summary>
+    public static class PermissionChecker { }
+}
+
 namespace AndroidX.Core.App
 {
     public static class ActivityCompat

@@ -22,6 +22,9 @@ namespace Android.Content
 
         public string GetString(int resId) => Resources.GetString(resId);
 
+        /// <summary>The app's cache folder (app_cache in its data folder).</summary>
+        public Java.IO.File CacheDir => GetDir("cache", FileCreationMode.Private);
+
         /// <summary>A folder of the app's data folder ("app_NAME").</summary>
         public Java.IO.File GetDir(string name, FileCreationMode mode)
         {

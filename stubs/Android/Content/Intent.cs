@@ -20,6 +20,7 @@ namespace Android.Content
         internal const string ActionMain = "android.intent.action.MAIN";
         public const string ActionSend = "android.intent.action.SEND";
         public const string ExtraStream = "android.intent.extra.STREAM";
+        public const string ExtraText = "android.intent.extra.TEXT";
         public const string ActionView = "android.intent.action.VIEW";
 
         public Intent() { }
@@ -67,6 +68,12 @@ namespace Android.Content
 
         /// <summary>The system's app chooser for an intent (printed as the intent it wraps).</summary>
         public static Intent CreateChooser(Intent target, string title) => target;
+
+        public Intent SetDataAndType(Android.Net.Uri data, string type)
+        {
+            Data = data;
+            return SetType(type);
+        }
 
         public Intent SetType(string type)
         {

@@ -15,6 +15,10 @@ namespace Android.Graphics
     /// <summary>Where custom views and item touch helpers draw; nothing is drawn here.</summary>
     public class Canvas : Java.Lang.Object
     {
+        public Canvas() { }
+
+        public Canvas(Bitmap bitmap) { }
+
         public int Save() => 0;
         public void Restore() { }
         public void Translate(float dx, float dy) { }
@@ -41,11 +45,34 @@ namespace Android.Graphics
         public Color Color { get; set; }
     }
 
-    /// <summary>An image decoded from a drawable resource: only its (empty) size.</summary>
+    /// <summary>An image decoded from a drawable resource or made to draw a view on: nothing is drawn, so it stays blank.</summary>
     public class Bitmap : Java.Lang.Object
     {
-        public int Width => 0;
-        public int Height => 0;
+        public int Width { get; private set; }
+        public int Height { get; private set; }
+
+        public static Bitmap CreateBitmap(int width, int height, Config config) => new Bitmap { Width = width, Height = height };
+
+        /// <summary>Writes the blank image as a 1x1 transparent PNG.</summary>
+        public bool Compress(CompressFormat format, int quality, System.IO.Stream stream)
+        {
+            stream.Write(System.Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mNkYPhfDwAChwGA60e6kgAAAABJRU5ErkJggg=="));
+            return true;
+        }
+
+        public sealed class Config : Java.Lang.Object
+        {
+            Config() { }
+
+            public static Config Argb8888 { get; } = new Config();
+        }
+
+        public sealed class CompressFormat : Java.Lang.Object
+        {
+            CompressFormat() { }
+
+            public static CompressFormat Png { get; } = new CompressFormat();
+        }
     }
 
     public static class BitmapFactory

@@ -13,6 +13,9 @@ namespace AndroidStubs
     /// <summary>
     /// The app's resources: ids from its generated Resource class (stubs/Android/Resources.targets), values and XML
     /// files from the files under Resources/ and Properties/AndroidManifest.xml embedded in the app assembly.
+    /// The resources of the app projects it references are merged in, as Xamarin merges a library's: one id a name
+    /// (the app's where it has the name), written into the libraries' Resource fields, and their files and values
+    /// where the app has none of its own.
     /// </summary>
     internal sealed class AppResources
     {
@@ -29,7 +32,7 @@ namespace AndroidStubs
         readonly Assembly app;
         readonly Dictionary<string, int> ids = new Dictionary<string, int>();          // "kind/name" -> id
         readonly Dictionary<int, string> names = new Dictionary<int, string>();        // id -> "kind/name"
-        readonly Dictionary<string, string> files = new Dictionary<string, string>();  // "kind/name" -> embedded resource
+        readonly Dictionary<string, (Assembly, string)> files = new Dictionary<string, (Assembly, string)>();  // "kind/name" -> embedded resource
         readonly Dictionary<string, string> strings = new Dictionary<string, string>();
         readonly Dictionary<string, string> colors = new Dictionary<string, string>();
         readonly Dictionary<string, List<string>> arrays = new Dictionary<string, List<string>>();
@@ -38,8 +41,37 @@ namespace AndroidStubs
         public AppResources(Assembly app)
         {
             this.app = app;
-            LoadIds();
-            foreach (var resource in app.GetManifestResourceNames().OrderBy(n => n, StringComparer.Ordinal))
+            var libraries = app.GetReferencedAssemblies().Select(LoadLibrary).Where(a => a?.GetCustomAttribute<Android.Runtime.ResourceDesignerAttribute>() != null).ToList();
+            LoadIds(app, merge: false);
+            foreach (var library in libraries)
+            {
+                LoadIds(library, merge: true);
+                LoadFiles(library);
+            }
+            LoadFiles(app);
+            manifest = app.GetManifestResourceNames().Contains("Properties/AndroidManifest.xml") ? Load((app, "Properties/AndroidManifest.xml")) : null;
+            PackageName = (string)manifest?.Root?.Attribute("package") ?? app.GetName().Name.ToLowerInvariant();
+            VersionName = (string)manifest?.Root?.Attribute(AndroidNs + "versionName") ?? "1.0";
+            int.TryParse((string)manifest?.Root?.Attribute(AndroidNs + "versionCode"), out int code);
+            VersionCode = code;
+        }
+
+        static Assembly LoadLibrary(AssemblyName name)
+        {
+            try
+            {
+                return Assembly.Load(name);
+            }
+            catch (IOException)
+            {
+                return null;
+            }
+        }
+
+        /// <summary>The assembly's resource files (a later assembly's win) and values.</summary>
+        void LoadFiles(Assembly assembly)
+        {
+            foreach (var resource in assembly.GetManifestResourceNames().OrderBy(n => n, StringComparer.Ordinal))
             {
                 if (!resource.StartsWith("Resources/", StringComparison.Ordinal))
                 {
@@ -54,21 +86,16 @@ namespace AndroidStubs
                 var kind = folder.Split('-')[0];
                 if (folder == "values")
                 {
-                    LoadValues(Load(resource));
+                    LoadValues(Load((assembly, resource)));
                     continue;
                 }
                 var key = kind + "/" + FileResourceName(parts[2]);
                 // The unqualified folder (layout/) wins over qualified ones (layout-land/).
-                if (!files.ContainsKey(key) || folder == kind)
+                if (!files.TryGetValue(key, out var known) || known.Item1 != assembly || folder == kind)
                 {
-                    files[key] = resource;
+                    files[key] = (assembly, resource);
                 }
             }
-            manifest = app.GetManifestResourceNames().Contains("Properties/AndroidManifest.xml") ? Load("Properties/AndroidManifest.xml") : null;
-            PackageName = (string)manifest?.Root?.Attribute("package") ?? app.GetName().Name.ToLowerInvariant();
-            VersionName = (string)manifest?.Root?.Attribute(AndroidNs + "versionName") ?? "1.0";
-            int.TryParse((string)manifest?.Root?.Attribute(AndroidNs + "versionCode"), out int code);
-            VersionCode = code;
         }
 
         public string PackageName { get; }
@@ -87,38 +114,43 @@ namespace AndroidStubs
             return name;
         }
 
-        void LoadIds()
+        static readonly string[] Kinds = { "Array", "Color", "Drawable", "Id", "Layout", "Menu", "Mipmap", "Navigation", "String" };
+
+        /// <summary>
+        /// The ids of an assembly's Resource classes. The app's are set to the values its build gave them (0x7f, the
+        /// kind, the name's index among the kind's names), as another app may have changed them in this process; a
+        /// library's take the app's id of the same name, or a new one after the app's.
+        /// </summary>
+        void LoadIds(Assembly assembly, bool merge)
         {
-            var designer = app.GetCustomAttribute<Android.Runtime.ResourceDesignerAttribute>();
-            var resourceType = designer != null ? app.GetType(designer.FullName) : null;
-            resourceType ??= app.GetTypes().FirstOrDefault(t => t.Name == "Resource" && t.GetNestedTypes().Length > 0);
-            if (resourceType == null)
+            var resourceTypes = assembly.GetTypes().Where(t => t.Name == "Resource" && t.GetNestedTypes().Length > 0);
+            foreach (var nested in resourceTypes.SelectMany(t => t.GetNestedTypes()))
             {
-                return;
-            }
-            foreach (var nested in resourceType.GetNestedTypes())
-            {
+                int typeId = Array.IndexOf(Kinds, nested.Name) + 1;
                 var kind = nested.Name.ToLowerInvariant();
-                foreach (var field in nested.GetFields(BindingFlags.Public | BindingFlags.Static))
+                var fields = nested.GetFields(BindingFlags.Public | BindingFlags.Static).Where(f => f.FieldType == typeof(int) && !f.IsLiteral && !f.IsInitOnly)
+                    .OrderBy(f => f.Name, StringComparer.Ordinal).ToList();
+                for (int index = 0; index < fields.Count; index++)
                 {
-                    if (field.FieldType != typeof(int))
+                    var key = kind + "/" + fields[index].Name;
+                    if (!ids.TryGetValue(key, out int value))
                     {
-                        continue;
+                        value = merge ? names.Keys.Where(v => v >> 16 == (0x7f00 | typeId)).DefaultIfEmpty(0x7f000000 | typeId << 16 | 0xffff).Max() + 1 : 0x7f000000 | typeId << 16 | index;
+                        ids[key] = value;
+                        names[value] = key;
                     }
-                    int value = (int)(field.IsLiteral ? field.GetRawConstantValue() : field.GetValue(null));
-                    ids[kind + "/" + field.Name] = value;
-                    names[value] = kind + "/" + field.Name;
+                    fields[index].SetValue(null, value);
                 }
             }
         }
 
-        XDocument Load(string resource)
+        XDocument Load((Assembly, string) resource)
         {
-            if (!xmlCache.TryGetValue(resource, out var doc))
+            if (!xmlCache.TryGetValue(resource.Item1.GetName().Name + "/" + resource.Item2, out var doc))
             {
-                using var stream = app.GetManifestResourceStream(resource);
+                using var stream = resource.Item1.GetManifestResourceStream(resource.Item2);
                 doc = XDocument.Load(stream, LoadOptions.SetLineInfo);
-                xmlCache[resource] = doc;
+                xmlCache[resource.Item1.GetName().Name + "/" + resource.Item2] = doc;
             }
             return doc;
         }

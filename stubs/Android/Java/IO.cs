@@ -20,11 +20,17 @@ namespace Java.IO
 
         public File(Java.Net.URI uri) : this(uri.Path) { }
 
+        public File(File parent, string child) : this(System.IO.Path.Combine(parent.Path, child)) { }
+
         public string Path { get; }
 
         public string AbsolutePath => System.IO.Path.GetFullPath(Path);
 
         public bool Exists() => System.IO.File.Exists(Path);
+
+        public bool Mkdirs() => !Directory.Exists(Path) && Directory.CreateDirectory(Path).Exists;
+
+        public override string ToString() => Path;
     }
 
     public sealed class FileDescriptor : Java.Lang.Object

@@ -1,4 +1,4 @@
-// Stand-in for Microsoft.Maui.Storage Preferences and SecureStorage (Xamarin.Android platform is not available on Linux).
+// Stand-in for Microsoft.Maui.Storage Preferences and SecureStorage, and Xamarin.Essentials Preferences (Xamarin.Android platform is not available on Linux).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -120,5 +120,14 @@ namespace Microsoft.Maui.Storage
                 return had;
             }
         }
+    }
+}
+
+namespace Xamarin.Essentials
+{
+    /// <summary>Xamarin.Essentials' settings are the same store as MAUI's.</summary>
+    public static class Preferences
+    {
+        public static bool Get(string key, bool defaultValue) => Microsoft.Maui.Storage.Preferences.Get(key, defaultValue);
     }
 }

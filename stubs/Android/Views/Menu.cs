@@ -13,6 +13,8 @@ namespace Android.Views
 
     public interface IMenuItem
     {
+        int ItemId { get; }
+
         View ActionView { get; }
     }
 

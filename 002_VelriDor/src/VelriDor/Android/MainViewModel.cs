@@ -3,7 +3,7 @@ using JallaTra.Core.Models;
 
 namespace VelriDor.Android
 {
-    public class MainViewModel : ViewModel
+    public class MainViewModel : AndroidX.Lifecycle.ViewModel
     {
 
         public MutableLiveData userLiveData = new MutableLiveData();

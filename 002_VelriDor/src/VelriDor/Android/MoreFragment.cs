@@ -46,7 +46,7 @@ namespace VelriDor.Android
 
             view.FindViewById<TextView>(Resource.Id.privacy_policy).Click += (sender, args) => {
                 Bundle bundle = new Bundle();
-                bundle.PutString("WEBVIEW_KEY", "https://velridor.com/");
+                bundle.PutString("URL_KEY", "https://velridor.com/");
                 bundle.PutBoolean("PRIVACY_KEY", true);
 
                 if (Context.PackageName.Equals("com.velridor.parlayiq_fd"))
@@ -68,7 +68,7 @@ namespace VelriDor.Android
 
             view.FindViewById<TextView>(Resource.Id.support_feedback).Click += (sender, args) => {
                 Bundle bundle = new Bundle();
-                bundle.PutString("WEBVIEW_KEY", "https://velridor.zendesk.com/hc/en-us/requests/new");
+                bundle.PutString("URL_KEY", "https://velridor.zendesk.com/hc/en-us/requests/new");
                 if (Context.PackageName.Equals("com.velridor.parlayiq_fd"))
                 {
                     var fragment = new WebViewFragment();
@@ -133,7 +133,7 @@ namespace VelriDor.Android
             if (responsibleGaming != null)
                 responsibleGaming.Click += (sender, args) => {
                     Bundle bundle = new Bundle();
-                    bundle.PutString("WEBVIEW_KEY", "https://responsiblegambling.org/");
+                    bundle.PutString("URL_KEY", "https://responsiblegambling.org/");
                     Navigation.FindNavController(view)
                         .Navigate(Resource.Id.webviewFragment, bundle);
                 };
@@ -146,6 +146,7 @@ namespace VelriDor.Android
             EventLogger.Logger.setCurrentScreen(Activity, "more_fragment");
             if (bottomNavigationView != null)
                 bottomNavigationView.Visibility = ViewStates.Visible;
+            mainViewModel.SetUser();
             mainViewModel.userLiveData.Observe(this, this);
             SetLoginUI();
         }
