@@ -211,7 +211,19 @@ namespace Android.Widget
 
         protected AdapterView(Context context, IAttributeSet attrs) : base(context, attrs) { }
 
-        public abstract T Adapter { get; set; }
+        T adapter;
+
+        /// <summary>Setting it drops the old adapter's rows and builds the new one's.</summary>
+        public virtual T Adapter
+        {
+            get => adapter;
+            set
+            {
+                var old = adapter;
+                adapter = value;
+                SwapAdapter(old, value);
+            }
+        }
 
         internal override IAdapter RawAdapter => Adapter;
     }
@@ -232,43 +244,17 @@ namespace Android.Widget
 
     public class ListView : AbsListView
     {
-        IListAdapter adapter;
-
         public ListView(Context context) : base(context) { }
 
         public ListView(Context context, IAttributeSet attrs) : base(context, attrs) { }
-
-        public override IListAdapter Adapter
-        {
-            get => adapter;
-            set
-            {
-                var old = adapter;
-                adapter = value;
-                SwapAdapter(old, value);
-            }
-        }
     }
 
     /// <summary>A grid of adapter rows; every cell is a row here.</summary>
     public class GridView : AbsListView
     {
-        IListAdapter adapter;
-
         public GridView(Context context) : base(context) { }
 
         public GridView(Context context, IAttributeSet attrs) : base(context, attrs) { }
-
-        public override IListAdapter Adapter
-        {
-            get => adapter;
-            set
-            {
-                var old = adapter;
-                adapter = value;
-                SwapAdapter(old, value);
-            }
-        }
 
         public void InvalidateViews() => RequestRows();
     }
@@ -336,7 +322,6 @@ namespace Android.Widget
     /// <summary>A drop-down: every item is a row; the selected one is reported through ItemSelected.</summary>
     public class Spinner : AbsSpinner
     {
-        ISpinnerAdapter adapter;
         int selected = -1;
         int reported = -1;
 
@@ -346,20 +331,18 @@ namespace Android.Widget
 
         public override ISpinnerAdapter Adapter
         {
-            get => adapter;
+            get => base.Adapter;
             set
             {
-                var old = adapter;
-                adapter = value;
                 selected = value != null && value.Count > 0 ? 0 : -1;
                 reported = -1;
-                SwapAdapter(old, value);
+                base.Adapter = value;
             }
         }
 
         public int SelectedItemPosition => selected;
 
-        public Java.Lang.Object SelectedItem => adapter != null && selected >= 0 && selected < adapter.Count ? adapter.GetItem(selected) : null;
+        public Java.Lang.Object SelectedItem => Adapter != null && selected >= 0 && selected < Adapter.Count ? Adapter.GetItem(selected) : null;
 
         public void SetSelection(int position)
         {
@@ -371,7 +354,7 @@ namespace Android.Widget
 
         void ReportSelection()
         {
-            int count = adapter?.Count ?? 0;
+            int count = Adapter?.Count ?? 0;
             if (selected >= count)
             {
                 selected = count - 1;
