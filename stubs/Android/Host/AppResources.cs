@@ -41,9 +41,8 @@ namespace AndroidStubs
         public AppResources(Assembly app)
         {
             this.app = app;
-            var libraries = app.GetReferencedAssemblies().Select(LoadLibrary).Where(a => a?.GetCustomAttribute<Android.Runtime.ResourceDesignerAttribute>() != null).ToList();
             LoadIds(app, merge: false);
-            foreach (var library in libraries)
+            foreach (var library in Libraries(app))
             {
                 LoadIds(library, merge: true);
                 LoadFiles(library);
@@ -55,6 +54,10 @@ namespace AndroidStubs
             int.TryParse((string)manifest?.Root?.Attribute(AndroidNs + "versionCode"), out int code);
             VersionCode = code;
         }
+
+        /// <summary>The app projects the app references: those with resources of their own (a generated Resource class).</summary>
+        internal static List<Assembly> Libraries(Assembly app) =>
+            app.GetReferencedAssemblies().Select(LoadLibrary).Where(a => a?.GetCustomAttribute<Android.Runtime.ResourceDesignerAttribute>() != null).ToList();
 
         static Assembly LoadLibrary(AssemblyName name)
         {

@@ -31,8 +31,7 @@ namespace AndroidStubs
                 appTypes = e.Types.Where(t => t != null).ToArray();
             }
             // The app projects the app references (their screens are in its navigation graph) come after the app.
-            var libraries = app.GetReferencedAssemblies().Where(n => n.Name.EndsWith(".Android", StringComparison.Ordinal))
-                .SelectMany(n => Assembly.Load(n).GetExportedTypes());
+            var libraries = AppResources.Libraries(app).SelectMany(library => library.GetExportedTypes());
             foreach (var type in appTypes.Concat(libraries).Concat(stubs.GetExportedTypes()))
             {
                 if (type.FullName == null || type.IsNested || type.IsGenericTypeDefinition)
