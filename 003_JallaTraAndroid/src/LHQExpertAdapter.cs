@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using Android.Views;
 using Android.Widget;
@@ -10,6 +11,7 @@ namespace JallaTra.Android
 	public class LHQExpertAdapter : RecyclerView.Adapter
 	{
 		List<Expert> mExperts;
+		public event EventHandler<int> ItemClick;
 
 		public LHQExpertAdapter(List<Expert> experts)
 		{
@@ -22,7 +24,7 @@ namespace JallaTra.Android
             using (var view = LayoutInflater.From(parent.Context).Inflate(Resource.Layout.ExpertCell, parent, false))
             {
 
-                vh = new ExpertViewHolder(view);
+                vh = new ExpertViewHolder(view, OnClick);
             }
 
             return vh; 
@@ -37,16 +39,22 @@ namespace JallaTra.Android
 
 		public override int ItemCount { get => this.mExperts.Count; }
 
+		void OnClick(int position)
+		{
+			ItemClick?.Invoke(this, position);
+		}
+
         public class ExpertViewHolder : RecyclerView.ViewHolder
         {
             public ImageView Image { get; private set; }
             public TextView Username { get; private set; }
             public TextView FilterName { get; private set; }
 
-            public ExpertViewHolder(View itemView) : base(itemView)
+            public ExpertViewHolder(View itemView, Action<int> listener) : base(itemView)
             {
                 Username = itemView.FindViewById<TextView>(Resource.Id.expert_username);
                 FilterName = itemView.FindViewById<TextView>(Resource.Id.filter_name);
+                itemView.Click += (sender, e) => listener(LayoutPosition);
             }
         }
 	}

@@ -9,7 +9,7 @@ namespace JallaTra.Android
 {
     /// <summary>
     /// The slate's expert lists, where BUILD leads when there are some: the experts, the picks of the first one
-    /// that has picks, and on to the player pool.
+    /// that has picks (a tap on an expert shows theirs), and on to the player pool.
     /// </summary>
     public class LHQFilterFragment : AndroidX.Fragment.App.Fragment
     {
@@ -33,9 +33,18 @@ namespace JallaTra.Android
             viewModel.FindFirstFilterWithProjections();
             var experts = view.FindViewById<RecyclerView>(Resource.Id.expert_list);
             experts.SetLayoutManager(new LinearLayoutManager(Activity));
-            experts.SetAdapter(new LHQExpertAdapter(LHQManager.Manager.expertFilters.experts));
-            view.FindViewById<TextView>(Resource.Id.current_expert).Text = viewModel.GetCurrentExpert()?.title;
-            view.FindViewById<ListView>(Resource.Id.filter_list).Adapter = new LHQFilterListAdapter(Activity, viewModel.GetCurrentExpertsProjections());
+            var expertAdapter = new LHQExpertAdapter(LHQManager.Manager.expertFilters.experts);
+            experts.SetAdapter(expertAdapter);
+            var currentExpert = view.FindViewById<TextView>(Resource.Id.current_expert);
+            currentExpert.Text = viewModel.GetCurrentExpert()?.title;
+            var filterAdapter = new LHQFilterListAdapter(Activity, viewModel.GetCurrentExpertsProjections());
+            view.FindViewById<ListView>(Resource.Id.filter_list).Adapter = filterAdapter;
+            expertAdapter.ItemClick += (sender, position) =>
+            {
+                viewModel.currentFilter = position;
+                currentExpert.Text = viewModel.GetCurrentExpert()?.title;
+                filterAdapter.UpdateFilter(viewModel.GetCurrentExpertsProjections());
+            };
             view.FindViewById<Button>(Resource.Id.continue_button).Click += (sender, args) =>
                 Navigation.FindNavController(Activity, Resource.Id.nav_host_fragment).Navigate(Resource.Id.lhqPlayerPoolParentFragment);
         }

@@ -101,14 +101,14 @@ namespace JallaTra.Android
                {
                    Intent intent = new Intent("android.intent.action.GET_CONTENT");
                    intent.SetType("image/*");
-                   Activity?.StartActivityForResult(Intent.CreateChooser(intent, "File Chooser"), OLD_FILE_CHOOSER_CALLED);
+                   StartActivityForResult(Intent.CreateChooser(intent, "File Chooser"), OLD_FILE_CHOOSER_CALLED);
                }
                else
                {
                    Intent intent = new Intent("android.intent.action.OPEN_DOCUMENT");
                    intent.AddCategory("android.intent.category.OPENABLE");
                    intent.SetType("image/*");
-                   Activity?.StartActivityForResult(Intent.CreateChooser(intent, "File Chooser"), FILE_CHOOSER_CALLED);
+                   StartActivityForResult(Intent.CreateChooser(intent, "File Chooser"), FILE_CHOOSER_CALLED);
                }
            }));
 
@@ -132,6 +132,16 @@ namespace JallaTra.Android
             if (intent != null)
             {
                 HandleIntent(intent);
+            }
+        }
+
+        public override void OnActivityResult(int requestCode, int resultCode, Intent data)
+        {
+            base.OnActivityResult(requestCode, resultCode, data);
+            if (requestCode == FILE_CHOOSER_CALLED || requestCode == OLD_FILE_CHOOSER_CALLED)
+            {
+                uploadMessage.OnReceiveValue(WebChromeClient.FileChooserParams.ParseResult(resultCode, data));
+                uploadMessage = null;
             }
         }
 

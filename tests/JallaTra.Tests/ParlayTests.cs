@@ -68,6 +68,38 @@ namespace JallaTra.Tests
         }
 
         [Fact]
+        public void TheSupportPagesFileInputReceivesTheChosenFileOrNullWhenCancelled()
+        {
+            using var device = StartParlayIQ();
+            var file = Path.Combine(Path.GetTempPath(), "parlay-upload-" + Guid.NewGuid().ToString("N") + ".png");
+            File.WriteAllText(file, "screenshot");
+            device.Run("tap moreFragment");
+            device.Run("tap support_feedback");
+            Assert.Contains("intent: android.intent.action.OPEN_DOCUMENT image/*", device.Run("upload web_view"));
+            Assert.Contains("web: file input received [file://" + file + "]", device.Run("result " + file));
+
+            device.Run("upload web_view");
+            Assert.Contains("web: file input received null", device.Run("result cancel"));
+        }
+
+        [Fact]
+        public void RegisterReturnsToTheMarkets()
+        {
+            var name = "bettor_" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            using var device = StartParlayIQ();
+            device.Run("tap moreFragment");
+            device.Run("tap login_label");
+            device.Run("tap register");
+            device.Run("type register_username " + name);
+            device.Run("type register_email " + name + "@example.com");
+            device.Run("type register_password secret99");
+            Assert.Contains("dialog: Registration successful!", device.Run("tap register_button"));
+            device.Run("dialog Ok");
+            Assert.Contains("{ParlayMarketsFragment}", device.Run("screen"));
+            Assert.Equal(name, JallaTra.Android.DataManager.Manager.thisUser.data.results.username);
+        }
+
+        [Fact]
         public void BetSlipScoresTheSelectionsSharesThemAndClears()
         {
             using var device = StartParlayIQ();

@@ -80,6 +80,20 @@ namespace JallaTra.Tests
         }
 
         [Fact]
+        public void TappingAnExpertShowsTheirPicksInsteadOfTheFirstOnes()
+        {
+            using var device = AppDevice.OnSlateScreen(sport: 1);
+            device.Run("tap getStarted");
+            device.Run("tap expert_list[1]");
+            var staff = device.Run("screen");
+            Assert.Contains("current_expert TextView \"Staff\"", staff);
+            Assert.Equal(new[] { "G. Crochet", "A. Judge", "F. Freeman", "T. Hernandez", "M. Yastrzemski" }, Rows(staff, "filter_list").Select(r => Text(r, "name")));
+
+            device.Run("tap expert_list[2]");
+            Assert.Empty(Rows(device.Run("screen"), "filter_list"));
+        }
+
+        [Fact]
         public void APushedProjectionReSortsTheOpenPoolUntilItIsLeft()
         {
             using var device = AppDevice.InPlayerPool();

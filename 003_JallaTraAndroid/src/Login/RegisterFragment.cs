@@ -382,6 +382,7 @@ namespace JallaTra.Android.Login
                 case "com.jallatra.rg_lineups_fd":
                     navController.Navigate(Resource.Id.lhqStartFragment);
                     break;
+                case "com.velridor.parlayiq":
                 case "com.jallatra.rg_lineups":
                     navController.Navigate(Resource.Id.homeFragment);
                     break;

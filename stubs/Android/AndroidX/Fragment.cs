@@ -70,6 +70,12 @@ namespace AndroidX.Fragment.App
 
         public void StartActivity(Intent intent) => RequireActivity().StartActivity(intent);
 
+        /// <summary>Starts an activity for its result, which the device's `result` command hands to OnActivityResult.</summary>
+        public void StartActivityForResult(Intent intent, int requestCode) =>
+            Device.Require.StartActivityForResult(RequireActivity(), intent, (resultCode, data) => OnActivityResult(requestCode, resultCode, data));
+
+        public virtual void OnActivityResult(int requestCode, int resultCode, Intent data) { }
+
         public virtual void OnAttach(Context context) { }
         public virtual void OnCreate(Bundle savedInstanceState) { }
         public virtual View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState) => null;

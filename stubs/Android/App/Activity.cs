@@ -8,6 +8,13 @@ using AndroidStubs;
 
 namespace Android.App
 {
+    /// <summary>An activity's result code.</summary>
+    public enum Result
+    {
+        Canceled = 0,
+        Ok = -1,
+    }
+
     /// <summary>
     /// A screen of the app. The device drives its lifecycle on the UI thread:
     /// OnCreate → OnStart → OnResume, and OnPause → OnStop → OnDestroy when it is left or finished.

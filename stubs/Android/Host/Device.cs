@@ -37,6 +37,7 @@ namespace AndroidStubs
         internal readonly List<Activity> Activities = new List<Activity>();
         internal readonly List<Dialog> Dialogs = new List<Dialog>();
         internal readonly List<(BroadcastReceiver, IntentFilter)> Receivers = new List<(BroadcastReceiver, IntentFilter)>();
+        Action<int, Intent> pendingResult;
         bool started;
         bool quit;
 
@@ -287,6 +288,13 @@ namespace AndroidStubs
             }
         }
 
+        /// <summary>Starts an activity whose result the `result` command answers (the last one started waits).</summary>
+        internal void StartActivityForResult(Context from, Intent intent, Action<int, Intent> deliver)
+        {
+            pendingResult = deliver;
+            StartActivity(from, intent);
+        }
+
         /// <summary>Delivers a broadcast to the receivers registered for its action.</summary>
         internal void SendBroadcast(Intent intent)
         {
@@ -416,10 +424,16 @@ namespace AndroidStubs
                 case "nav":
                     Nav(rest);
                     break;
+                case "upload":
+                    Upload(rest);
+                    break;
+                case "result":
+                    Result(rest);
+                    break;
                 case "wait":
                     break;
                 default:
-                    Print("error: unknown command " + verb + " (screen, tap, type, ime, select, swipe, back, dialog, nav, wait, quit)");
+                    Print("error: unknown command " + verb + " (screen, tap, type, ime, select, swipe, back, dialog, nav, upload, result, wait, quit)");
                     break;
             }
         }
@@ -623,6 +637,47 @@ namespace AndroidStubs
             if (dialog == null || !dialog.Click(text))
             {
                 Print("error: no dialog button " + text);
+            }
+        }
+
+        /// <summary>`upload WEBVIEW`: the page's file input asks its web view's chrome client for a file.</summary>
+        void Upload(string spec)
+        {
+            if (Resolve(spec, out var view, out _, out _))
+            {
+                if (view is Android.Webkit.WebView webView)
+                {
+                    webView.ChooseFile();
+                }
+                else
+                {
+                    Print("error: upload needs a web view");
+                }
+            }
+        }
+
+        /// <summary>`result PATH` answers the activity started for a result with that file, `result cancel` cancels it.</summary>
+        void Result(string answer)
+        {
+            var deliver = pendingResult;
+            if (deliver == null)
+            {
+                Print("error: no activity is waiting for a result");
+                return;
+            }
+            if (answer != "cancel" && !File.Exists(answer))
+            {
+                Print("error: no file " + answer);
+                return;
+            }
+            pendingResult = null;
+            if (answer == "cancel")
+            {
+                deliver((int)Android.App.Result.Canceled, null);
+            }
+            else
+            {
+                deliver((int)Android.App.Result.Ok, new Intent { Data = Android.Net.Uri.Parse(new Uri(Path.GetFullPath(answer)).AbsoluteUri) });
             }
         }
 

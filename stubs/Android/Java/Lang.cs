@@ -25,11 +25,22 @@ namespace Java.Lang
         public static implicit operator Object(int value) => new Integer(value);
         public static implicit operator Object(long value) => new Long(value);
         public static implicit operator Object(string value) => value == null ? null : new String(value);
+        public static implicit operator Object(Object[] value) => value == null ? null : new ObjectArray(value);
 
         public static explicit operator bool(Object value) => ((Boolean)value).BooleanValue();
         public static explicit operator int(Object value) => ((Integer)value).IntValue();
         public static explicit operator long(Object value) => value is Integer i ? i.IntValue() : ((Long)value).LongValue();
         public static explicit operator string(Object value) => value?.ToString();
+    }
+
+    /// <summary>A Java array of objects, as a value: printed as [a, b].</summary>
+    sealed class ObjectArray : Object
+    {
+        readonly Object[] items;
+
+        internal ObjectArray(Object[] items) { this.items = items; }
+
+        public override string ToString() => "[" + string.Join(", ", (object[])items) + "]";
     }
 
     public sealed class Class : Object

@@ -48,6 +48,22 @@ namespace Android.Webkit
 
         public void SetLayerType(LayerType layerType, Paint paint) { }
 
+        /// <summary>The page's file input is tapped: the chrome client may open a chooser; what it answers is printed.</summary>
+        internal void ChooseFile()
+        {
+            if (chromeClient == null || !chromeClient.OnShowFileChooser(this, new PageFileInput(), new PageFileChooserParams()))
+            {
+                Device.Require.Print("web: no file chooser");
+            }
+        }
+
+        sealed class PageFileInput : Java.Lang.Object, IValueCallback
+        {
+            public void OnReceiveValue(Java.Lang.Object value) => Device.Require.Print("web: file input received " + (value?.ToString() ?? "null"));
+        }
+
+        sealed class PageFileChooserParams : WebChromeClient.FileChooserParams { }
+
         public bool CanGoBack() => current > 0;
 
         public bool CanGoForward() => current < history.Count - 1;
@@ -149,11 +165,14 @@ namespace Android.Webkit
 
     public class WebChromeClient : Java.Lang.Object
     {
-        /// <summary>A page's file input asks for a file; pages here have none to tap.</summary>
+        /// <summary>A page's file input asks for a file (the device's `upload` command).</summary>
         public virtual bool OnShowFileChooser(WebView webView, IValueCallback filePathCallback, FileChooserParams fileChooserParams) => false;
 
         public abstract class FileChooserParams : Java.Lang.Object
         {
+            /// <summary>The files a chooser's result names: its data Uri when it answered Ok, else null.</summary>
+            public static Android.Net.Uri[] ParseResult(int resultCode, Intent intent) =>
+                resultCode == (int)Android.App.Result.Ok && intent?.Data != null ? new[] { intent.Data } : null;
         }
 
         public virtual void OnProgressChanged(WebView view, int newProgress) { }
