@@ -55,9 +55,6 @@ namespace Android.App
 
         protected virtual void OnNewIntent(Intent intent) { }
 
-        /// <summary>Starts an activity for its result; no result ever comes back here.</summary>
-        public void StartActivityForResult(Intent intent, int requestCode) => StartActivity(intent);
-
         /// <summary>Finishes the activity; fragment activities first pop their navigation / back stack.</summary>
         public virtual void OnBackPressed() => Finish();
 
