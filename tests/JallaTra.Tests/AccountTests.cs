@@ -63,10 +63,7 @@ namespace JallaTra.Tests
             var name = "fan_" + Guid.NewGuid().ToString("N").Substring(0, 8);
             using var device = AppDevice.Start();
             device.Run("tap register");
-            device.Run("type register_username " + name);
-            device.Run("type register_email " + name + "@example.com");
-            device.Run("type register_password secret99");
-            Assert.Contains("dialog: Registration successful!", device.Run("tap register_button"));
+            Assert.Contains("dialog: Registration successful!", AppDevice.Register(device, name, name + "@example.com", "secret99"));
             device.Run("dialog Ok");
 
             Assert.Contains("{LHQHomeFragment}", device.Run("screen"));
@@ -81,11 +78,7 @@ namespace JallaTra.Tests
         {
             using var device = AppDevice.Start();
             device.Run("tap register");
-            device.Run("type register_username " + username);
-            device.Run("type register_email " + email);
-            device.Run("type register_password " + password);
-
-            Assert.Contains(message, device.Run("tap register_button"));
+            Assert.Contains(message, AppDevice.Register(device, username, email, password));
             device.Run("dialog Ok");
             Assert.Contains("{RegisterFragment}", device.Run("screen"));
         }

@@ -27,6 +27,15 @@ namespace JallaTra.Tests
             return device.Run("tap loginButton");
         }
 
+        /// <summary>Fills the register screen and taps register; returns what it printed.</summary>
+        public static string Register(Device device, string username, string email, string password)
+        {
+            device.Run("type register_username " + username);
+            device.Run("type register_email " + email);
+            device.Run("type register_password " + password);
+            return device.Run("tap register_button");
+        }
+
         /// <summary>
         /// Logs the seeded user in, picks the builder, a site and its sport row (behind the paywall) and opens the slate
         /// screen by its deep link.

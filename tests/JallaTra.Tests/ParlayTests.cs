@@ -90,10 +90,7 @@ namespace JallaTra.Tests
             device.Run("tap moreFragment");
             device.Run("tap login_label");
             device.Run("tap register");
-            device.Run("type register_username " + name);
-            device.Run("type register_email " + name + "@example.com");
-            device.Run("type register_password secret99");
-            Assert.Contains("dialog: Registration successful!", device.Run("tap register_button"));
+            Assert.Contains("dialog: Registration successful!", AppDevice.Register(device, name, name + "@example.com", "secret99"));
             device.Run("dialog Ok");
             Assert.Contains("{ParlayMarketsFragment}", device.Run("screen"));
             Assert.Equal(name, JallaTra.Android.DataManager.Manager.thisUser.data.results.username);
