@@ -79,11 +79,14 @@ static class Accounts
         return user == null ? Errors(404, "user", "Not found.") : UserObject(user);
     }
 
-    // POST /forgot-password  form email=...; the request is only recorded in state/password_resets.json.
+    // POST /forgot-password  form email=...; an address that is not name@domain.tld is refused (422), any other
+    // request is only recorded in state/password_resets.json.
     public static async Task<IResult> ForgotPassword(HttpRequest req)
     {
         string? email = req.HasFormContentType ? (await req.ReadFormAsync())["email"].ToString() : req.Query["email"].ToString();
         if (string.IsNullOrWhiteSpace(email)) return Errors(422, "email", "The email field is required.");
+        if (!System.Net.Mail.MailAddress.TryCreate(email.Trim(), out var address) || !address.Host.Contains('.'))
+            return Errors(422, "email", "The email must be a valid email address.");
         Store.Locked("password_resets.json", save: true, list =>
         {
             list.Add(new JsonObject { ["email"] = email.Trim(), ["at"] = Store.Now(), ["host"] = req.Host.Host });

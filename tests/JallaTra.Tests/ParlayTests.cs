@@ -155,6 +155,13 @@ namespace JallaTra.Tests
             Assert.Contains("Invalid email format. Please check it and try again.", device.Run("tap send_button"));
             device.Run("dialog Ok");
 
+            // The server refuses an address without a top-level domain: the reset is not reported as sent.
+            device.Run("type email parlay@velridor");
+            var refused = device.Run("tap send_button");
+            Assert.Contains("dialog: Error", refused);
+            Assert.DoesNotContain("Sent", refused);
+            device.Run("dialog Ok");
+
             device.Run("type email parlay@velridor.example");
             Assert.Contains("dialog: Sent — Check your email", device.Run("tap send_button"));
             device.Run("dialog Ok");

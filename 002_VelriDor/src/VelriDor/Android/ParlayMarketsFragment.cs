@@ -1,5 +1,7 @@
 using Android.OS;
 using Android.Views;
+using Android.Widget;
+using System.Threading.Tasks;
 using AndroidX.Lifecycle;
 using AndroidX.RecyclerView.Widget;
 using JallaTra.Core.Models;
@@ -27,7 +29,8 @@ namespace VelriDor.Android
             base.OnCreate(savedInstanceState);
             viewModel = (ParlayViewModel)new ViewModelProvider(RequireActivity()).Get(Java.Lang.Class.FromType(typeof(ParlayViewModel)));
             if (viewModel.parlayMarkets.Count == 0)
-                _ = viewModel.LoadMarkets("nfl");
+                viewModel.LoadMarkets("nfl").ContinueWith(task => Activity?.RunOnUiThread(() =>
+                    Toast.MakeText(Activity, "Unable to load the markets. Please check back later.", ToastLength.Long).Show()), TaskContinuationOptions.OnlyOnFaulted);
         }
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)

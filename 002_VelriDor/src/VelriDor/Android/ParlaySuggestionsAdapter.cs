@@ -43,7 +43,11 @@ namespace VelriDor.Android
         public override RecyclerView.ViewHolder OnCreateViewHolder(ViewGroup parent, int viewType)
         {
             var holder = new MarketViewHolder(LayoutInflater.From(context).Inflate(Resource.Layout.parlay_market_item, parent, false));
-            holder.ItemView.Click += (sender, args) => listener.PropsSelected(markets[holder.AdapterPosition]);
+            holder.ItemView.Click += (sender, args) =>
+            {
+                if (holder.AdapterPosition != RecyclerView.NoPosition)
+                    listener.PropsSelected(markets[holder.AdapterPosition]);
+            };
             return holder;
         }
 

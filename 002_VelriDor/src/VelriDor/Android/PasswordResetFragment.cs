@@ -61,6 +61,7 @@ namespace VelriDor.Android
 
                 var response = await client.ExecuteAsync(request);
                 System.Console.WriteLine(response.Content);
+                response.ThrowIfError();
                 Activity.RunOnUiThread(() => {
                     AlertDialog.Builder builder = new AlertDialog.Builder(Activity);
                     builder.SetTitle("Sent");
