@@ -159,7 +159,7 @@ namespace JallaTra.Core.Models
         /// <param name="lastName">Last name.</param>
         static string ShortName(string firstName, string lastName)
         {
-            return string.Format("{0}. {1}", firstName[0], lastName);
+            return string.IsNullOrEmpty(firstName) ? lastName : string.Format("{0}. {1}", firstName[0], lastName);
         }
     }
 }

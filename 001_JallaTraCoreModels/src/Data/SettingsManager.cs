@@ -24,8 +24,7 @@ namespace JallaTra.Core.Data
 
         public T Read<T>(string key, T defaultValue)
         {
-            var value = Read<T>(key);
-            return value == null || value.Equals(default(T)) ? defaultValue : value;
+            return Read<object>(key) == null ? defaultValue : Read<T>(key);
         }
 
         protected string NamespacedKey(string key)
