@@ -42,8 +42,8 @@ namespace JallaTra.Android {
             var cb = CheckBoxView;
             if (cb == null) return;
             cb.Text = "";
-            CheckBoxView.Checked = false;
             RemoveAllEventHandlers();
+            CheckBoxView.Checked = false;
         }
 
     }

@@ -25,9 +25,9 @@ namespace JallaTra.Android
             {
                 Uri myUri = downloadManager.GetUriForDownloadedFile(id);
                 URI file = URI.Create(myUri.Path);
-                return new File(file);
+                return new File(file.Path);
             }
-            catch (Java.Lang.Exception)
+            catch (System.Exception)
             {
                 DownloadPodcast(feedItem);
             }

@@ -265,6 +265,12 @@ namespace JallaTra.Android
             mMLBProjectionSourceButtons.Add(mTheBatSource);
             mNFLProjectionSourceButtons.Add(mNFLJallatraSource);
             mNFLProjectionSourceButtons.Add(mTheBlitzSource);
+            SetupExcludeLowProjectionsButton();
+            SetupTeammateCaptainGroupingButton();
+            SetupNoTeamWithCaptainButton();
+            SetupBuildLineupsButton();
+            SetupNoOffenceVsDefenceButton();
+            SetProjectionSource();
         }
 
         private void SetupMaxPlayersPerTeam()
@@ -326,17 +332,11 @@ namespace JallaTra.Android
         {
             base.OnResume();
             ShowOrHideTeamGrid();
-            SetupExcludeLowProjectionsButton();
             SetupBuildRulesUI();
-            SetupTeammateCaptainGroupingButton();
             SetTeammateCaptainGroupingButtonAppearance();
             SetupProjectionSourceButtons();
-            SetupNoTeamWithCaptainButton();
             SetNoTeamWithCaptainButtonAppearance();
-            SetupBuildLineupsButton();
-            SetupNoOffenceVsDefenceButton();
             SetNoOffenseVsDefenseButtonAppearance();
-            SetProjectionSource();
             SetProjectionSourceUI();
         }
 
@@ -529,6 +529,7 @@ namespace JallaTra.Android
         void SetupTeamsGrid()
         {
             mTeamsGrid.RemoveAllViews();
+            mTeamButtons.Clear();
             var sizeX = TypedValue.ApplyDimension(ComplexUnitType.Dip, 65, global::Android.App.Application.Context.Resources.DisplayMetrics);
             var sizeY = TypedValue.ApplyDimension(ComplexUnitType.Dip, 40, global::Android.App.Application.Context.Resources.DisplayMetrics);
             LinearLayout.LayoutParams layoutParams = new LinearLayout.LayoutParams((int)sizeX, (int)sizeY);
@@ -789,7 +790,7 @@ namespace JallaTra.Android
                 else
                 {
                     mQuickStack5x3_et.Visibility = ViewStates.Gone;
-                    LHQManager.Manager.quickStacks.Add(stack5_3);
+                    LHQManager.Manager.quickStacks.Remove(stack5_3);
                 }
                 setQuickstackButtonStyle(mQuickStack5x3, mQuickStack5x3_et);
                 Task.Run(() => LHQManager.Manager.saveSlateData());
@@ -835,7 +836,7 @@ namespace JallaTra.Android
                 else
                 {
                     mQuickStack5x2_et.Visibility = ViewStates.Gone;
-                    LHQManager.Manager.quickStacks.Add(stack5_2);
+                    LHQManager.Manager.quickStacks.Remove(stack5_2);
                 }
                 setQuickstackButtonStyle(mQuickStack5x2, mQuickStack5x2_et);
                 Task.Run(() => LHQManager.Manager.saveSlateData());
@@ -880,7 +881,7 @@ namespace JallaTra.Android
                 else
                 {
                     mQuickStack5x_et.Visibility = ViewStates.Gone;
-                    LHQManager.Manager.quickStacks.Add(stack5_X);
+                    LHQManager.Manager.quickStacks.Remove(stack5_X);
                 }
                 setQuickstackButtonStyle(mQuickStack5x, mQuickStack5x_et);
                 Task.Run(() => LHQManager.Manager.saveSlateData());
@@ -924,7 +925,7 @@ namespace JallaTra.Android
                 else
                 {
                     mQuickStack4x4_et.Visibility = ViewStates.Gone;
-                    LHQManager.Manager.quickStacks.Add(stack4_4);
+                    LHQManager.Manager.quickStacks.Remove(stack4_4);
                 }
                 Task.Run(() => LHQManager.Manager.saveSlateData());
                 setQuickstackButtonStyle(mQuickStack4x4, mQuickStack4x4_et);
@@ -968,7 +969,7 @@ namespace JallaTra.Android
                 else
                 {
                     mQuickStack4x3_et.Visibility = ViewStates.Gone;
-                    LHQManager.Manager.quickStacks.Add(stack4_3);
+                    LHQManager.Manager.quickStacks.Remove(stack4_3);
                 }
                 Task.Run(() => LHQManager.Manager.saveSlateData());
                 setQuickstackButtonStyle(mQuickStack4x3, mQuickStack4x3_et);
@@ -1012,7 +1013,7 @@ namespace JallaTra.Android
                 else
                 {
                     mQuickStack4x2_et.Visibility = ViewStates.Gone;
-                    LHQManager.Manager.quickStacks.Add(stack4_2);
+                    LHQManager.Manager.quickStacks.Remove(stack4_2);
                 }
                 Task.Run(() => LHQManager.Manager.saveSlateData());
                 setQuickstackButtonStyle(mQuickStack4x2, mQuickStack4x2_et);
@@ -1056,7 +1057,7 @@ namespace JallaTra.Android
                 else
                 {
                     mQuickStack4x_et.Visibility = ViewStates.Gone;
-                    LHQManager.Manager.quickStacks.Add(stack4_X);
+                    LHQManager.Manager.quickStacks.Remove(stack4_X);
                 }
                 Task.Run(() => LHQManager.Manager.saveSlateData());
                 setQuickstackButtonStyle(mQuickStack4x, mQuickStack4x_et);
@@ -1100,7 +1101,7 @@ namespace JallaTra.Android
                 else
                 {
                     mQuickStack3x3_et.Visibility = ViewStates.Gone;
-                    LHQManager.Manager.quickStacks.Add(stack3_3);
+                    LHQManager.Manager.quickStacks.Remove(stack3_3);
                 }
                 Task.Run(() => LHQManager.Manager.saveSlateData());
                 setQuickstackButtonStyle(mQuickStack3x3, mQuickStack3x3_et);
@@ -1204,7 +1205,7 @@ namespace JallaTra.Android
 
             mCustomExposure.EditorAction += (sender, args) =>
             {
-                if (args.ActionId != global::Android.Views.InputMethods.ImeAction.Done)
+                if (args.ActionId != global::Android.Views.InputMethods.ImeAction.Done || String.IsNullOrEmpty(mCustomExposure.Text))
                 {
                     return;
                 }
@@ -1212,7 +1213,7 @@ namespace JallaTra.Android
                 InputMethodManager imm = InputMethodManager.FromContext(Activity);
                 LHQManager.Manager.max_exposure = Java.Lang.Integer.ParseInt(mCustomExposure.Text);
                 LHQManager.Manager.setMaxExposure();
-                setupExposure();
+                setButtonStyle(LHQManager.Manager.max_exposure == 25 ? mTwentyFiveExposure.Id : LHQManager.Manager.max_exposure == 50 ? mFiftyExposure.Id : LHQManager.Manager.max_exposure == 75 ? mSeventyFiveExposure.Id : -1, mExposureButtons);
                 mCustomExposure.ClearFocus();
                 imm.HideSoftInputFromWindow(mCustomExposure.WindowToken, 0);
                 Task.Run(() => LHQManager.Manager.saveSlateData());
@@ -1232,7 +1233,7 @@ namespace JallaTra.Android
                 InputMethodManager imm = InputMethodManager.FromContext(Activity);
                 LHQManager.Manager.max_exposure = Java.Lang.Integer.ParseInt(mCustomExposure.Text);
                 LHQManager.Manager.setMaxExposure();
-                setupExposure();
+                setButtonStyle(LHQManager.Manager.max_exposure == 25 ? mTwentyFiveExposure.Id : LHQManager.Manager.max_exposure == 50 ? mFiftyExposure.Id : LHQManager.Manager.max_exposure == 75 ? mSeventyFiveExposure.Id : -1, mExposureButtons);
                 imm.HideSoftInputFromWindow(mQuickStack3x3_et.WindowToken, 0);
                 Task.Run(() => LHQManager.Manager.saveSlateData());
             };
@@ -1256,26 +1257,26 @@ namespace JallaTra.Android
         {
             mOptimalRange.Click += (sender, args) =>
             {
-                setButtonStyle(mOptimalRange.Id, mProjectionRangeBtns);
                 LHQManager.Manager.randomness = 0;
+                setButtonStyle(mOptimalRange.Id, mProjectionRangeBtns);
             };
 
             mMixedRange.Click += (sender, args) =>
             {
-                setButtonStyle(mMixedRange.Id, mProjectionRangeBtns);
                 LHQManager.Manager.randomness = 25;
+                setButtonStyle(mMixedRange.Id, mProjectionRangeBtns);
             };
 
             mBalancedRange.Click += (sender, args) =>
             {
-                setButtonStyle(mBalancedRange.Id, mProjectionRangeBtns);
                 LHQManager.Manager.randomness = 50;
+                setButtonStyle(mBalancedRange.Id, mProjectionRangeBtns);
             };
 
             mRandomRange.Click += (sender, args) =>
             {
-                setButtonStyle(mRandomRange.Id, mProjectionRangeBtns);
                 LHQManager.Manager.randomness = 100;
+                setButtonStyle(mRandomRange.Id, mProjectionRangeBtns);
             };
         }
 

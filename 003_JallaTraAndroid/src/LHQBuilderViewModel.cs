@@ -18,7 +18,7 @@ namespace JallaTra.Android
         public List<Slate> sportList = new List<Slate>();
         public bool showError;
 
-        /// <summary>loads the day's slates and sets up the default one; no slate shows the error.</summary>
+        /// <summary>loads the day's slates and sets up the default one; no slate (or a body that is no slate list) shows the error.</summary>
         public void InitializeSlateData()
         {
             isLoading.PostValue(true);
@@ -28,9 +28,16 @@ namespace JallaTra.Android
             LHQManager.Manager.currentSport = sport.Id;
             DataManager.Manager.getLHQXSlates(site, sport).ContinueWith(task =>
             {
-                sportList = task.Status == TaskStatus.RanToCompletion
-                    ? (JsonConvert.DeserializeObject<List<Slate>>(task.Result) ?? new List<Slate>()).Where(s => !s.hidden).ToList()
-                    : new List<Slate>();
+                try
+                {
+                    sportList = task.Status == TaskStatus.RanToCompletion
+                        ? (JsonConvert.DeserializeObject<List<Slate>>(task.Result) ?? new List<Slate>()).Where(s => !s.hidden).ToList()
+                        : new List<Slate>();
+                }
+                catch (JsonException)
+                {
+                    sportList = new List<Slate>();
+                }
                 showError = sportList.Count == 0;
                 if (showError)
                 {

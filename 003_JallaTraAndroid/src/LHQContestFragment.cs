@@ -122,6 +122,10 @@ namespace JallaTra.Android
             noContestText.Visibility = ViewStates.Gone;
 
             bool getContestsSuccess = await Task.Run(() => getFDContests(LHQManager.Manager.currentSlate.importId));
+            if (!IsAdded)
+            {
+                return;
+            }
 
             progressBar.Visibility = ViewStates.Gone;
             if (getContestsSuccess)
@@ -133,7 +137,7 @@ namespace JallaTra.Android
                 mAdapter.ItemClick += OnItemClick;
                 mRecyclerView.SetAdapter(mAdapter);
 
-                mRecyclerView.AddItemDecoration(new DividerItemDecoration(this.Activity, DividerItemDecoration.Horizontal));
+                mRecyclerView.AddItemDecoration(new DividerItemDecoration(this.Activity, DividerItemDecoration.Vertical));
             } else
             {
                 noContestText.Visibility = ViewStates.Visible;

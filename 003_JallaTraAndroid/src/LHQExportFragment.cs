@@ -194,7 +194,7 @@ namespace JallaTra.Android
                 }
                 StartActivity(sendIntent);
             }
-            catch (global::Android.OS.TransactionTooLargeException e)
+            catch (System.Exception e)
             {
                 EventLogger.Logger.logEvent(Logging.GetStackTrace(e, Class.SimpleName), null, null);
                 makeAlert("Cannot share csv file", "Please check back later");
@@ -215,7 +215,7 @@ namespace JallaTra.Android
             makeAlert("Cannot retrieve csv file", "Please check back later");
         }
 
-        private void GetCsvFromService(string sendString)
+        private async void GetCsvFromService(string sendString)
         {
             var request = (HttpWebRequest)WebRequest.Create(DataManager.Manager.csvUrl);
             request.ContentType = "application/json";
@@ -223,14 +223,14 @@ namespace JallaTra.Android
 
             try
             {
-                using (var streamWriter = new StreamWriter(request.GetRequestStream()))
+                using (var streamWriter = new StreamWriter(await request.GetRequestStreamAsync()))
                 {
                     streamWriter.Write(sendString);
                     streamWriter.Flush();
                     streamWriter.Close();
                 }
 
-                var httpResponse = (HttpWebResponse)request.GetResponse();
+                var httpResponse = (HttpWebResponse)await request.GetResponseAsync();
                 using (var streamReader = new StreamReader(httpResponse.GetResponseStream()))
                 {
                     var result = streamReader.ReadToEnd();

@@ -42,7 +42,7 @@ namespace JallaTra.Android
         public Bitmap GetHeadshotByPosition(int pos) {
             View view = GetView(pos, null, null);
             ImageView im = view.FindViewById<ImageView>(Resource.Id.player_profile_image);
-            Bitmap image = ((global::Android.Graphics.Drawables.BitmapDrawable)im.Drawable).Bitmap;
+            Bitmap image = (im.Drawable as global::Android.Graphics.Drawables.BitmapDrawable)?.Bitmap;
             return image;
         }
 
@@ -95,7 +95,10 @@ namespace JallaTra.Android
                     if (proj.pitcher != null) {
                         JallaTra.Core.Models.Projection pitch = proj.pitcher;
                         view.FindViewById<TextView>(Resource.Id.opposing_pitcer).Text = $"{pitch.last_name} ({pitch.hand})";
+                    } else {
+                        view.FindViewById<TextView>(Resource.Id.opposing_pitcer).Text = "";
                     }
+                    view.FindViewById<ImageView>(Resource.Id.batting_order_confirmed).Visibility = ViewStates.Gone;
                     if (proj.batting_order != null) {
                         //User has lineup view
                         battingTV.Visibility = ViewStates.Visible;

@@ -49,12 +49,12 @@ namespace JallaTra.Android
         }
 
 
-        public override void OnResume() {
+        public override async void OnResume() {
             base.OnResume();
             noLogsLabel.Visibility = ViewStates.Gone;
             if (projection != null && mGamelogs == null) {
                 loadingLabel.Visibility = ViewStates.Visible;
-                var gameLogs = getGameLogs(projection);
+                var gameLogs = await Task.Run(() => getGameLogs(projection));
                 loadingLabel.Visibility = ViewStates.Gone;
                 mGamelogs = gameLogs;
             }
@@ -63,7 +63,7 @@ namespace JallaTra.Android
             var layoutManager2 = new LinearLayoutManager(Activity, RecyclerView.Horizontal, false);
             var layoutManager3 = new LinearLayoutManager(Activity, RecyclerView.Horizontal, false);
 
-            if (mGamelogs == null) {
+            if (mGamelogs == null || mGamelogs.Count == 0) {
                 noLogsLabel.Visibility = ViewStates.Visible;
                 loadingLabel.Visibility = ViewStates.Gone;
                 return;

@@ -37,7 +37,7 @@ namespace JallaTra.Android
                 {
                     List<string> entryArr = parsedResults[i];
 
-                    var entry = new Entry() { id = entryArr[0], contestName = entryArr[1], contestID = entryArr[2], entryFee = Double.Parse(entryArr[3].Replace("$", "")) };
+                    var entry = new Entry() { id = entryArr[0], contestName = entryArr[1], contestID = entryArr[2], entryFee = Double.Parse(entryArr[3].Replace("$", ""), System.Globalization.CultureInfo.InvariantCulture) };
 
                     List<EntrySlot> currentSlots = new List<EntrySlot>();
 
@@ -156,7 +156,7 @@ namespace JallaTra.Android
             int idx = player.IndexOf("(", StringComparison.Ordinal);
             player = player.Substring(idx + 1);
             int j = player.IndexOf(")", StringComparison.Ordinal);
-            player = player.Remove(j);
+            player = j < 0 ? "" : player.Remove(j);
 
             var playerObjects = optimalList.Where(arg => player.Equals(arg.schedule.GetPlayerIdForSiteAndSlate(currentSite, currentSlate.importId))).ToList();
 

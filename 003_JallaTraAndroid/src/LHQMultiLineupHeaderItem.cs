@@ -10,5 +10,6 @@ public class LHQMultiLineupHeaderItem : RecyclerView.ViewHolder
 
 	public LHQMultiLineupHeaderItem(View itemView) : base(itemView)
 	{
+		lineupId = itemView.FindViewById<TextView>(Resource.Id.lineup_id);
 	}
 }

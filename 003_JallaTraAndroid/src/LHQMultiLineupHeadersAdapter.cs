@@ -40,7 +40,7 @@ public class LHQMultiLineupHeadersAdapter : RecyclerView.Adapter
             return -1;
 
         var size = mMultiLineupData.Count;
-        var item = ItemCount % size;
+        var item = position / (mMultiLineupData[0].positions.Count + 1);
 
         if (item != 0)
             return mMultiLineupData[item].salary;
@@ -82,7 +82,7 @@ public class LHQMultiLineupHeadersAdapter : RecyclerView.Adapter
 
     public LBLineups GetItem(int position)
     {
-        return mMultiLineupData[0];
+        return mMultiLineupData[position / (mMultiLineupData[0].positions.Count + 1)];
     }
 
     public LBLineups GetHeaderItem(int position)
@@ -91,7 +91,7 @@ public class LHQMultiLineupHeadersAdapter : RecyclerView.Adapter
             return mMultiLineupData[0];
         else
         {
-            var firstPosition = ItemCount % position;
+            var firstPosition = position / (mMultiLineupData[0].positions.Count + 1);
             var lhqItem = mMultiLineupData[firstPosition];
 
             return lhqItem;
@@ -101,7 +101,7 @@ public class LHQMultiLineupHeadersAdapter : RecyclerView.Adapter
     public override long GetItemId(int position)
     {
         var mainItemSize = mMultiLineupData.Count;
-        var arrayItem = ItemCount % mainItemSize;
+        var arrayItem = position / (mMultiLineupData[0].positions.Count + 1);
 
         if (position == 0)
             return GetHeaderId(position);

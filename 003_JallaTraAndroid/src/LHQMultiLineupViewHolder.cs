@@ -15,6 +15,7 @@ namespace JallaTra.Android
 
 		public LHQMultiLineupViewHolder(View itemView) : base(itemView)
 		{
+			playerId = itemView.FindViewById<TextView>(Resource.Id.player_id);
 		}
 	}
 }

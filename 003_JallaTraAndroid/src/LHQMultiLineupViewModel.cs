@@ -229,6 +229,7 @@ namespace JallaTra.Android
 			catch (Exception e)
 			{
 				EventLogger.Logger.logEvent(Logging.GetStackTrace(e, Class.SimpleName));
+				SetIsLoading(false);
 			}
 		}
   }

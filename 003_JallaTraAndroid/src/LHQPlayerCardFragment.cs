@@ -99,6 +99,12 @@ namespace JallaTra.Android
                 return;
             }
 
+            if (mProjection == null)
+            {
+                Dismiss(); // recreated by the system without its player: nothing to show
+                return;
+            }
+
             UpdateAddRemoveButton();
 
             String imageUrl = ImageUtils.createHeadshotUrlString(mProjection.player.xml_id, DataManager.Manager.PreferredSport.Hashtag.ToLower());
@@ -207,7 +213,7 @@ namespace JallaTra.Android
 
                     if (note.data.results.Count > 0)
                     {
-                        Activity.RunOnUiThread(() =>
+                        Activity?.RunOnUiThread(() =>
                         {
                             analysisText = note.data.results[0].analysis;
                             DateTime date = DateTime.Parse(note.data.results[0].date);

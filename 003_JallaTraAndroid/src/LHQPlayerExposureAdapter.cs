@@ -118,11 +118,16 @@ namespace JallaTra.Android
                 vh.c4
             };
 
-            vh.minOwnership.EditorAction += (sender, args) => OnMinEditorAction(sender, args, vh, projection);
-            vh.maxOwnership.EditorAction += (sender, args) => OnMaxEditorAction(sender, args, vh, projection);
+            vh.minOwnership.EditorAction -= vh.minEditorActionHandler;
+            vh.maxOwnership.EditorAction -= vh.maxEditorActionHandler;
+            vh.minOwnership.FocusChange -= vh.minFocusChangeHandler;
+            vh.maxOwnership.FocusChange -= vh.maxFocusChangeHandler;
 
-            vh.minOwnership.FocusChange += (sender, args) => OnMinEditorFocusChange(sender, args, vh, projection);
-            vh.maxOwnership.FocusChange += (sender, args) => OnMaxEditorFocusChange(sender, args, vh, projection);
+            vh.minOwnership.EditorAction += vh.minEditorActionHandler = (sender, args) => OnMinEditorAction(sender, args, vh, projection);
+            vh.maxOwnership.EditorAction += vh.maxEditorActionHandler = (sender, args) => OnMaxEditorAction(sender, args, vh, projection);
+
+            vh.minOwnership.FocusChange += vh.minFocusChangeHandler = (sender, args) => OnMinEditorFocusChange(sender, args, vh, projection);
+            vh.maxOwnership.FocusChange += vh.maxFocusChangeHandler = (sender, args) => OnMaxEditorFocusChange(sender, args, vh, projection);
 
 
             SetUpExpertDots(dots, mProjections[position]);
@@ -361,6 +366,10 @@ namespace JallaTra.Android
         {
             var iiGButton = InputMethodManager.FromContext(activity);
             args.Handled = false;
+            if (args.ActionId != ImeAction.Done)
+            {
+                return;
+            }
 
             proj.minLiked = 0;
             if (proj.maxLiked == 100)

@@ -29,6 +29,8 @@ namespace JallaTra.Android
         public TextView percentage, numberOfLineups;
         public TextView pOwn;
         public View c1, c2, c3, c4;
+        public EventHandler<TextView.EditorActionEventArgs> minEditorActionHandler, maxEditorActionHandler;
+        public EventHandler<View.FocusChangeEventArgs> minFocusChangeHandler, maxFocusChangeHandler;
 
         public LHQPlayerExposureViewHolder(Activity activity, View itemView) : base(itemView)
         {
@@ -54,7 +56,7 @@ namespace JallaTra.Android
 
         public void BindView(IProjection projection)
         {
-            var teamId = Convert.ToInt64(projection.player.team_id);
+            long.TryParse(projection.player.team_id, out var teamId);
             var teamImg = "https://team-images.example/team-logos/" + DataManager.Manager.PreferredSport.Hashtag.ToLower() + "/" + projection.getTeamHashTag() + ".png";
 
             Glide.With(activity).Load(teamImg).Listener(this).Into(teamImage);

@@ -100,7 +100,7 @@ namespace JallaTra.Android
           }
         }
 
-        if (sportId != 6 || sportId != 116) {
+        if (sportId != 6 && sportId != 116) {
           team.Text = teamHash;
           opponent.Text = opponentHash;
         } else if (DataManager.Manager.PreferredSport.Id == 10) {
@@ -117,6 +117,8 @@ namespace JallaTra.Android
           // IF BASEBALL
           if (proj.pitcher != null) {
             opposingPitcher.Text = $"{proj.pitcher.last_name} ({proj.pitcher.hand})";
+          } else {
+            opposingPitcher.Text = "";
           }
 
           if (proj.batting_order != null) {

@@ -34,6 +34,7 @@ namespace JallaTra.Android
         private bool requestReview = true;
         private SettingsManager _settingsManager = new SettingsManager();
         private bool isTestMode;
+        private EventHandler slateLayoutClickHandler, buildLineupClickHandler;
 
         public override void OnCreate(Bundle savedInstanceState)
         {
@@ -106,7 +107,7 @@ namespace JallaTra.Android
             gridView.Adapter = new LHQGamesGridAdapter(Activity, viewModel.games);
             SetupSiteAndSportLabel();
 
-            slateLayout.Click += (sender, args) =>
+            slateLayout.Click += slateLayoutClickHandler = (sender, args) =>
             {
                 ShowSlateSelectDialog();
                 EventLogger.Logger.logEvent("lhqx_slate_page_slate_select_clicked");
@@ -121,7 +122,7 @@ namespace JallaTra.Android
                 buildLineup.Visibility = ViewStates.Gone;
             }
 
-            buildLineup.Click += async (sender, e) =>
+            buildLineup.Click += buildLineupClickHandler = async (sender, e) =>
             {
                 if (requestReview || ShouldPromptReview())
                 {
@@ -167,6 +168,8 @@ namespace JallaTra.Android
         {
             base.OnPause();
             viewModel.isLoading.RemoveObserver(this);
+            slateLayout.Click -= slateLayoutClickHandler;
+            buildLineup.Click -= buildLineupClickHandler;
         }
 
         private void SetupGamesList()

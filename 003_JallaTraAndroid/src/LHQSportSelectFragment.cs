@@ -45,7 +45,7 @@ namespace JallaTra.Android
 
         private void OnListItemClick(object sender, AdapterView.ItemClickEventArgs e)
         {
-            DataManager.Manager.PreferredSport = viewModel.GetCurrentSports()[e.Position];
+            DataManager.Manager.PreferredSport = (viewModel.GetCurrentSports() ?? DataManager.Manager.LHQXSports.ToList())[e.Position];
 
             if (DataManager.Manager.checkForAccessBySport((int)DataManager.Manager.PreferredSport.Id,
                     LHQManager.isMultiBuilder)
@@ -164,6 +164,7 @@ namespace JallaTra.Android
         {
             if (p0 is LHQDynamicSportList sports)
             {
+                listView.ItemClick -= OnListItemClick;
                 if (sports.sports == null)
                 {
                     listView.Adapter = new LHQSportListAdapter(Activity, DataManager.Manager.LHQXSports.ToList());

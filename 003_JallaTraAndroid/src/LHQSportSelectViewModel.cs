@@ -43,7 +43,7 @@ namespace JallaTra.Android
 
             return DataManager.Manager.getLHQXSports(dateString).ContinueWith((task) =>
             {
-                string result = task.Result;
+                string result = task.IsCompletedSuccessfully ? task.Result : null;
                 global::Android.Util.Log.Debug(Class.SimpleName, "LHQX sports: " + result);
 
                 try

@@ -184,23 +184,29 @@ namespace JallaTra.Android
                     String exceptionString = Logging.GetStackTrace(e, Class.SimpleName);
                     EventLogger.Logger.logEvent(exceptionString, null, null);
 
-                    HttpResponseMessage response = await client.PostAsync(authUri, c);
-                    string result = await response.Content.ReadAsStringAsync();
-                    Console.WriteLine("result = " + result);
-
-                    ErrorObject errorObj = JsonConvert.DeserializeObject<ErrorObject>(result,
-                            DefaultSerializerSettings);
-                    String errorMsg = result;
-                    if (errorObj?.errors?.Values.Count > 0)
+                    try
                     {
-                        errorMsg = errorObj.errors.Values.ToList()[0];
-                    }
+                        HttpResponseMessage response = await client.PostAsync(authUri, c);
+                        string result = await response.Content.ReadAsStringAsync();
+                        Console.WriteLine("result = " + result);
 
-                    var name = new List<string>();
-                    var eventParams = new List<string>();
-                    name.Add("Login Error");
-                    eventParams.Add(errorMsg);
-                    EventLogger.Logger.logEvent("auto_login error", name, eventParams);
+                        ErrorObject errorObj = JsonConvert.DeserializeObject<ErrorObject>(result,
+                                DefaultSerializerSettings);
+                        String errorMsg = result;
+                        if (errorObj?.errors?.Values.Count > 0)
+                        {
+                            errorMsg = errorObj.errors.Values.ToList()[0];
+                        }
+
+                        var name = new List<string>();
+                        var eventParams = new List<string>();
+                        name.Add("Login Error");
+                        eventParams.Add(errorMsg);
+                        EventLogger.Logger.logEvent("auto_login error", name, eventParams);
+                    }
+                    catch (Exception)
+                    {
+                    }
                     isLoading.PostValue(new Java.Lang.Boolean(false));
                     return false;
                 }

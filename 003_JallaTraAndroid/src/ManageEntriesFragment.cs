@@ -28,6 +28,7 @@ namespace JallaTra.Android
 
         string mUrl;
         WebView mWebView;
+        DownloadCompleteBroadcastReceiver broadcastReciever;
 
         public static ManageEntriesFragment NewInstance(string url){
             ManageEntriesFragment fragment = new ManageEntriesFragment();
@@ -77,7 +78,7 @@ namespace JallaTra.Android
             mWebView.Settings.LoadWithOverviewMode = true;
 
 
-            var broadcastReciever = new DownloadCompleteBroadcastReceiver();
+            broadcastReciever = new DownloadCompleteBroadcastReceiver();
             Activity.RegisterReceiver(broadcastReciever, new IntentFilter(DownloadManager.ActionDownloadComplete));
             WebViewClient webviewClient = new WebViewClient();
 
@@ -90,7 +91,7 @@ namespace JallaTra.Android
                 if(!args.Url.Contains("/bulkentryedit")){
                     return;
                 }
-                if ((int)global::Android.OS.Build.VERSION.SdkInt <= 23)
+                if ((int)global::Android.OS.Build.VERSION.SdkInt < 23)
                 { // Don't have to request permission if so
                     DownloadFile(args);
                 }
@@ -104,6 +105,15 @@ namespace JallaTra.Android
             mWebView.SetWebViewClient(webviewClient);
             mWebView.LoadUrl(mUrl);
 		}
+
+        public override void OnDestroyView()
+        {
+            base.OnDestroyView();
+            if (broadcastReciever != null)
+            {
+                Activity.UnregisterReceiver(broadcastReciever);
+            }
+        }
 
         public override void OnRequestPermissionsResult(int requestCode, string[] permissions, [GeneratedEnum] Permission[] grantResults)
         {

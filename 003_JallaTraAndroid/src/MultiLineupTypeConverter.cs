@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using JallaTra.Core.Models;
@@ -17,6 +18,8 @@ public class MultiLineupTypeConverter : JsonConverter
 
 	public override object ReadJson(JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer)
 	{
+		if (reader.TokenType == JsonToken.StartArray)
+			return JArray.Load(reader).Select(item => (MultiLineupType)ReadJson(item.CreateReader(), typeof(MultiLineupType), null, serializer)).ToList();
 		JObject jObject = JObject.Load(reader);
 
 		switch (jObject["ObjType"].Value<int>())

@@ -66,6 +66,9 @@ namespace JallaTra.Android
 
         private Activity activity;
         public event EventHandler ItemChanged;
+        private EventHandler addRemoveClickHandler;
+        private EventHandler<View.FocusChangeEventArgs> minFocusChangeHandler, maxFocusChangeHandler;
+        private EventHandler<TextView.EditorActionEventArgs> minEditorActionHandler, maxEditorActionHandler;
 
         public PlayerItemViewHolder(View view, Activity activity) : base(view)
         {
@@ -280,6 +283,7 @@ namespace JallaTra.Android
             }
         }
         private void SetItemViewBackground() {
+            addRemoveIcon.Click -= addRemoveClickHandler;
             if (!IsPlayerPossible(proj) && !IsPlayerAdded(proj))
             {
                 ItemView.SetBackgroundColor(ColorHelper.GetColor(activity, SharedQB.Resource.Color.player_not_eligible_gray));
@@ -291,7 +295,7 @@ namespace JallaTra.Android
                 ItemView.SetBackgroundColor(ColorHelper.GetColor(activity, SharedQB.Resource.Color.player_added_blue));
                 addRemoveIcon.SetBackgroundResource(SharedQB.Resource.Drawable.remove);
                 addRemoveIcon.SetVisibility(ViewStates.Visible);
-                addRemoveIcon.Click += delegate (object sender, EventArgs args) {
+                addRemoveIcon.Click += addRemoveClickHandler = delegate (object sender, EventArgs args) {
                     LHQManager.Manager.likedPlayers.Remove(proj);
                     LHQManager.Manager.removePlayer(proj);
                     
@@ -310,7 +314,7 @@ namespace JallaTra.Android
                 ItemView.SetBackgroundColor(ColorHelper.GetColor(activity, SharedQB.Resource.Color.player_removed_red));
                 addRemoveIcon.SetBackgroundResource(SharedQB.Resource.Drawable.add_dark);
                 addRemoveIcon.SetVisibility(ViewStates.Visible);
-                addRemoveIcon.Click += delegate (object sender, EventArgs args) {
+                addRemoveIcon.Click += addRemoveClickHandler = delegate (object sender, EventArgs args) {
                     LHQManager.Manager.excludedPlayers.Remove(proj);
                     
                     if (ItemChanged != null)
@@ -359,21 +363,25 @@ namespace JallaTra.Android
                 var ownership = proj.getOwnership(DataManager.Manager.PreferredSite.Id);
                 pOwn.Text = ($"{ownership:0.00}" + "%");
 
-                minExposure.FocusChange += (sender, args) => {
+                minExposure.FocusChange -= minFocusChangeHandler;
+                maxExposure.FocusChange -= maxFocusChangeHandler;
+                minExposure.EditorAction -= minEditorActionHandler;
+                maxExposure.EditorAction -= maxEditorActionHandler;
+                minExposure.FocusChange += minFocusChangeHandler = (sender, args) => {
                     OnMinEditorFocusChange(sender, args, this,proj);
                                        
                 };
-                maxExposure.FocusChange += (sender, args) =>
+                maxExposure.FocusChange += maxFocusChangeHandler = (sender, args) =>
                 {
                     OnMaxEditorFocusChange(sender, args, this, proj);
                 };
 
-                minExposure.EditorAction += (sender, args) =>
+                minExposure.EditorAction += minEditorActionHandler = (sender, args) =>
                 {
                     MinExposureEditorAction(sender, args, this, proj);
                 };
 
-                maxExposure.EditorAction += (sender, args) =>
+                maxExposure.EditorAction += maxEditorActionHandler = (sender, args) =>
                 {
                     MaxExposureEditorAction(sender, args, this, proj);
                 };
@@ -440,6 +448,8 @@ namespace JallaTra.Android
             {
                 playerItemView.maxExposure.Hint = proj.maxLiked.ToString();
                 playerItemView.minExposure.Hint = proj.minLiked.ToString();
+                playerItemView.maxExposure.SetText((string) null);
+                playerItemView.minExposure.SetText((string) null);
                 playerItemView.minExposure.SetBackgroundResource(SharedQB.Resource.Drawable.black_border);
                 playerItemView.maxExposure.SetBackgroundResource(SharedQB.Resource.Drawable.black_border);
             }
@@ -498,6 +508,10 @@ namespace JallaTra.Android
         {
             InputMethodManager imm = InputMethodManager.FromContext(Application.Context);
             args.Handled = false;
+            if (args.ActionId != ImeAction.Done)
+            {
+                return;
+            }
 
             proj.minLiked = 0;
             if (proj.maxLiked == 100)
@@ -561,6 +575,10 @@ namespace JallaTra.Android
         {
             InputMethodManager imm = InputMethodManager.FromContext(Application.Context);
             args.Handled = false;
+            if (args.ActionId != ImeAction.Done)
+            {
+                return;
+            }
 
             if (proj.minLiked == 0)
             {
@@ -730,6 +748,7 @@ namespace JallaTra.Android
             if (DataManager.Manager.PreferredSport.Id == (long) SportId.BASEBALL_SHOWDOWN) {
                 if (proj.pitcher != null) {
                     opposingPitcher.Text  = proj.pitcher.last_name;
+                    opposingPitcher.Visibility = ViewStates.Visible;
                 } else {
                     opposingPitcher.Visibility = ViewStates.Gone;
                 }

@@ -67,6 +67,8 @@ namespace JallaTra.Android {
 
         private AndroidX.Navigation.NavController navController;
 
+        private EventHandler optimizeClickHandler, randomizeClickHandler, clearClickHandler, enterClickHandler, arrowClickHandler;
+
         public static JsonSerializerSettings DefaultSerializerSettings = new JsonSerializerSettings() {
             ContractResolver = new CamelCasePropertyNamesContractResolver()
         };
@@ -117,7 +119,7 @@ namespace JallaTra.Android {
                 SetupBottomSheet();
             }
             enterButton.Text = "Enter this lineup on " + DataManager.Manager?.PreferredSite?.Name;
-            optimizeButton.Click += delegate (object a, EventArgs c) {
+            optimizeButton.Click += optimizeClickHandler = delegate (object a, EventArgs c) {
                 if (LHQManager.Manager.lockedPlayers.Count + LHQManager.Manager.likedPlayers.Count + LHQManager.Manager.excludedPlayers.Count < 2 &&
                     DataManager.Manager.PreferredSite.Id == 20) {
                     Toast.MakeText(Activity, "Can't build without at least 2 player pool modifications (lock or exclude).", ToastLength.Short)?.Show();
@@ -127,7 +129,7 @@ namespace JallaTra.Android {
                     Task.Run(Optimize);
                 }
             };
-            randomizeButton.Click += delegate (object a, EventArgs c) {
+            randomizeButton.Click += randomizeClickHandler = delegate (object a, EventArgs c) {
                 if ((LHQManager.Manager.lockedPlayers?.Count + LHQManager.Manager.likedPlayers?.Count +
                      LHQManager.Manager.excludedPlayers?.Count) < 2) {
                     if (DataManager.Manager.PreferredSite?.Id == 20) {
@@ -140,7 +142,7 @@ namespace JallaTra.Android {
                 Task.Run(Randomize);
             };
             if (clearButton != null) {
-                clearButton.Click += delegate (object a, EventArgs c) {
+                clearButton.Click += clearClickHandler = delegate (object a, EventArgs c) {
                     var unlocked = LHQManager.Manager?.current_slots.Where(slot => slot.proj != null)
                         .Select(slot => slot.proj).ToList();
                     if (LHQManager.Manager?.lockedPlayers?.Count == 0 && LHQManager.Manager?.likedPlayers?.Count == 0) {
@@ -163,7 +165,7 @@ namespace JallaTra.Android {
             }
 
             if (enterButton != null) {
-                enterButton.Click += delegate (object a, EventArgs c) {
+                enterButton.Click += enterClickHandler = delegate (object a, EventArgs c) {
                     viewModel?.RetrieveSavedLineups();
                     if (DataManager.Manager?.PreferredSite?.Id == 2) {
                         navController?.Navigate(Resource.Id.lhqContestFragment);
@@ -216,6 +218,19 @@ namespace JallaTra.Android {
             SetupSlots();
         }
 
+        public override void OnPause() {
+            base.OnPause();
+            optimizeButton.Click -= optimizeClickHandler;
+            randomizeButton.Click -= randomizeClickHandler;
+            if (clearButton != null) {
+                clearButton.Click -= clearClickHandler;
+            }
+            if (enterButton != null) {
+                enterButton.Click -= enterClickHandler;
+            }
+            arrow.Click -= arrowClickHandler;
+        }
+
         private void SetupBottomSheet() {
             bottomSheet.Visibility = ViewStates.Visible;
             slotsAdapter = new LHQSlotsRecyclerAdapter(Activity);
@@ -234,7 +249,7 @@ namespace JallaTra.Android {
                 .CircleCrop()
                 .Into(arrow);
 
-            arrow.Click += delegate (object sender, EventArgs args) {
+            arrow.Click += arrowClickHandler = delegate (object sender, EventArgs args) {
                 switch (bottomSheetBehavior.State) {
                     case BottomSheetBehavior.StateExpanded:
                         bottomSheetBehavior.State = BottomSheetBehavior.StateCollapsed;
@@ -458,6 +473,10 @@ namespace JallaTra.Android {
                     string loadedMessage = await response.Content.ReadAsStringAsync();
 
                     if (loadedMessage.Equals("")) {
+                        this.Activity.RunOnUiThread(() => {
+                            Toast.MakeText(this.Activity, "Can't optimize Right Now", ToastLength.Long)?.Show();
+                            progressBar.Visibility = ViewStates.Gone;
+                        });
                         return;
                     }
                     if (!LHQManager.Manager.parseLineup(loadedMessage)) {

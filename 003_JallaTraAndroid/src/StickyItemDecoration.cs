@@ -82,7 +82,7 @@ namespace JallaTra.Android
                 int heightTolerance = 0;
                 View child = parent.GetChildAt(i);
 
-                if (currentHeaderPos != i && mListener.isHeader(parent.GetChildAdapterPosition(child)))
+                if (currentHeaderPos != parent.GetChildAdapterPosition(child) && mListener.isHeader(parent.GetChildAdapterPosition(child)))
                 {
                     heightTolerance = mStickyHeaderHeight - child.Height;
                 }

@@ -140,7 +140,7 @@ namespace JallaTra.Android
             base.OnActivityResult(requestCode, resultCode, data);
             if (requestCode == FILE_CHOOSER_CALLED || requestCode == OLD_FILE_CHOOSER_CALLED)
             {
-                uploadMessage.OnReceiveValue(WebChromeClient.FileChooserParams.ParseResult(resultCode, data));
+                uploadMessage?.OnReceiveValue(WebChromeClient.FileChooserParams.ParseResult(resultCode, data));
                 uploadMessage = null;
             }
         }

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace JallaTra.Tests
@@ -119,7 +120,8 @@ namespace JallaTra.Tests
             Assert.Contains("site_sport_name TextView \"FANDUEL - Active Sports\"", screen);
             Assert.Contains("myListView[2] LinearLayout", screen);
             Assert.DoesNotContain("myListView[3]", screen);
-            Assert.Contains("dialog: Error — You don't have access to that sport.", device.Run("tap myListView[0]"));
+            AppDevice.LeaveAndReturn(device);
+            Assert.Single(Regex.Matches(device.Run("tap myListView[0]"), "dialog: Error — You don't have access to that sport."));
         }
     }
 }

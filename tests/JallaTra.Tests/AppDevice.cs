@@ -27,6 +27,13 @@ namespace JallaTra.Tests
             return device.Run("tap loginButton");
         }
 
+        /// <summary>Opens a web page in its own activity and comes back: the screen below pauses and resumes with the same views.</summary>
+        public static void LeaveAndReturn(Device device)
+        {
+            device.Run("nav webViewActivity");
+            device.Run("back");
+        }
+
         /// <summary>Fills the register screen and taps register; returns what it printed.</summary>
         public static string Register(Device device, string username, string email, string password)
         {

@@ -20,7 +20,8 @@ namespace JallaTra.Tests
         public void OptimizeAndRandomizeFillTheLineupAroundTheLockedPlayer()
         {
             using var device = AppDevice.InPlayerPool();
-            Assert.Contains("toast: Can't build without at least 2 player pool modifications (lock or exclude).", device.Run("tap optimize_button"));
+            AppDevice.LeaveAndReturn(device);
+            Assert.Single(Regex.Matches(device.Run("tap optimize_button"), "toast: Can't build without at least 2 player pool modifications"));
             Assert.Contains("toast: Can't build without at least 2 player pool modifications (lock or exclude).", device.Run("tap randomize_button"));
 
             var rows = Rows(device.Run("screen"), "player_list");
@@ -88,6 +89,8 @@ namespace JallaTra.Tests
                 device.Run("tap teams_grid[1]");
                 device.Run("tap ten_btn");
                 device.Run("tap fifty_pct_exposure");
+                device.Run("type custom_player_exposure_et ");
+                Assert.DoesNotContain("crash:", device.Run("ime custom_player_exposure_et Done"));
                 device.Run("tap balanced_range");
                 device.Run("tap three_unique");
                 device.Run("type max_players_per_team_et 3");
@@ -95,7 +98,8 @@ namespace JallaTra.Tests
                 device.Run("tap primary_stacks_buttons");
                 device.Run("type view[0]/wrSame 2");
                 device.Run("ime view[0]/wrSame Done");
-                Assert.Contains("toast: This feature isn't available for your account.", device.Run("tap the_blitz_source"));
+                AppDevice.LeaveAndReturn(device);
+                Assert.Single(Regex.Matches(device.Run("tap the_blitz_source"), "toast: This feature isn't available for your account."));
                 Assert.Contains("build_lineups Button \"BUILD 10 LINEUPS\"", device.Run("screen"));
                 device.Run("quit");
             }

@@ -105,8 +105,10 @@ namespace JallaTra.Tests
         public void BuildAsksForAReviewAndOpensThePlayerPoolWithoutZeroProjections()
         {
             using var device = AppDevice.OnSlateScreen();
+            AppDevice.LeaveAndReturn(device);
             var output = device.Run("tap getStarted");
             Assert.Contains("store review: not supported", output);
+            Assert.Single(Regex.Matches(output, "analytics: lhqx_slate_page_build_lineups_clicked"));
 
             var screen = device.Run("screen");
             Assert.Contains("{LHQPlayerPoolParentFragment}", screen);

@@ -89,6 +89,12 @@ namespace JallaTra.Tests
             Assert.Contains("current_expert TextView \"Staff\"", staff);
             Assert.Equal(new[] { "G. Crochet", "A. Judge", "F. Freeman", "T. Hernandez", "M. Yastrzemski" }, Rows(staff, "filter_list").Select(r => Text(r, "name")));
 
+            // Betts takes the row Judge's confirmed batting order had: his is not confirmed.
+            device.Run("tap expert_list[3]");
+            var betts = Rows(device.Run("screen"), "filter_list")[1];
+            Assert.Equal("M. Betts", Text(betts, "name"));
+            Assert.DoesNotContain("batting_order_confirmed", betts);
+
             device.Run("tap expert_list[2]");
             Assert.Empty(Rows(device.Run("screen"), "filter_list"));
         }

@@ -205,7 +205,7 @@ namespace JallaTra.Android.Login
                         return true;
                     }
                 }
-                catch (Java.Lang.Exception)
+                catch (Exception)
                 {
                     return false;
                 }

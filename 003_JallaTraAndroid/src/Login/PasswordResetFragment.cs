@@ -61,6 +61,7 @@ namespace JallaTra.Android.Login
                 request.AddParameter("email", email);
                 RestResponse response = await client.ExecuteAsync(request);
                 Console.WriteLine(response.Content);
+                response.ThrowIfError();
                 Activity.RunOnUiThread(() =>
                 {
                     var builder = new AlertDialog.Builder(Activity);
@@ -79,7 +80,7 @@ namespace JallaTra.Android.Login
             catch(Exception ex)
             {
                 Console.WriteLine(ex.Message);
-                Activity.RunOnUiThread(() =>
+                Activity?.RunOnUiThread(() =>
                 {
                     var builder = new AlertDialog.Builder(Activity);
                     builder.SetTitle("Error");

@@ -231,7 +231,7 @@ namespace JallaTra.Android.Login
 
 
 
-                    if (result.Contains("error"))
+                    if (!response.IsSuccessStatusCode || result.Contains("error"))
                     {
                         Activity.RunOnUiThread(() =>
                         {
@@ -349,7 +349,7 @@ namespace JallaTra.Android.Login
         {
 
             //  /^[a-z0-9_]+$/i
-            Regex regex = new Regex(@"^[a-zA-Z0-9_]*$");
+            Regex regex = new Regex(@"^[a-zA-Z0-9_]+$");
             if (regex.IsMatch(login))
                 return true;
 
