@@ -790,7 +790,7 @@ namespace JallaTra.Android
                 else
                 {
                     mQuickStack5x3_et.Visibility = ViewStates.Gone;
-                    LHQManager.Manager.quickStacks.Remove(stack5_3);
+                    LHQManager.Manager.quickStacks.RemoveAll(stack => stack.key == stack5_3.key);
                 }
                 setQuickstackButtonStyle(mQuickStack5x3, mQuickStack5x3_et);
                 Task.Run(() => LHQManager.Manager.saveSlateData());
@@ -836,7 +836,7 @@ namespace JallaTra.Android
                 else
                 {
                     mQuickStack5x2_et.Visibility = ViewStates.Gone;
-                    LHQManager.Manager.quickStacks.Remove(stack5_2);
+                    LHQManager.Manager.quickStacks.RemoveAll(stack => stack.key == stack5_2.key);
                 }
                 setQuickstackButtonStyle(mQuickStack5x2, mQuickStack5x2_et);
                 Task.Run(() => LHQManager.Manager.saveSlateData());
@@ -881,7 +881,7 @@ namespace JallaTra.Android
                 else
                 {
                     mQuickStack5x_et.Visibility = ViewStates.Gone;
-                    LHQManager.Manager.quickStacks.Remove(stack5_X);
+                    LHQManager.Manager.quickStacks.RemoveAll(stack => stack.key == stack5_X.key);
                 }
                 setQuickstackButtonStyle(mQuickStack5x, mQuickStack5x_et);
                 Task.Run(() => LHQManager.Manager.saveSlateData());
@@ -925,7 +925,7 @@ namespace JallaTra.Android
                 else
                 {
                     mQuickStack4x4_et.Visibility = ViewStates.Gone;
-                    LHQManager.Manager.quickStacks.Remove(stack4_4);
+                    LHQManager.Manager.quickStacks.RemoveAll(stack => stack.key == stack4_4.key);
                 }
                 Task.Run(() => LHQManager.Manager.saveSlateData());
                 setQuickstackButtonStyle(mQuickStack4x4, mQuickStack4x4_et);
@@ -969,7 +969,7 @@ namespace JallaTra.Android
                 else
                 {
                     mQuickStack4x3_et.Visibility = ViewStates.Gone;
-                    LHQManager.Manager.quickStacks.Remove(stack4_3);
+                    LHQManager.Manager.quickStacks.RemoveAll(stack => stack.key == stack4_3.key);
                 }
                 Task.Run(() => LHQManager.Manager.saveSlateData());
                 setQuickstackButtonStyle(mQuickStack4x3, mQuickStack4x3_et);
@@ -1013,7 +1013,7 @@ namespace JallaTra.Android
                 else
                 {
                     mQuickStack4x2_et.Visibility = ViewStates.Gone;
-                    LHQManager.Manager.quickStacks.Remove(stack4_2);
+                    LHQManager.Manager.quickStacks.RemoveAll(stack => stack.key == stack4_2.key);
                 }
                 Task.Run(() => LHQManager.Manager.saveSlateData());
                 setQuickstackButtonStyle(mQuickStack4x2, mQuickStack4x2_et);
@@ -1057,7 +1057,7 @@ namespace JallaTra.Android
                 else
                 {
                     mQuickStack4x_et.Visibility = ViewStates.Gone;
-                    LHQManager.Manager.quickStacks.Remove(stack4_X);
+                    LHQManager.Manager.quickStacks.RemoveAll(stack => stack.key == stack4_X.key);
                 }
                 Task.Run(() => LHQManager.Manager.saveSlateData());
                 setQuickstackButtonStyle(mQuickStack4x, mQuickStack4x_et);
@@ -1101,7 +1101,7 @@ namespace JallaTra.Android
                 else
                 {
                     mQuickStack3x3_et.Visibility = ViewStates.Gone;
-                    LHQManager.Manager.quickStacks.Remove(stack3_3);
+                    LHQManager.Manager.quickStacks.RemoveAll(stack => stack.key == stack3_3.key);
                 }
                 Task.Run(() => LHQManager.Manager.saveSlateData());
                 setQuickstackButtonStyle(mQuickStack3x3, mQuickStack3x3_et);

@@ -119,6 +119,26 @@ namespace JallaTra.Tests
         }
 
         [Fact]
+        public void AHitterQuickStackTurnedOffLeavesTheRules()
+        {
+            using var device = AppDevice.OnSlateScreen(sport: 1, multi: true);
+            device.Run("tap getStarted");
+            device.Run("tap continue_button");
+            device.Run("tap build_rules_button");
+            device.Run("tap five_three_btn");
+            device.Run("type five_three_et 30");
+            device.Run("ime five_three_et Done");
+            device.Run("back");
+            device.Run("tap build_rules_button");
+            Assert.Contains("five_three_et EditText \"30\"", device.Run("screen"));
+
+            device.Run("tap five_three_btn");
+            device.Run("back");
+            device.Run("tap build_rules_button");
+            Assert.DoesNotContain("five_three_et", device.Run("screen"));
+        }
+
+        [Fact]
         public void TenLineupsAreBuiltUnderTheExposureLimitsAndRebuilt()
         {
             using var device = AppDevice.InPlayerPool(multi: true);
