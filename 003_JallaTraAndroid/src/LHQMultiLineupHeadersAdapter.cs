@@ -39,7 +39,6 @@ public class LHQMultiLineupHeadersAdapter : RecyclerView.Adapter
         if (position == 0)
             return -1;
 
-        var size = mMultiLineupData.Count;
         var item = position / (mMultiLineupData[0].positions.Count + 1);
 
         if (item != 0)
@@ -100,7 +99,6 @@ public class LHQMultiLineupHeadersAdapter : RecyclerView.Adapter
 
     public override long GetItemId(int position)
     {
-        var mainItemSize = mMultiLineupData.Count;
         var arrayItem = position / (mMultiLineupData[0].positions.Count + 1);
 
         if (position == 0)
