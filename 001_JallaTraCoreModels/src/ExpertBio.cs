@@ -6,7 +6,7 @@ namespace JallaTra.Core.Models
     using System.Collections.Generic;
 
 
-    public class IExpertBioResult
+    public class ExpertBioResult
     {
         public int id { get; set; }
         public string username { get; set; }
@@ -25,15 +25,15 @@ namespace JallaTra.Core.Models
         public string scouting_report_body { get; set; }
     }
 
-    public class IExpertBioData
+    public class ExpertBioData
     {
-        public List<IExpertBioResult> results { get; set; }
+        public List<ExpertBioResult> results { get; set; }
     }
 
 
     public class ExpertBio : ModelObject, IExpertBio
     {
-        public IExpertBioData data { get; set; }
+        public ExpertBioData data { get; set; }
     }
 
 
