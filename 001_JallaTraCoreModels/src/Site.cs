@@ -30,8 +30,7 @@ namespace JallaTra.Core.Models
                     IList<LBSlots> posList = new List<LBSlots>();
                     if (arrPos.Type == JTokenType.Array)
                     {
-                        var arrType = typeof(List<string>);
-                        var elements = (List<string>)JsonConvert.DeserializeObject(arrPos.ToString(), arrType);
+                        var elements = JsonConvert.DeserializeObject<List<string>>(arrPos.ToString());
                         foreach (var element in elements)
                         {
                             var pos = new List<string>();
@@ -46,17 +45,14 @@ namespace JallaTra.Core.Models
                     {
                         if (arrPos.Type == JTokenType.Object)
                         {
-                            var arrObjType = typeof(JObject);
-
-                            var   elements = (JObject)  JsonConvert.DeserializeObject(arrPos.ToString(), arrObjType);
+                            var elements = JsonConvert.DeserializeObject<JObject>(arrPos.ToString());
                             foreach (var pElem in elements.Properties())
                             {
                                 var pos = new List<string>();
                                 var posListItem = new LBSlots();
                                 if (pElem.Value.Type == JTokenType.Array)
                                     {
-                                    var arrType = typeof(List<string>);
-                                    pos = (List<string>)JsonConvert.DeserializeObject(pElem.Value.ToString(), arrType);
+                                    pos = JsonConvert.DeserializeObject<List<string>>(pElem.Value.ToString());
                                         posListItem.posName = pElem.Name;
                                     }
                                 else

@@ -21,7 +21,7 @@ namespace JallaTra.Core.Models
         public Team(List<TLineupPlayer> Lineups)
         {
             if (Lineups != null)
-            { LineupPlayers = (IList<ILineupPlayer>)Lineups.Cast<ILineupPlayer>().ToList<ILineupPlayer>(); }
+            { LineupPlayers = Lineups.Cast<ILineupPlayer>().ToList(); }
             else
             { LineupPlayers = new List<ILineupPlayer>(); }
         }
