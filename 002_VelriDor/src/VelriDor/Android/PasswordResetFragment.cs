@@ -94,11 +94,7 @@ namespace VelriDor.Android
 
         public bool IsValidEmail(string source)
         {
-            var valid = true;
-
-            valid = new EmailAddressAttribute().IsValid(source);
-            
-            return valid;
+            return new EmailAddressAttribute().IsValid(source);
         }
 
         public void OnClick(View v)
