@@ -10,11 +10,10 @@ namespace VelriDor.Android
 
         public void SetUser()
         {
-            var user = new User
+            userLiveData.PostValue(new User
             {
                 user = DataManager.Manager.thisUser
-            };
-            userLiveData.PostValue(user);
+            });
         }
 
 
