@@ -103,10 +103,10 @@ namespace VelriDor.Android
                     .Navigate(Resource.Id.loginFragment);
                 }
             };
-            var menu = view.FindViewById<TextView>(Resource.Id.my_account);
+            var myAccount = view.FindViewById<TextView>(Resource.Id.my_account);
 
-            if (menu != null)
-                menu.Click += (sender, args) => {
+            if (myAccount != null)
+                myAccount.Click += (sender, args) => {
                     if (DataManager.Manager.thisUser == null)
                     {
                         ShowLoginDialog();
