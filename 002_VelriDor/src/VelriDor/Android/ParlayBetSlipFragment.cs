@@ -305,7 +305,7 @@ namespace VelriDor.Android
                 this.activity = activity;
             }
 
-            public override void OnSlide(View bottomSheet, float newState)
+            public override void OnSlide(View bottomSheet, float slideOffset)
             {
 
             }
