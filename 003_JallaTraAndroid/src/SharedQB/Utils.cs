@@ -11,15 +11,15 @@ namespace SharedQB
             ContractResolver = new CamelCasePropertyNamesContractResolver()
         };
 
-        /// <summary>
-        /// signs in through the app's one login (MainViewModel.Login), which stores the user and the credentials.
-        /// </summary>
         /// <summary>whether the device has a network connection.</summary>
         public static bool IsNetworkOnline(Android.Content.Context context)
         {
             return System.Net.NetworkInformation.NetworkInterface.GetIsNetworkAvailable();
         }
 
+        /// <summary>
+        /// signs in through the app's one login (MainViewModel.Login), which stores the user and the credentials.
+        /// </summary>
         public static Task<bool> Login(string username, string password)
         {
             return new JallaTra.Android.MainViewModel().Login(username, password);
