@@ -104,12 +104,11 @@ namespace JallaTra.Android
 
         public void BindData()
         {
-            IProjection proj = this.proj;
             if (proj == null) 
                 return;
             SetHeadShot();
             SetPosition();
-            SetMimMaxEditors();
+            SetMinMaxEditors();
             SetUpExpertDots();
             SetupExpertWriteups();
             SetSalaryBackgroundColor();
@@ -118,7 +117,7 @@ namespace JallaTra.Android
             opponent.Text = proj.getOpponentHashTag();
             salary.Text  = proj.schedule.GetSalaryString(DataManager.Manager.PreferredSite.Id, LHQManager.Manager.currentSlate.importId);
             SetVsLabel();
-            if (DataManager.Manager.PreferredSport.Id == (long)Sport.MLB || DataManager.Manager.PreferredSport.Id == (long)SportId.BASEBALL_SHOWDOWN) {
+            if (DataManager.Manager.PreferredSport.Id == Sport.MLB || DataManager.Manager.PreferredSport.Id == (long)SportId.BASEBALL_SHOWDOWN) {
                 SetupPitcher();
                 SetupBattingOrder();
                 SetupWeatherUi();
@@ -161,7 +160,7 @@ namespace JallaTra.Android
         }
 
         private void SetVsLabel() {
-            if (DataManager.Manager.PreferredSport.Id == (long) Sport.MMA ||
+            if (DataManager.Manager.PreferredSport.Id == Sport.MMA ||
                 DataManager.Manager.PreferredSport.Id == ((long) SportId.GOLF) ||
                 DataManager.Manager.PreferredSport.Id == ((long) SportId.MMA_SHOWDOWN))
             {
@@ -266,14 +265,14 @@ namespace JallaTra.Android
                 Glide.With(activity).Load(SharedQB.Resource.Drawable.player_portrait_circle).Into(headshot);
             }
             else {
-                String file_name = ImageUtils.createHeadshotUrlString(proj.player.xml_id, DataManager.Manager.PreferredSport.Hashtag.ToLower());
-                Glide.With(activity).Load(file_name).Listener(this).Into(headshot);
+                String headshotUrl = ImageUtils.createHeadshotUrlString(proj.player.xml_id, DataManager.Manager.PreferredSport.Hashtag.ToLower());
+                Glide.With(activity).Load(headshotUrl).Listener(this).Into(headshot);
 
             }
         }
 
         private void SetPosition() {
-            if (DataManager.Manager.PreferredSport.Id == ((long)Sport.MMA) || DataManager.Manager.PreferredSport.Id == ((long)SportId.GOLF) || DataManager.Manager.PreferredSport.Id == ((long)SportId.FORMULA_ONE) || DataManager.Manager.PreferredSport.Id == ((long)SportId.MMA_SHOWDOWN))
+            if (DataManager.Manager.PreferredSport.Id == Sport.MMA || DataManager.Manager.PreferredSport.Id == ((long)SportId.GOLF) || DataManager.Manager.PreferredSport.Id == ((long)SportId.FORMULA_ONE) || DataManager.Manager.PreferredSport.Id == ((long)SportId.MMA_SHOWDOWN))
             {
                 position.Visibility = ViewStates.Invisible;
             }
@@ -333,7 +332,7 @@ namespace JallaTra.Android
             }
         }
 
-        private void SetMimMaxEditors()
+        private void SetMinMaxEditors()
         {
             if (LHQManager.isMultiBuilder) {
                 minExposure.SetVisibility(ViewStates.Visible);
