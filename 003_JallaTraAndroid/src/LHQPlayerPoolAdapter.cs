@@ -47,7 +47,7 @@ namespace JallaTra.Android
             var playerHolder = (PlayerItemViewHolder)holder;
             playerHolder.SetProjection(players[position]);
             playerHolder.BindData();
-            playerHolder.sortTypeLabel.Text = playerHolder.SetSortTypeLabel(sortType);
+            playerHolder.sortTypeLabel.Text = playerHolder.GetSortTypeLabel(sortType);
             playerHolder.sortTypeValue.Text = playerHolder.GetProjectedPoints(sortType);
         }
     }

@@ -218,7 +218,7 @@ namespace JallaTra.Android
             return value;
         }
 
-        public string SetSortTypeLabel(int sort) {
+        public string GetSortTypeLabel(int sort) {
             switch ((SortType) sort) {
                 case SortType.Preferred:
                     return "PROJ PTS";
