@@ -28,7 +28,7 @@ namespace JallaTra.Android
 
         string mUrl;
         WebView mWebView;
-        DownloadCompleteBroadcastReceiver broadcastReciever;
+        DownloadCompleteBroadcastReceiver broadcastReceiver;
 
         public static ManageEntriesFragment NewInstance(string url){
             ManageEntriesFragment fragment = new ManageEntriesFragment();
@@ -46,8 +46,7 @@ namespace JallaTra.Android
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
-            View view = inflater.Inflate(Resource.Layout.ManageEntriesFragment, container, false);
-            return view;
+            return inflater.Inflate(Resource.Layout.ManageEntriesFragment, container, false);
         }
 
         public override void OnViewCreated(View view, Bundle savedInstanceState)
@@ -78,8 +77,8 @@ namespace JallaTra.Android
             mWebView.Settings.LoadWithOverviewMode = true;
 
 
-            broadcastReciever = new DownloadCompleteBroadcastReceiver();
-            Activity.RegisterReceiver(broadcastReciever, new IntentFilter(DownloadManager.ActionDownloadComplete));
+            broadcastReceiver = new DownloadCompleteBroadcastReceiver();
+            Activity.RegisterReceiver(broadcastReceiver, new IntentFilter(DownloadManager.ActionDownloadComplete));
             WebViewClient webviewClient = new WebViewClient();
 
             mWebView.Download += (sender, args) =>
@@ -91,7 +90,7 @@ namespace JallaTra.Android
                 if(!args.Url.Contains("/bulkentryedit")){
                     return;
                 }
-                if ((int)global::Android.OS.Build.VERSION.SdkInt < 23)
+                if (global::Android.OS.Build.VERSION.SdkInt < BuildVersionCodes.M)
                 { // Don't have to request permission if so
                     DownloadFile(args);
                 }
@@ -109,9 +108,9 @@ namespace JallaTra.Android
         public override void OnDestroyView()
         {
             base.OnDestroyView();
-            if (broadcastReciever != null)
+            if (broadcastReceiver != null)
             {
-                Activity.UnregisterReceiver(broadcastReciever);
+                Activity.UnregisterReceiver(broadcastReceiver);
             }
         }
 
