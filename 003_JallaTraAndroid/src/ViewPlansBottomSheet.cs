@@ -34,8 +34,7 @@ namespace JallaTra.Android
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container,
             Bundle savedInstanceState)
         {
-            var view = inflater.Inflate(Resource.Layout.bottom_sheet_plans_fragment, container, false);
-            return view;
+            return inflater.Inflate(Resource.Layout.bottom_sheet_plans_fragment, container, false);
         }
 
         public override void OnViewCreated(View view, Bundle savedInstanceState)
@@ -48,8 +47,8 @@ namespace JallaTra.Android
             var dialog = base.OnCreateDialog(savedInstanceState);
             dialog.ShowEvent += (sender, args) =>
             {
-                var dialog = (BottomSheetDialog)sender;
-                var bottomSheet = dialog.FindViewById<FrameLayout>(Resource.Id.design_bottom_sheet);
+                var bottomSheetDialog = (BottomSheetDialog)sender;
+                var bottomSheet = bottomSheetDialog.FindViewById<FrameLayout>(Resource.Id.design_bottom_sheet);
                 BottomSheetBehavior.From(bottomSheet).State = BottomSheetBehavior.StateExpanded;
             };
             return dialog;
