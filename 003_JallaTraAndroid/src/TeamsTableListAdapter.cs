@@ -88,11 +88,11 @@ namespace JallaTra.Android
 
             view.FindViewById<TextView>(Resource.Id.teamName).Text = team.hashtag;
 
-            TextView versustView = view.FindViewById<TextView>(Resource.Id.versus);
+            TextView versusView = view.FindViewById<TextView>(Resource.Id.versus);
             if (team.isHome)
-                versustView.Text = "vs";
+                versusView.Text = "vs";
             else
-                versustView.Text = "@";
+                versusView.Text = "@";
 
             DateTime date = DateTime.ParseExact(team.date, "yyyy-MM-dd HH:mm:ss", null);
             date = DateTime.SpecifyKind(date, DateTimeKind.Utc);
