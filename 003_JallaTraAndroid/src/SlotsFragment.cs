@@ -121,7 +121,7 @@ namespace JallaTra.Android {
             enterButton.Text = "Enter this lineup on " + DataManager.Manager?.PreferredSite?.Name;
             optimizeButton.Click += optimizeClickHandler = delegate (object a, EventArgs c) {
                 if (LHQManager.Manager.lockedPlayers.Count + LHQManager.Manager.likedPlayers.Count + LHQManager.Manager.excludedPlayers.Count < 2 &&
-                    DataManager.Manager.PreferredSite.Id == 20) {
+                    DataManager.Manager.PreferredSite.Id == LHQSite.DK) {
                     Toast.MakeText(Activity, "Can't build without at least 2 player pool modifications (lock or exclude).", ToastLength.Short)?.Show();
                 }
                 else {
@@ -132,7 +132,7 @@ namespace JallaTra.Android {
             randomizeButton.Click += randomizeClickHandler = delegate (object a, EventArgs c) {
                 if ((LHQManager.Manager.lockedPlayers?.Count + LHQManager.Manager.likedPlayers?.Count +
                      LHQManager.Manager.excludedPlayers?.Count) < 2) {
-                    if (DataManager.Manager.PreferredSite?.Id == 20) {
+                    if (DataManager.Manager.PreferredSite?.Id == LHQSite.DK) {
                         Toast.MakeText(Activity, "Can't build without at least 2 player pool modifications (lock or exclude).",
                             ToastLength.Short)?.Show();
                         return;
@@ -167,7 +167,7 @@ namespace JallaTra.Android {
             if (enterButton != null) {
                 enterButton.Click += enterClickHandler = delegate (object a, EventArgs c) {
                     viewModel?.RetrieveSavedLineups();
-                    if (DataManager.Manager?.PreferredSite?.Id == 2) {
+                    if (DataManager.Manager?.PreferredSite?.Id == LHQSite.FD) {
                         navController?.Navigate(Resource.Id.lhqContestFragment);
                         return;
                     }
@@ -181,18 +181,18 @@ namespace JallaTra.Android {
 
 
             switch (DataManager.Manager?.PreferredSite?.Id) {
-                case 2:
+                case LHQSite.FD:
                     slate_text.Text = $"FANDUEL / {DataManager.Manager?.PreferredSport?.Hashtag} / " +
                                       (LHQManager.Manager?.currentSlate?.name?.ToUpper());
                     mSiteIcon.SetImageResource(Resource.Drawable.fd);
 
                     break;
-                case 20:
+                case LHQSite.DK:
                     slate_text.Text = $"DRAFTKINGS / {DataManager.Manager?.PreferredSport?.Hashtag} / " +
                                       (LHQManager.Manager?.currentSlate?.name?.ToUpper());
                     mSiteIcon.SetImageResource(Resource.Drawable.dk);
                     break;
-                case 43:
+                case LHQSite.FANTASYDRAFT:
                     slate_text.Text = $"FANTASYDRAFT / {DataManager.Manager?.PreferredSport?.Hashtag} / " +
                                       (LHQManager.Manager?.currentSlate?.name?.ToUpper());
                     mSiteIcon.SetImageResource(Resource.Drawable.fdft);
@@ -309,20 +309,19 @@ namespace JallaTra.Android {
 
         private void SetupSlots() {
             slotHolder.RemoveAllViews();
-            float px1 = ConvertDpToPx(this.Context, 45);
-            int px = (int)px1;
+            int px = (int)ConvertDpToPx(this.Context, 45);
 
             for (int i = 0; i < LHQManager.Manager.current_slots.Count; i++) {
                 LHQSlots slot = viewModel.slots[i];
-                int num = -20;
+                int marginStart = -20;
                 if (i == 0) {
-                    num = 0;
+                    marginStart = 0;
                 }
                 if (slot.proj != null) {
                     string xmlId = slot.proj.player.xml_id;
 
                     LinearLayout.LayoutParams layout = new LinearLayout.LayoutParams(px, px) {
-                        MarginStart = num,
+                        MarginStart = marginStart,
                         Gravity = GravityFlags.CenterHorizontal | GravityFlags.CenterVertical
                     };
 
@@ -346,7 +345,7 @@ namespace JallaTra.Android {
                 }
                 else {
                     LinearLayout.LayoutParams layout = new LinearLayout.LayoutParams(px, px) {
-                        MarginStart = num
+                        MarginStart = marginStart
                     };
 
                     TextView playerText = new TextView(Activity) {
@@ -369,22 +368,21 @@ namespace JallaTra.Android {
         }
 
         private void UpdateSlot() {
-            float px1 = ConvertDpToPx(this.Context, 45);
-            int px = (int)px1;
+            int px = (int)ConvertDpToPx(this.Context, 45);
 
             for (int i = 0; i < viewModel.slots.Count; i++) {
                 LHQSlots slot = viewModel.slots[i];
                 var playerView = slotHolder.GetChildAt(i);
-                int num = -20;
+                int marginStart = -20;
                 if (i == 0) {
-                    num = 0;
+                    marginStart = 0;
                 }
                 if (slot.proj != null && playerView is TextView) {
                     slotHolder.RemoveViewAt(i);
                     string xmlId = slot.proj.player.xml_id;
 
                     LinearLayout.LayoutParams layout = new LinearLayout.LayoutParams(px, px) {
-                        MarginStart = num,
+                        MarginStart = marginStart,
                         Gravity = GravityFlags.CenterHorizontal | GravityFlags.CenterVertical
                     };
 
@@ -409,7 +407,7 @@ namespace JallaTra.Android {
                 else if (slot.proj == null && playerView is ImageView) {
                     slotHolder.RemoveViewAt(i);
                     LinearLayout.LayoutParams layout = new LinearLayout.LayoutParams(px, px) {
-                        MarginStart = num
+                        MarginStart = marginStart
                     };
 
                     TextView playerText = new TextView(Activity) {
@@ -432,7 +430,7 @@ namespace JallaTra.Android {
 
         public static float ConvertDpToPx(Context context, float dp) {
             if (context.Resources?.DisplayMetrics != null) {
-                return (float)(dp * context.Resources.DisplayMetrics.Density); // return float no rounding need for size width/height
+                return dp * context.Resources.DisplayMetrics.Density; // return float no rounding need for size width/height
             }
 
             return 0;
@@ -489,7 +487,7 @@ namespace JallaTra.Android {
                         return;
                     }
 
-                    if (DataManager.Manager.PreferredSite.Id == 20) {
+                    if (DataManager.Manager.PreferredSite.Id == LHQSite.DK) {
                         var lbResult = JsonConvert.DeserializeObject<LBResult>(loadedMessage, DefaultSerializerSettings);
                         setupDKExport(lbResult);
                     }
@@ -554,7 +552,7 @@ namespace JallaTra.Android {
 
 
         private class SlateSheetCallBack : BottomSheetBehavior.BottomSheetCallback {
-            public override void OnSlide(View bottomSheet, float newState) {
+            public override void OnSlide(View bottomSheet, float slideOffset) {
             }
 
             public override void OnStateChanged(View view, int state) {
