@@ -253,8 +253,8 @@ namespace JallaTra.Android.Login
                     else
                     {
                         EventLogger.Logger.logEvent("sign_up", null, null);
-                        var UserObject = JsonConvert.DeserializeObject<UserObject>(result, Utils.DefaultSerializerSettings);
-                        DataManager.Manager.thisUser = UserObject;
+                        var userObject = JsonConvert.DeserializeObject<UserObject>(result, Utils.DefaultSerializerSettings);
+                        DataManager.Manager.thisUser = userObject;
                         new SettingsManager().Write("USERNAME", username);
                         await Microsoft.Maui.Storage.SecureStorage.Default.SetAsync("PASSWORD", password);
 
@@ -263,9 +263,9 @@ namespace JallaTra.Android.Login
                         var login_success = await Utils.Login(this.email.Text, password);
                         if(login_success == true)
                         {
-                            if (UserObject != null)
+                            if (userObject != null)
                             {
-                                UpdateUserSettings(false, false, (int)UserObject.data.results.id, null);
+                                UpdateUserSettings(false, false, (int)userObject.data.results.id, null);
                             }
                         }
                         EventLogger.Logger.logEvent(login_success ? "registration_login_successful" : "registration_login_failed", null, null);
