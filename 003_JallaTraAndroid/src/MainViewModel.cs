@@ -161,9 +161,7 @@ namespace JallaTra.Android
                     }
                     else
                     {
-                        var trimmedResult = result;
-
-                        UserObject rgUser = JsonConvert.DeserializeObject<UserObject>(trimmedResult,
+                        UserObject rgUser = JsonConvert.DeserializeObject<UserObject>(result,
                             DefaultSerializerSettings);
 
                         DataManager.Manager.thisUser = rgUser;
