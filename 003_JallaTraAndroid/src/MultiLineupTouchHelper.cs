@@ -56,9 +56,7 @@ namespace JallaTra.Android
         {
             int dragFlags = 0;
 
-            int swipeFlags = 0;
-
-            swipeFlags = ItemTouchHelper.Left | ItemTouchHelper.Right;
+            int swipeFlags = ItemTouchHelper.Left | ItemTouchHelper.Right;
 
             return MakeMovementFlags(dragFlags, swipeFlags);
         }
@@ -68,16 +66,16 @@ namespace JallaTra.Android
             return false;
         }
 
-        public override void OnSwiped(RecyclerView.ViewHolder viewHolder, int i)
+        public override void OnSwiped(RecyclerView.ViewHolder viewHolder, int direction)
         {
             if (multiLineupAdapter != null)
             {
-                swipeCallback.SwipeFinished(i, viewHolder.AdapterPosition);
+                swipeCallback.SwipeFinished(direction, viewHolder.AdapterPosition);
             }
 
             if (playerExposureAdapter != null)
             {
-                swipeCallback.SwipeFinished(i, viewHolder.AdapterPosition);
+                swipeCallback.SwipeFinished(direction, viewHolder.AdapterPosition);
             }
         }
 
