@@ -52,7 +52,7 @@ namespace JallaTra.Android
                 case 1:
                     return SharedQB.Resource.Drawable.ic_football_ball;
 
-                case 2:
+                case Sport.MLB:
                     return SharedQB.Resource.Drawable.ic_baseball_ball;
 
                 case 3:
