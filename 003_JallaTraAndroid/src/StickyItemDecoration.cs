@@ -21,7 +21,6 @@ namespace JallaTra.Android
         {
             base.OnDrawOver(c, parent, state);
 
-            base.OnDrawOver(c, parent, state);
             View topChild = parent.GetChildAt(0);
             if (topChild == null)
             {
