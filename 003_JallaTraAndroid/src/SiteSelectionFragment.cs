@@ -31,7 +31,7 @@ namespace JallaTra.Android
 
         public override void OnDetach()
         {
-            base.HasOptionsMenu = false; //In order for the menu to querey the class
+            base.HasOptionsMenu = false; //In order for the menu to query the class
             base.OnDetach();
         }
         public override void OnCreateOptionsMenu(IMenu menu, MenuInflater inflater)
