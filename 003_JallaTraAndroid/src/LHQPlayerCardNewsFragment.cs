@@ -12,15 +12,15 @@ using SharedQB;
 
 namespace JallaTra.Android
 {
-    public class LHQPLayerCardNewsFragment : Fragment
+    public class LHQPlayerCardNewsFragment : Fragment
     {
         public const String NEWS_KEY = "NEWS_KEY";
 
         private String mNews;
 
-        public static LHQPLayerCardNewsFragment NewInstance(String news)
+        public static LHQPlayerCardNewsFragment NewInstance(String news)
         {
-            LHQPLayerCardNewsFragment fragment = new LHQPLayerCardNewsFragment();
+            LHQPlayerCardNewsFragment fragment = new LHQPlayerCardNewsFragment();
             var args = new Bundle();
             args.PutString(NEWS_KEY, news);
 

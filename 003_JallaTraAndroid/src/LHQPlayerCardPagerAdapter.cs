@@ -31,7 +31,7 @@ namespace JallaTra.Android
         {
             switch (position)
             {
-                case 0: return LHQPLayerCardNewsFragment.NewInstance(mNews);
+                case 0: return LHQPlayerCardNewsFragment.NewInstance(mNews);
                 case 1:
                     if (projection == null) return new Fragment();
                     return LHQGameLogFragment.NewInstance(projection);
