@@ -86,7 +86,6 @@ namespace JallaTra.Android
 
 			var lbResult = JsonConvert.DeserializeObject<LBResult>(optimizedString, LHQMultiLineupViewModel.DefaultSerializerSettings);
 			var lineupCount = lbResult.lineups.Count;
-			var desiredCount = LHQManager.Manager.num_lineups;
 
 			if (!LHQManager.Manager.isManage)
 			{
@@ -100,7 +99,7 @@ namespace JallaTra.Android
 				{
 					lineup = lineup,
 					index = i + 1,
-					ObjType = 101,
+					ObjType = (int)MultiLineupType.ObjectType.Header,
 				};
 				multiLineupData.Add(header);
 				var projList = new List<IProjection>();
@@ -126,7 +125,7 @@ namespace JallaTra.Android
 						var playerItem = new ProjectionItem
 						{
 							projection = proj,
-							ObjType = 102,
+							ObjType = (int)MultiLineupType.ObjectType.Projection,
 						};
 						multiLineupData.Add(playerItem);
 						allPlayers.Add(proj);
@@ -142,9 +141,9 @@ namespace JallaTra.Android
 			distinctPlayers = allPlayers.Distinct().ToList();
 			foreach (var proj in distinctPlayers)
 			{
-				var count = allPlayers.Where(proj2 => proj2.player.id == proj.player.id && proj2.showdownType == proj.showdownType).ToList();
-				proj.percentExposure = (int) (((double) count.Count / lineupCount) * 100);
-				proj.lineupCount = count.Count;
+				var appearances = allPlayers.Where(proj2 => proj2.player.id == proj.player.id && proj2.showdownType == proj.showdownType).ToList();
+				proj.percentExposure = (int) (((double) appearances.Count / lineupCount) * 100);
+				proj.lineupCount = appearances.Count;
 			}
 
 			distinctPlayers = distinctPlayers.OrderByDescending(arg => arg.percentExposure).ToList();
@@ -158,9 +157,7 @@ namespace JallaTra.Android
 			AddMultiLineupData(multiLineupData);
 
 			SetIsLoading(false);
-
-				 allPlayers = allPlayers;
-				}
+		}
 
 		private void SetIsLoading(bool isLoading)
 		{
