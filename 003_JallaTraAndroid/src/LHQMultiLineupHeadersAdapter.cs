@@ -39,10 +39,10 @@ public class LHQMultiLineupHeadersAdapter : RecyclerView.Adapter
         if (position == 0)
             return -1;
 
-        var item = position / (mMultiLineupData[0].positions.Count + 1);
+        var lineupIndex = position / (mMultiLineupData[0].positions.Count + 1);
 
-        if (item != 0)
-            return mMultiLineupData[item].salary;
+        if (lineupIndex != 0)
+            return mMultiLineupData[lineupIndex].salary;
         else
         {
             var header = GetHeaderItem(position);
@@ -90,23 +90,21 @@ public class LHQMultiLineupHeadersAdapter : RecyclerView.Adapter
             return mMultiLineupData[0];
         else
         {
-            var firstPosition = position / (mMultiLineupData[0].positions.Count + 1);
-            var lhqItem = mMultiLineupData[firstPosition];
-
-            return lhqItem;
+            var lineupIndex = position / (mMultiLineupData[0].positions.Count + 1);
+            return mMultiLineupData[lineupIndex];
         }
     }
 
     public override long GetItemId(int position)
     {
-        var arrayItem = position / (mMultiLineupData[0].positions.Count + 1);
+        var lineupIndex = position / (mMultiLineupData[0].positions.Count + 1);
 
         if (position == 0)
             return GetHeaderId(position);
         else
         {
-            if (arrayItem != 0)
-                return mMultiLineupData[arrayItem].Id;
+            if (lineupIndex != 0)
+                return mMultiLineupData[lineupIndex].Id;
             else
                 return 0;
         }
