@@ -188,9 +188,9 @@ namespace JallaTra.Android
 
         private void SetUpExpertDots(List<View> views, IProjection proj)
         {
-            foreach (var i in views)
+            foreach (var dot in views)
             {
-                i.Visibility = ViewStates.Gone;
+                dot.Visibility = ViewStates.Gone;
             }
 
             for (int i = (views.Count - 1); i >= 0; i--)
@@ -364,7 +364,7 @@ namespace JallaTra.Android
 
         private void OnMinEditorAction(object sender, TextView.EditorActionEventArgs args, LHQPlayerExposureViewHolder lhqPlayerExposureViewHolder, IProjection proj)
         {
-            var iiGButton = InputMethodManager.FromContext(activity);
+            var inputMethodManager = InputMethodManager.FromContext(activity);
             args.Handled = false;
             if (args.ActionId != ImeAction.Done)
             {
@@ -419,7 +419,7 @@ namespace JallaTra.Android
 
                 args.Handled = true;
 
-                iiGButton.HideSoftInputFromWindow(lhqPlayerExposureViewHolder.minOwnership.WindowToken, 0);
+                inputMethodManager.HideSoftInputFromWindow(lhqPlayerExposureViewHolder.minOwnership.WindowToken, 0);
                 lhqPlayerExposureViewHolder.minOwnership.ClearFocus();
                 lhqPlayerExposureViewHolder.maxOwnership.ClearFocus();
                 _ = Task.Run(() =>
@@ -431,7 +431,7 @@ namespace JallaTra.Android
 
         private void OnMaxEditorAction(object sender, TextView.EditorActionEventArgs args, LHQPlayerExposureViewHolder lhqPlayerExposureViewHolder, IProjection proj)
         {
-            var iiGButton = InputMethodManager.FromContext(activity);
+            var inputMethodManager = InputMethodManager.FromContext(activity);
             args.Handled = false;
 
             if (args.ActionId == ImeAction.Done)
@@ -455,7 +455,7 @@ namespace JallaTra.Android
                 }
 
                 args.Handled = true;
-                iiGButton.HideSoftInputFromWindow(lhqPlayerExposureViewHolder.maxOwnership.WindowToken, 0);
+                inputMethodManager.HideSoftInputFromWindow(lhqPlayerExposureViewHolder.maxOwnership.WindowToken, 0);
                 if (proj.maxLiked < 100)
                 {
                     lhqPlayerExposureViewHolder.minOwnership.SetBackgroundResource(Resource.Drawable.blue_border);

@@ -43,8 +43,8 @@ namespace JallaTra.Android
             if (mPlayerExposureAdapter == null)
                 mPlayerExposureAdapter = new LHQPlayerExposureAdapter(Activity);
 
-            RecyclerView.LayoutManager mPlayerExposureLayoutMangaer = new LinearLayoutManager(Activity, LinearLayoutManager.Vertical, false);
-            mRecyclerView.SetLayoutManager(mPlayerExposureLayoutMangaer);
+            RecyclerView.LayoutManager layoutManager = new LinearLayoutManager(Activity, LinearLayoutManager.Vertical, false);
+            mRecyclerView.SetLayoutManager(layoutManager);
             mRecyclerView.SetAdapter(mPlayerExposureAdapter);
 
             mRecyclerView.AddItemDecoration(new DividerItemDecoration(Activity, DividerItemDecoration.Vertical));
