@@ -354,19 +354,19 @@ namespace JallaTra.Android
                 {
                     switch (i)
                     {
-                        case 0: var colorRed = ColorHelper.GetColor(Activity, Resource.Color.filter_border_red);
+                        case (int)ExpertFilter.rg: var colorRed = ColorHelper.GetColor(Activity, Resource.Color.filter_border_red);
                             dot.Background.SetColorFilter(colorRed, PorterDuff.Mode.SrcAtop);
                             label.SetTextColor(colorRed);
                             break;
-                        case 1: var colorBlue = ColorHelper.GetColor(Activity, Resource.Color.filter_border_blue);
+                        case (int)ExpertFilter.staff: var colorBlue = ColorHelper.GetColor(Activity, Resource.Color.filter_border_blue);
                             dot.Background.SetColorFilter(colorBlue, PorterDuff.Mode.SrcAtop);
                             label.SetTextColor(colorBlue);
                             break;
-                        case 2: var colorPurple = ColorHelper.GetColor(Activity, Resource.Color.filter_border_purple);
+                        case (int)ExpertFilter.cvr: var colorPurple = ColorHelper.GetColor(Activity, Resource.Color.filter_border_purple);
                             dot.Background.SetColorFilter(colorPurple, PorterDuff.Mode.SrcAtop);
                             label.SetTextColor(colorPurple);
                             break;
-                        case 3: var colorOrange = ColorHelper.GetColor(Activity, Resource.Color.filter_border_orange);
+                        case (int)ExpertFilter.user: var colorOrange = ColorHelper.GetColor(Activity, Resource.Color.filter_border_orange);
                             dot.Background.SetColorFilter(colorOrange, PorterDuff.Mode.SrcAtop);
                             label.SetTextColor(colorOrange);
                             break;

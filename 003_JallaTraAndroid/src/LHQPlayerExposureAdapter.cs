@@ -201,28 +201,28 @@ namespace JallaTra.Android
 
                     switch (i)
                     {
-                        case 0:
+                        case (int)ExpertFilter.rg:
 
                             c = ColorHelper.GetColor(activity, Resource.Color.filter_border_red);
                             views[0].Background.SetColorFilter(c, PorterDuff.Mode.SrcAtop);
                             views[0].Visibility = ViewStates.Visible;
                             break;
 
-                        case 1:
+                        case (int)ExpertFilter.staff:
 
                             c = ColorHelper.GetColor(activity, Resource.Color.filter_border_blue);
                             views[1].Background.SetColorFilter(c, PorterDuff.Mode.SrcAtop);
                             views[1].Visibility = ViewStates.Visible;
                             break;
 
-                        case 2:
+                        case (int)ExpertFilter.cvr:
 
                             c = ColorHelper.GetColor(activity, Resource.Color.filter_border_purple);
                             views[2].Background.SetColorFilter(c, PorterDuff.Mode.SrcAtop);
                             views[2].Visibility = ViewStates.Visible;
                             break;
 
-                        case 3:
+                        case (int)ExpertFilter.user:
 
                             c = ColorHelper.GetColor(activity, Resource.Color.filter_border_orange);
                             views[3].Background.SetColorFilter(c, PorterDuff.Mode.SrcAtop);
