@@ -194,7 +194,7 @@ namespace JallaTra.Android
 
                 }
 
-                if(DataManager.Manager.PreferredSport.Id == 2)
+                if(DataManager.Manager.PreferredSport.Id == Sport.MLB)
                 {
                     if(mProjection.weather?.description != null)
                     {
@@ -221,7 +221,7 @@ namespace JallaTra.Android
                             date = date.ToLocalTime();
                             analysisText = analysisText + "\n\n" + date.ToString("yyyy-MM-dd h:mm tt");
 
-                            if (DataManager.Manager.PreferredSport.Id == 2)
+                            if (DataManager.Manager.PreferredSport.Id == Sport.MLB)
                             {
                                 if (mProjection.weather?.description != null)
                                 {

@@ -113,7 +113,7 @@ namespace JallaTra.Android
       }
 
       switch (sportId) {
-        case 2:
+        case Sport.MLB:
           // IF BASEBALL
           if (proj.pitcher != null) {
             opposingPitcher.Text = $"{proj.pitcher.last_name} ({proj.pitcher.hand})";
