@@ -225,15 +225,12 @@ namespace JallaTra.Android
             }
             else
             {
-                var currentSlate = LHQManager.Manager.currentSlate;
-
                 var slots = LHQManager.Manager.current_slots.Where(arg => arg.posName.ToLower().Equals(position.ToLower())).ToList();
                 if (slots.Count > 0)
                 {
                     foreach (var pos in slots[0].posOpts)
                     {
-                        List<IProjection> projections = new List<IProjection>();
-                        projections = LHQManager.Manager.optimalList
+                        List<IProjection> projections = LHQManager.Manager.optimalList
                             .Where(proj => proj.schedule.GetPositionString(DataManager.Manager.PreferredSite.Id).Contains(pos)).ToList()
                             .Except(LHQManager.Manager.excludedPlayers)
                             .ToList();

@@ -42,8 +42,7 @@ namespace JallaTra.Android
         public Bitmap GetHeadshotByPosition(int pos) {
             View view = GetView(pos, null, null);
             ImageView im = view.FindViewById<ImageView>(Resource.Id.player_profile_image);
-            Bitmap image = (im.Drawable as global::Android.Graphics.Drawables.BitmapDrawable)?.Bitmap;
-            return image;
+            return (im.Drawable as global::Android.Graphics.Drawables.BitmapDrawable)?.Bitmap;
         }
 
         public override View GetView(int position, View convertView, ViewGroup parent)

@@ -51,8 +51,7 @@ namespace JallaTra.Android
 
         public static LHQPlayerCardFragment NewInstance(IProjection projection)
         {
-            LHQPlayerCardFragment fragment = new LHQPlayerCardFragment(projection);
-            return fragment;
+            return new LHQPlayerCardFragment(projection);
         }
 
         public override void OnAttach(Context context)

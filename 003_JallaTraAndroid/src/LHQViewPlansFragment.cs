@@ -39,17 +39,15 @@ namespace JallaTra.Android
         List<string> promotedProductIds = new List<string>();
 
         public static LHQViewPlansFragment NewInstance(Bundle bundle){
-            LHQViewPlansFragment fragment = new LHQViewPlansFragment
+            return new LHQViewPlansFragment
             {
                 Arguments = bundle
             };
-            return fragment;
         }
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
-            View view = inflater.Inflate(Resource.Layout.LHQViewPlansFragment, container, false);
-            return view;
+            return inflater.Inflate(Resource.Layout.LHQViewPlansFragment, container, false);
 
         }
 
