@@ -59,9 +59,9 @@ namespace JallaTra.Android
                 mGamelogs = gameLogs;
             }
 
-            var layoutManager = new LinearLayoutManager(Activity, RecyclerView.Horizontal, false);
-            var layoutManager2 = new LinearLayoutManager(Activity, RecyclerView.Horizontal, false);
-            var layoutManager3 = new LinearLayoutManager(Activity, RecyclerView.Horizontal, false);
+            var statsLayoutManager = new LinearLayoutManager(Activity, RecyclerView.Horizontal, false);
+            var gameLayoutManager = new LinearLayoutManager(Activity, RecyclerView.Horizontal, false);
+            var fptsLayoutManager = new LinearLayoutManager(Activity, RecyclerView.Horizontal, false);
 
             if (mGamelogs == null || mGamelogs.Count == 0) {
                 noLogsLabel.Visibility = ViewStates.Visible;
@@ -74,13 +74,13 @@ namespace JallaTra.Android
             var fptsAdapter = new LHQGameLogAdapter(mGamelogs, LHQGameLogAdapter.GameLogData.FTPS);
 
             mAllStatRecycler.SetAdapter(adapter);
-            mAllStatRecycler.SetLayoutManager(layoutManager);
+            mAllStatRecycler.SetLayoutManager(statsLayoutManager);
 
             mFptsRecycler.SetAdapter(fptsAdapter);
-            mFptsRecycler.SetLayoutManager(layoutManager3);
+            mFptsRecycler.SetLayoutManager(fptsLayoutManager);
 
             mGameRecycler.SetAdapter(gameAdapter);
-            mGameRecycler.SetLayoutManager(layoutManager2);
+            mGameRecycler.SetLayoutManager(gameLayoutManager);
         }
 
         public override void OnStop() {
