@@ -59,14 +59,14 @@ namespace JallaTra.Android
                         thisSlot.locked = entryArr[j].ToLower().Contains("(LOCKED)".ToLower());
 
                         thisSlot.positionName = parsedResults[0][j];
-                        List<LBSlots> availabePositions = slots.Where(arg => arg.posName.Equals(thisSlot.positionName)).ToList();
-                        if (availabePositions.Count > 0)
+                        List<LBSlots> availablePositions = slots.Where(arg => arg.posName.Equals(thisSlot.positionName)).ToList();
+                        if (availablePositions.Count > 0)
                         {
-                            thisSlot.positionOptions = (List<string>)availabePositions[0].posOpts;
+                            thisSlot.positionOptions = (List<string>)availablePositions[0].posOpts;
 
                             if (proj != null)
                             {
-                                var positionsUsed = proj.schedule.GetPositionArray(currentSite).Intersect(availabePositions[0].posOpts).ToList();
+                                var positionsUsed = proj.schedule.GetPositionArray(currentSite).Intersect(availablePositions[0].posOpts).ToList();
 
                                 if (positionsUsed.Count > 0)
                                 {
