@@ -38,8 +38,8 @@ namespace JallaTra.Android
         public Task getLHQXSports()
         {
             TimeZoneInfo tzi = TimeZoneInfo.FindSystemTimeZoneById("America/New_York");
-            DateTime utc = TimeZoneInfo.ConvertTimeFromUtc(DateTime.UtcNow, tzi);
-            string dateString = utc.ToString("yyyy") + "/" + utc.ToString("MM") + "/" + utc.ToString("dd");
+            DateTime easternTime = TimeZoneInfo.ConvertTimeFromUtc(DateTime.UtcNow, tzi);
+            string dateString = easternTime.ToString("yyyy") + "/" + easternTime.ToString("MM") + "/" + easternTime.ToString("dd");
 
             return DataManager.Manager.getLHQXSports(dateString).ContinueWith((task) =>
             {
@@ -48,10 +48,8 @@ namespace JallaTra.Android
 
                 try
                 {
-                    var site = DataManager.Manager.PreferredSite;
                     var sports = new List<ISport>();
-                    var tt = typeof(Dictionary<string, List<string>>);
-                    Dictionary<string, List<string>> currentSports = (Dictionary<string, List<string>>)JsonConvert.DeserializeObject(result, tt);
+                    Dictionary<string, List<string>> currentSports = (Dictionary<string, List<string>>)JsonConvert.DeserializeObject(result, typeof(Dictionary<string, List<string>>));
 
                     if (currentSports != null
                         && currentSports.ContainsKey(DataManager.Manager.PreferredSite.Name.ToLower())
