@@ -113,7 +113,7 @@ namespace JallaTra.Android
                 EventLogger.Logger.logEvent("lhqx_slate_page_slate_select_clicked");
             };
 
-            bool isMultiLineup = Preferences.Get("IS_MULTI_KEY", false);
+            bool isMultiLineup = Preferences.Get(Constants.IS_MULTI_KEY, false);
             buildLineup.Text = isMultiLineup ? "BUILD LINEUPS" : "BUILD LINEUP";
             LHQManager.isMultiBuilder = isMultiLineup;
 
@@ -135,7 +135,7 @@ namespace JallaTra.Android
                         Console.WriteLine(ex);
                     }
                     EventLogger.Logger.logEvent("review_requested");
-                    _settingsManager.Write("UNIQUE_DAY_COUNT", 0);
+                    _settingsManager.Write(SettingsManager.UNIQUE_DAY_COUNT, 0);
                     requestReview = false;
                 }
 
