@@ -56,7 +56,6 @@ namespace JallaTra.Android
 
         public void BindView(IProjection projection)
         {
-            long.TryParse(projection.player.team_id, out var teamId);
             var teamImg = "https://team-images.example/team-logos/" + DataManager.Manager.PreferredSport.Hashtag.ToLower() + "/" + projection.getTeamHashTag() + ".png";
 
             Glide.With(activity).Load(teamImg).Listener(this).Into(teamImage);
