@@ -65,10 +65,10 @@ namespace JallaTra.Android {
             ListView.Scroll += OnScroll;
         }
 
-        public override void OnListItemClick(ListView lValue, View vValue, int position, long idValue) {
-            base.OnListItemClick(lValue, vValue, position, idValue);
+        public override void OnListItemClick(ListView l, View v, int position, long id) {
+            base.OnListItemClick(l, v, position, id);
 
-            vValue.Selected = true;
+            v.Selected = true;
             if(position != ListAdapter.SelectedPosition)
             {
                 ListAdapter?.SetSelectedPosition(position);
@@ -84,13 +84,13 @@ namespace JallaTra.Android {
                 return;
             }
 
-            var cell = sender as AbsListView;
-            if (cell == null)
+            var listView = sender as AbsListView;
+            if (listView == null)
                 return;
 
             bool topOfList = false;
-            if (cell != null) {
-                var firstChild = cell.ChildCount > 0 ? cell.GetChildAt(0) : null;
+            if (listView != null) {
+                var firstChild = listView.ChildCount > 0 ? listView.GetChildAt(0) : null;
                 topOfList = firstChild != null ? firstChild.Top == 0 : true;
             }
             Refresher.Enabled = topOfList;
