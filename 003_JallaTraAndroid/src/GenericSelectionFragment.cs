@@ -3,17 +3,15 @@ using Android.OS;
 using Android.Views;
 using Android.Widget;
 using AndroidX.Fragment.App;
-using BInterfaces = Android.Widget.AdapterView;
 using JallaTra.Core.Models;
 using AndroidX.Core.View;
 
-using AViews = Android.Views;
 using Android.Content;
 using SharedQB;
 
 namespace JallaTra.Android
 {
-    public class GenericSelectionFragment : Fragment, BInterfaces.IOnItemSelectedListener
+    public class GenericSelectionFragment : Fragment, AdapterView.IOnItemSelectedListener
     {
 		Spinner GenericSpinner;
 		GenericListAdapter GenericListAdapter;
@@ -65,13 +63,12 @@ namespace JallaTra.Android
 		}
 
 		//"listens" to when one of the spinner items are selected. 
-		public void OnItemSelected(BInterfaces parent, View view, int position, long id)
+		public void OnItemSelected(AdapterView parent, View view, int position, long id)
 		{
-			IStringObject Textstuff = GenericListAdapter.GetModelObject(position);
-			OnObjectSelected(Textstuff);
+			OnObjectSelected(GenericListAdapter.GetModelObject(position));
 		}
 
-		public void OnNothingSelected(BInterfaces parent)
+		public void OnNothingSelected(AdapterView parent)
 		{
 			//do nothing
 		}
