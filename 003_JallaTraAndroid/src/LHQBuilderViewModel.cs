@@ -15,7 +15,7 @@ namespace JallaTra.Android
         public MutableLiveData isLoading = new MutableLiveData();
         public List<string> games = new List<string>();
         public Slate slate;
-        public List<Slate> sportList = new List<Slate>();
+        public List<Slate> slateList = new List<Slate>();
         public bool showError;
 
         /// <summary>loads the day's slates and sets up the default one; no slate (or a body that is no slate list) shows the error.</summary>
@@ -30,22 +30,22 @@ namespace JallaTra.Android
             {
                 try
                 {
-                    sportList = task.Status == TaskStatus.RanToCompletion
+                    slateList = task.Status == TaskStatus.RanToCompletion
                         ? (JsonConvert.DeserializeObject<List<Slate>>(task.Result) ?? new List<Slate>()).Where(s => !s.hidden).ToList()
                         : new List<Slate>();
                 }
                 catch (JsonException)
                 {
-                    sportList = new List<Slate>();
+                    slateList = new List<Slate>();
                 }
-                showError = sportList.Count == 0;
+                showError = slateList.Count == 0;
                 if (showError)
                 {
                     slate = null;
                     isLoading.PostValue(false);
                     return;
                 }
-                FinishThisSlateSetup(sportList.FirstOrDefault(s => s.@default) ?? sportList[0]);
+                FinishThisSlateSetup(slateList.FirstOrDefault(s => s.@default) ?? slateList[0]);
             });
         }
 

@@ -265,7 +265,7 @@ namespace JallaTra.Android
             dialog.SetContentView(Resource.Layout.SlateSelectDialog);
             LinearLayout parent = dialog.FindViewById<LinearLayout>(Resource.Id.slates);
 
-            foreach (var slate in viewModel.sportList)
+            foreach (var slate in viewModel.slateList)
             {
                 LinearLayout.LayoutParams childParams = new LinearLayout.LayoutParams(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.WrapContent);
                 TextView child = new TextView(Activity) { Gravity = GravityFlags.Center };
@@ -325,7 +325,7 @@ namespace JallaTra.Android
                 slateLabel.Text = viewModel.slate.name.ToUpper();
             }
 
-            if (viewModel.sportList?.Count == 0 && LHQManager.Manager.optimalList.Count == 0)
+            if (viewModel.slateList?.Count == 0 && LHQManager.Manager.optimalList.Count == 0)
             {
                 buildLineup.Visibility = ViewStates.Gone;
                 buildLineup.Enabled = false;
