@@ -47,8 +47,6 @@ namespace JallaTra.Android
 
         void spinnerItemSelected(object sender, AdapterView.ItemSelectedEventArgs e)
         {
-            Spinner spinner = (Spinner)sender;
-
             contests = mAdapter?.updateSortAndPosition(sortSpinner.SelectedItemPosition, typeSpinner.SelectedItem.ToString());
 
             Activity.RunOnUiThread(() =>
@@ -181,9 +179,7 @@ namespace JallaTra.Android
                     httpClient.DefaultRequestHeaders.UserAgent.ParseAdd("Mozilla/5.0");
                     httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Basic", Convert.ToBase64String(Encoding.ASCII.GetBytes(string.Format("{0}:{1}", "YOUR_API_KEY", ""))));
                     var response = await httpClient.GetStringAsync(url);
-                    Type t2 = typeof(LHQ_FDContests);
-                    var answer = (LHQ_FDContests)JsonConvert.DeserializeObject(response, t2);
-                    my_contests = answer;
+                    my_contests = (LHQ_FDContests)JsonConvert.DeserializeObject(response, typeof(LHQ_FDContests));
                     this.contests = my_contests?.contests;
                     return true;
 
