@@ -802,7 +802,7 @@ namespace JallaTra.Android
                 {
                     if (!String.IsNullOrEmpty(mQuickStack5x3_et.Text))
                     {
-                        stack5_3.exposure = (double)(float.Parse((string)mQuickStack5x3_et.Text) / 100f);
+                        stack5_3.exposure = (double)(float.Parse(mQuickStack5x3_et.Text) / 100f);
                         LHQManager.Manager.quickStacks.Add(stack5_3);
                         imm.HideSoftInputFromWindow(mQuickStack5x3_et.WindowToken, 0);
                     }
@@ -1156,17 +1156,17 @@ namespace JallaTra.Android
 
         void setButtonStyle(int? id, IEnumerable<Button> btnList)
         {
-            foreach (var buttons in btnList)
+            foreach (var button in btnList)
             {
-                if (buttons.Id.Equals(id))
+                if (button.Id.Equals(id))
                 {
-                    buttons.SetBackgroundResource(Resource.Drawable.build_rule_selected);
-                    buttons.SetTextColor(ColorHelper.GetColor(Activity, Resource.Color.white));
+                    button.SetBackgroundResource(Resource.Drawable.build_rule_selected);
+                    button.SetTextColor(ColorHelper.GetColor(Activity, Resource.Color.white));
                 }
                 else
                 {
-                    buttons.SetBackgroundResource(Resource.Drawable.build_rule_unselected);
-                    buttons.SetTextColor(ColorHelper.GetColor(Activity, Resource.Color.lhq_light_blue));
+                    button.SetBackgroundResource(Resource.Drawable.build_rule_unselected);
+                    button.SetTextColor(ColorHelper.GetColor(Activity, Resource.Color.lhq_light_blue));
                 }
             }
             Task.Run(() => LHQManager.Manager.saveSlateData());
@@ -1679,9 +1679,9 @@ namespace JallaTra.Android
                                 var stackRuleToUpdate = primaryStack.rules.GetValueOrDefault(propName.ToString(), null);
                                 if (stackRuleToUpdate != null)
                                 {
-                                    NFLQuickStackEditorListener editText = new NFLQuickStackEditorListener(stackRuleToUpdate);
-                                    et.SetOnEditorActionListener(editText);
-                                    et.OnFocusChangeListener = editText;
+                                    NFLQuickStackEditorListener editorListener = new NFLQuickStackEditorListener(stackRuleToUpdate);
+                                    et.SetOnEditorActionListener(editorListener);
+                                    et.OnFocusChangeListener = editorListener;
                                     et.Text = stackRuleToUpdate.value.ToString();
                                 }
 
@@ -1742,9 +1742,9 @@ namespace JallaTra.Android
                                 var stackRuleToUpdate = stack.rules.GetValueOrDefault(propName.ToString(), null);
                                 if (stackRuleToUpdate != null)
                                 {
-                                    NFLQuickStackEditorListener editText = new NFLQuickStackEditorListener(stackRuleToUpdate);
-                                    et.SetOnEditorActionListener(editText);
-                                    et.OnFocusChangeListener = editText;
+                                    NFLQuickStackEditorListener editorListener = new NFLQuickStackEditorListener(stackRuleToUpdate);
+                                    et.SetOnEditorActionListener(editorListener);
+                                    et.OnFocusChangeListener = editorListener;
                                     objects.Add(stackRuleToUpdate);
                                 }
 
@@ -1803,9 +1803,9 @@ namespace JallaTra.Android
                                 var stackRuleToUpdate = secondaryStack.rules.GetValueOrDefault(propName.ToString(), null);
                                 if (stackRuleToUpdate != null)
                                 {
-                                    NFLQuickStackEditorListener editText = new NFLQuickStackEditorListener(stackRuleToUpdate);
-                                    et.SetOnEditorActionListener(editText);
-                                    et.OnFocusChangeListener = editText;
+                                    NFLQuickStackEditorListener editorListener = new NFLQuickStackEditorListener(stackRuleToUpdate);
+                                    et.SetOnEditorActionListener(editorListener);
+                                    et.OnFocusChangeListener = editorListener;
                                     et.Text = stackRuleToUpdate.value.ToString();
                                 }
 
@@ -1863,9 +1863,9 @@ namespace JallaTra.Android
                                 var stackRuleToUpdate = stack.rules.GetValueOrDefault(propName.ToString(), null);
                                 if (stackRuleToUpdate != null)
                                 {
-                                    NFLQuickStackEditorListener editText = new NFLQuickStackEditorListener(stackRuleToUpdate);
-                                    et.SetOnEditorActionListener(editText);
-                                    et.OnFocusChangeListener = editText;
+                                    NFLQuickStackEditorListener editorListener = new NFLQuickStackEditorListener(stackRuleToUpdate);
+                                    et.SetOnEditorActionListener(editorListener);
+                                    et.OnFocusChangeListener = editorListener;
                                     objects.Add(stackRuleToUpdate);
                                 }
 
@@ -1922,9 +1922,9 @@ namespace JallaTra.Android
                                 var stackRuleToUpdate = tertiaryStack.rules.GetValueOrDefault(propName.ToString(), null);
                                 if (stackRuleToUpdate != null)
                                 {
-                                    NFLQuickStackEditorListener editText = new NFLQuickStackEditorListener(stackRuleToUpdate);
-                                    et.SetOnEditorActionListener(editText);
-                                    et.OnFocusChangeListener = editText;
+                                    NFLQuickStackEditorListener editorListener = new NFLQuickStackEditorListener(stackRuleToUpdate);
+                                    et.SetOnEditorActionListener(editorListener);
+                                    et.OnFocusChangeListener = editorListener;
                                     et.Text = stackRuleToUpdate.value.ToString();
                                 }
 
@@ -1982,9 +1982,9 @@ namespace JallaTra.Android
                                 var stackRuleToUpdate = stack.rules.GetValueOrDefault(propName.ToString(), null);
                                 if (stackRuleToUpdate != null)
                                 {
-                                    NFLQuickStackEditorListener editText = new NFLQuickStackEditorListener(stackRuleToUpdate);
-                                    et.SetOnEditorActionListener(editText);
-                                    et.OnFocusChangeListener = editText;
+                                    NFLQuickStackEditorListener editorListener = new NFLQuickStackEditorListener(stackRuleToUpdate);
+                                    et.SetOnEditorActionListener(editorListener);
+                                    et.OnFocusChangeListener = editorListener;
                                     objects.Add(stackRuleToUpdate);
                                 }
                             }
