@@ -242,7 +242,7 @@ namespace JallaTra.Android
                 case 22:
                     setNFLQuickStackUI(view);
                     break;
-                case 2: //MLB
+                case Sport.MLB:
                     SetupQuickStackButtons();
                     setupMLBQuickstackVisibilities();
                     break;
@@ -383,7 +383,7 @@ namespace JallaTra.Android
 
         void ShowOrHideTeamGrid()
         {
-            if (DataManager.Manager.PreferredSport.Id == 5 || DataManager.Manager.PreferredSport.Id == 6 || DataManager.Manager.PreferredSport.Id == 116)
+            if (DataManager.Manager.PreferredSport.Id == Sport.MMA || DataManager.Manager.PreferredSport.Id == (long)SportId.GOLF || DataManager.Manager.PreferredSport.Id == 116)
             {
                 mTeamFilterLabel.Visibility = ViewStates.Gone;
                 mTeamsGrid.Visibility = ViewStates.Gone;
@@ -432,7 +432,7 @@ namespace JallaTra.Android
                     {
                         setButtonStyle(mNFLJallatraSource.Id, mNFLProjectionSourceButtons);
                     }
-                    if (DataManager.Manager.PreferredSport.Id == 2)
+                    if (DataManager.Manager.PreferredSport.Id == Sport.MLB)
                     {
                         setButtonStyle(mJallatraSource.Id, mMLBProjectionSourceButtons);
                     }
@@ -451,7 +451,7 @@ namespace JallaTra.Android
                     {
                         setButtonStyle(mTheBlitzSource.Id, mNFLProjectionSourceButtons);
                     }
-                    if (DataManager.Manager.PreferredSport.Id == 2)
+                    if (DataManager.Manager.PreferredSport.Id == Sport.MLB)
                     {
                         setButtonStyle(mJallatraSource.Id, mMLBProjectionSourceButtons);
                     }
@@ -489,7 +489,7 @@ namespace JallaTra.Android
 
             mBuildLineupsBtn.Click += (sender, args) =>
             {
-                if ((LHQManager.Manager.lockedPlayers.Count + LHQManager.Manager.likedPlayers.Count + LHQManager.Manager.excludedPlayers.Count) < 2 && DataManager.Manager.PreferredSite.Id == 20)
+                if ((LHQManager.Manager.lockedPlayers.Count + LHQManager.Manager.likedPlayers.Count + LHQManager.Manager.excludedPlayers.Count) < 2 && DataManager.Manager.PreferredSite.Id == LHQSite.DK)
                 {
                     Toast.MakeText(Activity, "Can't build without at least 2 player pool modifications (lock or exclude).", ToastLength.Short).Show();
                 }
@@ -637,7 +637,7 @@ namespace JallaTra.Android
 
         void SetProjectionSourceUI()
         {
-            if (DataManager.Manager.PreferredSport.Id == 1 || DataManager.Manager.PreferredSport.Id == 2)
+            if (DataManager.Manager.PreferredSport.Id == 1 || DataManager.Manager.PreferredSport.Id == Sport.MLB)
             {
                 mProjectionSourceLabel.Visibility = ViewStates.Visible;
                 if (DataManager.Manager.PreferredSport.Id == 1)
@@ -647,7 +647,7 @@ namespace JallaTra.Android
                         button.Visibility = ViewStates.Visible;
                     }
                 }
-                if (DataManager.Manager.PreferredSport.Id == 2)
+                if (DataManager.Manager.PreferredSport.Id == Sport.MLB)
                 {
                     foreach (Button button in mMLBProjectionSourceButtons)
                     {
@@ -1516,7 +1516,7 @@ namespace JallaTra.Android
             rbwrteSame.value = 0;
             qsObj.rules.Add("rbwrteSame", rbwrteSame);
 
-            if (DataManager.Manager.PreferredSite.Id == 2)
+            if (DataManager.Manager.PreferredSite.Id == LHQSite.FD)
             {
                 NFLQuickStackRulesObject dSame = new NFLQuickStackRulesObject();
                 dSame.pairWith = new List<string>();
@@ -1589,7 +1589,7 @@ namespace JallaTra.Android
             rbwrteOpp.value = 0;
             qsObj.rules.Add("rbwrteOpp", rbwrteOpp);
 
-            if (DataManager.Manager.PreferredSite.Id == 2)
+            if (DataManager.Manager.PreferredSite.Id == LHQSite.FD)
             {
                 NFLQuickStackRulesObject dOpp = new NFLQuickStackRulesObject();
                 dOpp.pairWith = new List<string>();
@@ -1657,7 +1657,7 @@ namespace JallaTra.Android
                             Java.Lang.Object propName = et.Tag;
                             if (propName.Equals("dSame") || propName.Equals("dOpp"))
                             {
-                                if (DataManager.Manager.PreferredSite.Id == 20) //Only use DST for Draftkings for some reason
+                                if (DataManager.Manager.PreferredSite.Id == LHQSite.DK) //Only use DST for Draftkings for some reason
                                 {
                                     propName = propName.ToString().Replace("d", "dst");
                                 }
@@ -1720,7 +1720,7 @@ namespace JallaTra.Android
                             Java.Lang.Object propName = et.Tag;
                             if (propName.Equals("dSame") || propName.Equals("dOpp"))
                             {
-                                if (DataManager.Manager.PreferredSite.Id == 20) //Only use DST for Draftkings for some reason
+                                if (DataManager.Manager.PreferredSite.Id == LHQSite.DK) //Only use DST for Draftkings for some reason
                                 {
                                     propName = propName.ToString().Replace("d", "dst");
                                 }
@@ -1781,7 +1781,7 @@ namespace JallaTra.Android
                             Java.Lang.Object propName = et.Tag;
                             if (propName.Equals("dSame") || propName.Equals("dOpp"))
                             {
-                                if (DataManager.Manager.PreferredSite.Id == 20) //Only use DST for Draftkings for some reason
+                                if (DataManager.Manager.PreferredSite.Id == LHQSite.DK) //Only use DST for Draftkings for some reason
                                 {
                                     propName = propName.ToString().Replace("d", "dst");
                                 }
@@ -1841,7 +1841,7 @@ namespace JallaTra.Android
                             Java.Lang.Object propName = et.Tag;
                             if (propName.Equals("dSame") || propName.Equals("dOpp"))
                             {
-                                if (DataManager.Manager.PreferredSite.Id == 20) //Only use DST for Draftkings for some reason
+                                if (DataManager.Manager.PreferredSite.Id == LHQSite.DK) //Only use DST for Draftkings for some reason
                                 {
                                     propName = propName.ToString().Replace("d", "dst");
                                 }
@@ -1900,7 +1900,7 @@ namespace JallaTra.Android
                             Java.Lang.Object propName = et.Tag;
                             if (propName.Equals("dSame") || propName.Equals("dOpp"))
                             {
-                                if (DataManager.Manager.PreferredSite.Id == 20) //Only use DST for Draftkings for some reason
+                                if (DataManager.Manager.PreferredSite.Id == LHQSite.DK) //Only use DST for Draftkings for some reason
                                 {
                                     propName = propName.ToString().Replace("d", "dst");
                                 }
@@ -1960,7 +1960,7 @@ namespace JallaTra.Android
                             Java.Lang.Object propName = et.Tag;
                             if (propName.Equals("dSame") || propName.Equals("dOpp"))
                             {
-                                if (DataManager.Manager.PreferredSite.Id == 20) //Only use DST for Draftkings for some reason
+                                if (DataManager.Manager.PreferredSite.Id == LHQSite.DK) //Only use DST for Draftkings for some reason
                                 {
                                     propName = propName.ToString().Replace("d", "dst");
                                 }
@@ -2031,14 +2031,14 @@ namespace JallaTra.Android
 
             switch (DataManager.Manager.PreferredSite.Id)
             {
-                case 2:
+                case LHQSite.FD:
                     mQuickStack4x4.Visibility = ViewStates.Visible;
                     mQuickStack4x3.Visibility = ViewStates.Visible;
                     mQuickStack4x2.Visibility = ViewStates.Visible;
                     mQuickStack4x.Visibility = ViewStates.Visible;
                     mQuickStack3x3.Visibility = ViewStates.Visible;
                     break;
-                case 20:
+                case LHQSite.DK:
                     mQuickStack5x3.Visibility = ViewStates.Visible;
                     mQuickStack5x2.Visibility = ViewStates.Visible;
                     mQuickStack5x.Visibility = ViewStates.Visible;
@@ -2110,11 +2110,11 @@ namespace JallaTra.Android
 
             switch (DataManager.Manager.PreferredSite.Id)
             {
-                case 2:
+                case LHQSite.FD:
                     mQuickStack4x2.Visibility = ViewStates.Visible;
                     mQuickStack3x3.Visibility = ViewStates.Visible;
                     break;
-                case 20:
+                case LHQSite.DK:
                     mQuickStack4x3.Visibility = ViewStates.Visible;
                     mQuickStack4x2.Visibility = ViewStates.Visible;
                     mQuickStack3x3.Visibility = ViewStates.Visible;
