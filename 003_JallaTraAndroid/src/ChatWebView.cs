@@ -47,8 +47,8 @@ namespace JallaTra.Android
             s.JavaScriptEnabled = true;
             s.DatabaseEnabled = true;
             s.DomStorageEnabled = true;
-            string appCacheDir = global::Android.App.Application.Context.GetDir("database", FileCreationMode.Private).Path;
-            s.DatabasePath = appCacheDir;
+            string databasePath = global::Android.App.Application.Context.GetDir("database", FileCreationMode.Private).Path;
+            s.DatabasePath = databasePath;
             webViewClient = new WebViewClient();
             webView.SetWebViewClient(webViewClient);
 
