@@ -184,7 +184,7 @@ namespace JallaTra.Android
 
                     string item = currentList[i];
 
-                    if (item.ToUpper().Contains(chars.ToString()))
+                    if (item.ToUpper().Contains(chars))
                     {
                         filterList.Add(item);
                     }
