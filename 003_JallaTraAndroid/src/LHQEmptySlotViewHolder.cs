@@ -22,7 +22,7 @@ namespace JallaTra.Android
         TextView slotTitle;
         TextView seeAll;
         Activity activity;
-        LHQSlots slot; // the slot bound last: one click handler, not one more a bind
+        LHQSlots slot; // the slot bound last, read by the one click handler
 
         public LHQEmptySlotViewHolder(Activity activity, View itemView) : base(itemView)
         {
