@@ -80,7 +80,7 @@ namespace JallaTra.Android
         }
 
         /// <summary>the contests of the current type and sort whose name holds the search text.</summary>
-        public void SetProjections(string searchtext = null)
+        public void SetSearchText(string searchtext = null)
         {
             updateSortAndPosition(currentSort, currentType, searchtext);
         }
@@ -205,7 +205,7 @@ namespace JallaTra.Android
 
         protected override void PublishResults(Java.Lang.ICharSequence constraint, FilterResults results)
         {
-            adapter.SetProjections(constraint?.ToString());
+            adapter.SetSearchText(constraint?.ToString());
             adapter.NotifyDataSetChanged();
 
         }
