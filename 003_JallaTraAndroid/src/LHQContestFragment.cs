@@ -179,7 +179,7 @@ namespace JallaTra.Android
                     httpClient.DefaultRequestHeaders.UserAgent.ParseAdd("Mozilla/5.0");
                     httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Basic", Convert.ToBase64String(Encoding.ASCII.GetBytes(string.Format("{0}:{1}", "YOUR_API_KEY", ""))));
                     var response = await httpClient.GetStringAsync(url);
-                    my_contests = (LHQ_FDContests)JsonConvert.DeserializeObject(response, typeof(LHQ_FDContests));
+                    my_contests = JsonConvert.DeserializeObject<LHQ_FDContests>(response);
                     this.contests = my_contests?.contests;
                     return true;
 

@@ -49,7 +49,7 @@ namespace JallaTra.Android
                 try
                 {
                     var sports = new List<ISport>();
-                    Dictionary<string, List<string>> currentSports = (Dictionary<string, List<string>>)JsonConvert.DeserializeObject(result, typeof(Dictionary<string, List<string>>));
+                    Dictionary<string, List<string>> currentSports = JsonConvert.DeserializeObject<Dictionary<string, List<string>>>(result);
 
                     if (currentSports != null
                         && currentSports.ContainsKey(DataManager.Manager.PreferredSite.Name.ToLower())
